@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+
+using ManagedInterfaces;
+
+unsafe class AllActionsActivityStatesHandler : BindableObject, IAudialsActionsDataModel
+{
+    private bool isStopAllEnabled;
+    private bool isAnyActionRunning;
+
+    private HashSet<ETabButtonsSelection> tabsWithAnyActions;
+    private HashSet<ETabButtonsSelection> tabsWithRunningActions;
+
+    private unsafe IPowerManager *m_pIPowerManager;
+
+    public unsafe AllActionsActivityStatesHandler()
+    {
+        isAnyActionRunning = false;
+        isStopAllEnabled = false;
+        tabsWithAnyActions = new HashSet<ETabButtonsSelection>();
+        tabsWithRunningActions = new HashSet<ETabButtonsSelection>();
+
+        m_pIPowerManager = null; 
+    }   
+  
+    #region IAudialsActionsDataModel Members
+
+    public virtual bool IsStopAllEnabled
+    {
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        get { return isStopAllEnabled; }       
+    }
+
+    #endregion
+
+    
+
+    #region IAudialsActionsDataModel Members
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    public bool IsAnyActionRunning()
+    {
+        return isAnyActionRunning;
+    }
+
+    #endregion
+
+    public unsafe void setPowerManager(IPowerManager *p)
+    {
+        m_pIPowerManager = p;
+    }
+  
+}

@@ -1,0 +1,14 @@
+using BelsaTra.Utils;
+using AutoTag;
+
+class GetCoverHelper
+{
+    string id;
+    CoverResultDelegate resultCallback;
+
+    public GetCoverHelper(string amazonID, CoverResultDelegate deleg)
+    {
+        id = amazonID;
+        resultCallback = deleg;
+    }
+}

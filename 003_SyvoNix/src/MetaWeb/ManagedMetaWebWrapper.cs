@@ -1,0 +1,351 @@
+using System;
+using System.Collections.Generic;
+
+namespace MetaWeb
+{
+    //////////////////////////////////////////////////
+    // Class ManagedMetaWebWrapper
+    // Contains all MetaWeb items
+    //////////////////////////////////////////////////
+
+    internal partial class ManagedMetaWebWrapper : IManagedMetaWebWrapper
+    {
+        public PostProcessing.IPostProcessing postProcessingQueue;
+
+        public Capture.ICaptureFeaturesStates featureStates;
+
+        public String cachedItemsFilePath;
+
+        public unsafe IIdGenerator* iidGenerator;
+        List<IMetaWebListener> listeners;
+        Dictionary<int, MetaWebTormeraItem> tormeraItems;
+        List<MetaWebTormeraItem> allItemsOrderedByCreationTime;
+        bool keepHistory;
+
+        //////////////////////////////////////////////////
+        // Constructor
+        //////////////////////////////////////////////////
+
+        public ManagedMetaWebWrapper()
+        {
+            featureStates = null;
+            listeners = new List<IMetaWebListener>();
+            tormeraItems = new Dictionary<int, MetaWebTormeraItem>();
+            allItemsOrderedByCreationTime = new List<MetaWebTormeraItem>();
+            keepHistory = false;
+        }
+
+        //////////////////////////////////////////////////
+        // Methods
+        //////////////////////////////////////////////////
+
+        public virtual void SetCaptureFeaturesStates(Capture.ICaptureFeaturesStates fs)
+        {
+            featureStates = fs;
+        }
+
+        public virtual System.Collections.Generic.List<IMetaWebTormeraItem> AddMetaWebListener(IMetaWebListener listener, bool retrieveItemsList)
+        {
+            List<IMetaWebTormeraItem> res = null;
+            IMetaWebTormeraItem item = null;
+
+            res = new List<IMetaWebTormeraItem>();
+
+            System.Threading.Monitor.Enter(listeners);
+            listeners.Add(listener);
+            System.Threading.Monitor.Exit(listeners);
+
+            if (retrieveItemsList)
+            {
+                if (keepHistory == false)
+                {
+                    LoadCatchedObjects();
+                    keepHistory = true;
+                }
+                
+                System.Threading.Monitor.Enter(tormeraItems);
+                List<MetaWebTormeraItem>.Enumerator items = allItemsOrderedByCreationTime.GetEnumerator();
+                while (items.MoveNext())
+                {
+                    item = items.Current;
+                    res.Add(item);
+                }
+                System.Threading.Monitor.Exit(tormeraItems);
+            }
+            return res;
+        }
+
+        public virtual void RemoveMetaWebListener(IMetaWebListener listener)
+        {
+            System.Threading.Monitor.Enter(listeners);
+            listeners.Remove(listener);
+            System.Threading.Monitor.Exit(listeners);
+        }
+
+        public virtual ItemsStatesInfo GetAudioItemsStatesInfo()
+        {
+            TormeraItems.ManagedTormeraItemState itemState = null;
+            MetaWebTormeraItem item = null;
+            ItemsStatesInfo stateInfo = new ItemsStatesInfo();
+
+            System.Threading.Monitor.Enter(tormeraItems);
+            stateInfo.caughtItems = 0;
+            Dictionary<int, MetaWebTormeraItem>.ValueCollection.Enumerator items = tormeraItems.Values.GetEnumerator();
+            while (items.MoveNext())
+            {
+                item = items.Current;
+
+                // Take in account only audio songs
+                if (item.MetaWebInfo.IsVideo == false)
+                {
+                    itemState = item.tormeraItem;
+
+                    if (itemState.ProcessingState == TormeraItems.ProcessingStateType.TOBEPROCESSED_PROCESSINGTYPE)
+                    {
+                        // Item has not been processed then its new
+                        stateInfo.newItems++;
+                    }
+                    else if ((itemState.ProcessingState != TormeraItems.ProcessingStateType.OPENED_PROCESSINGTYPE) &&
+                        (itemState.ProcessingState != TormeraItems.ProcessingStateType.NORM_GAIN_CANCELLED_PROCESSINGTYPE) &&
+                        (itemState.ProcessingState != TormeraItems.ProcessingStateType.UNKNOWN_PROCESSINGTYPE) &&
+                        (itemState.ProcessingState != TormeraItems.ProcessingStateType.SILENCE_CANCELLED_PROCESSINGTYPE) &&
+                        (itemState.ProcessingState != TormeraItems.ProcessingStateType.DONE_PROCESSINGTYPE))
+                    {
+                        // Item is not already processed or we don't have any data about it currently, then consider it still processing
+                        stateInfo.processingItems++;
+                    }
+                    stateInfo.caughtItems++;
+                }
+            }
+            System.Threading.Monitor.Exit(tormeraItems);
+
+            return stateInfo;
+        }
+
+        public virtual ItemsStatesInfo GetVideoItemsStatesInfo()
+        {
+            TormeraItems.ManagedTormeraItemState itemState = null;
+            MetaWebTormeraItem item = null;
+            ItemsStatesInfo stateInfo = new ItemsStatesInfo();
+
+            System.Threading.Monitor.Enter(tormeraItems);
+            stateInfo.caughtItems = 0;
+            Dictionary<int, MetaWebTormeraItem>.ValueCollection.Enumerator items = tormeraItems.Values.GetEnumerator();
+            while (items.MoveNext())
+            {
+                item = items.Current;
+
+                // Take in account only video songs
+                if (item.MetaWebInfo.IsVideo == true)
+                {
+                    itemState = item.tormeraItem;
+
+                    if (itemState.ProcessingState == TormeraItems.ProcessingStateType.TOBEPROCESSED_PROCESSINGTYPE)
+                    {
+                        // Item has not been processed then its new
+                        stateInfo.newItems++;
+                    }
+                    else if ((itemState.ProcessingState != TormeraItems.ProcessingStateType.OPENED_PROCESSINGTYPE) &&
+                        (itemState.ProcessingState != TormeraItems.ProcessingStateType.NORM_GAIN_CANCELLED_PROCESSINGTYPE) &&
+                        (itemState.ProcessingState != TormeraItems.ProcessingStateType.UNKNOWN_PROCESSINGTYPE) &&
+                        (itemState.ProcessingState != TormeraItems.ProcessingStateType.SILENCE_CANCELLED_PROCESSINGTYPE) &&
+                        (itemState.ProcessingState != TormeraItems.ProcessingStateType.DONE_PROCESSINGTYPE))
+                    {
+                        // Item is not already processed or we don't have any data about it currently, then consider it still processing
+                        stateInfo.processingItems++;
+                    }
+                    stateInfo.caughtItems++;
+                }
+            }
+            System.Threading.Monitor.Exit(tormeraItems);
+
+            return stateInfo;
+        }
+
+        public virtual unsafe bool GetHideVideoLinks()
+        {
+            bool b = Opt_GetHideVideoLinks();
+            return b;
+        }
+
+        ////////////////////////////////////////////////////////////////////////////////////
+        // External interaction
+        ////////////////////////////////////////////////////////////////////////////////////
+
+        public void OnNewMetaWebItem(MetaWebTormeraItem item)
+        {
+            IMetaWebListener l = null;
+
+            // Add item to list
+            System.Threading.Monitor.Enter(tormeraItems);
+            tormeraItems[item.info.MetaWebId] = item;
+            allItemsOrderedByCreationTime.Insert(0, item);
+            System.Threading.Monitor.Exit(tormeraItems);
+
+             // Propagate to interface
+            System.Threading.Monitor.Enter(listeners);
+            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
+            while (ls.MoveNext())
+            {
+                l = ls.Current;
+                l.OnNewDownloadItem(item.info, item.tormeraItem);
+            }
+            System.Threading.Monitor.Exit(listeners);
+        }
+
+        public void OnStreamCreated(int id, string desc, bool isRecordable, IntPtr videoHWnd, IntPtr appHWnd, ulong downloadTotalSize)
+        {
+            IMetaWebListener l = null;
+
+            // Propagate to interface
+            System.Threading.Monitor.Enter(listeners);
+            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
+            while (ls.MoveNext())
+            {
+                l = ls.Current;
+                l.OnStreamCreated(id, desc, isRecordable, videoHWnd, appHWnd, downloadTotalSize);
+            }
+            System.Threading.Monitor.Exit(listeners);
+        }
+
+        public void OnStreamDestroyed(int id)
+        {
+            IMetaWebListener l = null;
+
+            // Propagate to interface
+            System.Threading.Monitor.Enter(listeners);
+            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
+            while (ls.MoveNext())
+            {
+                l = ls.Current;
+                l.OnStreamDestroyed(id);
+            }
+            System.Threading.Monitor.Exit(listeners);
+            
+        }
+
+        public void OnStreamStarted(int id)
+        {
+            IMetaWebListener l = null;
+
+            // Propagate to interface
+            System.Threading.Monitor.Enter(listeners);
+            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
+            while (ls.MoveNext())
+            {
+                l = ls.Current;
+                l.OnStreamStarted(id);
+            }
+            System.Threading.Monitor.Exit(listeners);
+        }
+
+        public  void OnStreamProgress(int id, ulong progress)
+        {
+            IMetaWebListener l = null;
+
+            // Propagate to interface
+            System.Threading.Monitor.Enter(listeners);
+            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
+            while (ls.MoveNext())
+            {
+                l = ls.Current;
+                l.OnStreamProgress(id, progress);
+            }
+            System.Threading.Monitor.Exit(listeners);
+        }
+
+        public void OnStreamFinished(int id, long duration, bool isCached)
+        {
+            IMetaWebListener l = null;
+
+            // Propagate to interface
+            System.Threading.Monitor.Enter(listeners);
+            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
+            while (ls.MoveNext())
+            {
+                l = ls.Current;
+                l.OnStreamFinished(id, duration, isCached);
+            }
+            System.Threading.Monitor.Exit(listeners);
+        }
+
+        public void OnStreamStopped(int id, bool failed)
+        {
+            IMetaWebListener l = null;
+
+            // Propagate to interface
+            System.Threading.Monitor.Enter(listeners);
+            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
+            while (ls.MoveNext())
+            {
+                l = ls.Current;
+                l.OnStreamStopped(id, failed);
+            }
+            System.Threading.Monitor.Exit(listeners);
+        }
+
+        public  List<MetaWebTormeraItem> RemoveAllItems()
+        {
+            List<MetaWebTormeraItem> res = null;
+            res = null;
+            System.Threading.Monitor.Enter(tormeraItems);
+            res = allItemsOrderedByCreationTime;
+            allItemsOrderedByCreationTime = new List<MetaWebTormeraItem>();
+            tormeraItems.Clear();
+            System.Threading.Monitor.Exit(tormeraItems);
+            return res;
+        }
+
+        public MetaWebTormeraItem GetMetaWebItem(int id)
+        {
+            MetaWebTormeraItem mwItem = null;
+            mwItem = null;
+            System.Threading.Monitor.Enter(tormeraItems);
+            if (tormeraItems.ContainsKey(id))
+            {
+                mwItem = tormeraItems[id];
+            }
+            System.Threading.Monitor.Exit(tormeraItems);
+            return mwItem;
+        }
+
+        public List<MetaWebTormeraItem> GetAllItems()
+        {
+            List<MetaWebTormeraItem> res = null;
+            MetaWebTormeraItem item = null;
+
+            res = new List<MetaWebTormeraItem>();
+
+            System.Threading.Monitor.Enter(tormeraItems);
+            
+            List<MetaWebTormeraItem>.Enumerator items = allItemsOrderedByCreationTime.GetEnumerator();
+            while (items.MoveNext())
+            {
+                item = items.Current;
+                res.Add(item);
+            }
+
+            System.Threading.Monitor.Exit(tormeraItems);
+
+            return res;
+        }
+
+       
+        //---------------------------------------------
+        // AskUserToOpenBrowser
+        //---------------------------------------------
+
+        public void AskUserToOpenBrowser(String url)
+        {
+            IMetaWebListener l = null;
+
+            // Propagate to interface
+            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
+            while (ls.MoveNext())
+            {
+                l = ls.Current;
+                l.AskUserToOpenBrowser(url);
+            }
+        }
+    }
+}

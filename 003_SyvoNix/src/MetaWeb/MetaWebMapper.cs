@@ -1,0 +1,272 @@
+using ZenraZo;
+using ManagedInterfaces;
+using MetaWeb;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace MetaWeb
+{
+    unsafe partial class MetaWebMapper : IDisposable
+    {
+        private enum DropReason
+        {
+            NotMatchingDomain = 0,
+            MappingLoser = 1,
+            AlreadyDestroyed
+        }
+
+        private enum ForwardReason
+        {
+            All = 0,
+            NonMappable = 1,
+            TooOld = 2,
+            Mapped = 3
+        }
+
+        private readonly List<MetaWebMapperItem> m_recordableItemList;
+        private readonly List<MetaWebMapperItem> m_downloadableItemList;
+        private CMetaWebMapperThread* m_pMetaWebMapperThread;
+        private IMetaWebMapperListener* m_pMetaWebMapperListener;
+
+        private void OnDispose()
+        {
+            ReleaseUnmanaged();
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                OnDispose();
+            }
+            else
+            {
+                ReleaseUnmanaged();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        public void Start()
+        {
+            unchecked { CMetaWebMapperThread.Start(m_pMetaWebMapperThread); }
+        }
+
+        public void Stop()
+        {
+            unchecked { CMetaWebMapperThread.Stop(m_pMetaWebMapperThread); }
+        }
+
+        public void AddDownloadableItem(MetaWebTormeraItem metaWebItem)
+        {
+            MetaWebMapperItem item = null;
+
+            item = new MetaWebMapperItem(metaWebItem, false);
+            unchecked { CList<MetaWebMapperItem>.PushBack(m_downloadableItemList, item); }
+        }
+
+        public void AddRecordableItem(MetaWebTormeraItem metaWebItem, bool isFollowUp)
+        {
+            MetaWebMapperItem item = null;
+
+            item = new MetaWebMapperItem(metaWebItem, isFollowUp);
+            unchecked { CList<MetaWebMapperItem>.PushBack(m_recordableItemList, item); }
+        }
+
+        public bool RemoveDownloadableItem(uint id, bool isAborted, bool manualDownloadRequired, InvalidFolderInfo* rrpartsFilePath)
+        {
+            bool retVal;
+
+            retVal = unchecked(CList<MetaWebMapperItem>.RemoveItem(m_downloadableItemList, id, isAborted, manualDownloadRequired, rrpartsFilePath));
+            return retVal;
+        }
+
+        public bool RemoveRecordableItem(uint id)
+        {
+            bool retVal;
+
+            retVal = unchecked(CList<MetaWebMapperItem>.RemoveItem(m_recordableItemList, id));
+            return retVal;
+        }
+
+        public bool UpdateDownloadableItemProgress(uint id, uint bytesDownloaded)
+        {
+            bool retVal;
+
+            retVal = unchecked(CList<MetaWebMapperItem>.UpdateDownloadProgress(m_downloadableItemList, id, bytesDownloaded));
+            return retVal;
+        }
+
+        public bool UpdateRecordableItemStreamActivity(uint id, bool isActive)
+        {
+            bool retVal;
+
+            retVal = unchecked(CList<MetaWebMapperItem>.UpdateStreamActivity(m_recordableItemList, id, isActive));
+            return retVal;
+        }
+
+        private void ForwardAllItems(List<MetaWebMapperItem> itemList)
+        {
+            MetaWebMapperItem item = null;
+
+            Monitor.Enter(itemList);
+            foreach (MetaWebMapperItem i in itemList)
+            {
+                item = i;
+                ForwardItem(item, ForwardReason.All);
+            }
+            itemList.Clear();
+            Monitor.Exit(itemList);
+        }
+
+        private void ForwardAllItems()
+        {
+            ForwardAllItems(m_recordableItemList);
+            ForwardAllItems(m_downloadableItemList);
+        }
+
+        private void ForwardNonMappableItems(List<MetaWebMapperItem> itemList)
+        {
+            MetaWebMapperItem item;
+            List<MetaWebMapperItem> removables = null; 
+
+            item = null;
+            Monitor.Enter(itemList);
+            removables = new List<MetaWebMapperItem>();
+            foreach (MetaWebMapperItem i in itemList)
+            {
+                item = i;
+                if (item.IsNonMappable())
+                {
+                    ForwardItem(item, ForwardReason.NonMappable);
+                    removables.Add(item);
+                }
+            }
+            CList<MetaWebMapperItem>.RemoveItemList(itemList, removables);
+            Monitor.Exit(itemList);
+        }
+
+        private void ForwardNonMappableItems()
+        {
+            ForwardNonMappableItems(m_recordableItemList);
+            ForwardNonMappableItems(m_downloadableItemList);
+        }
+
+        private void ForwardTooOldToMapItems(List<MetaWebMapperItem> itemList, double currTime)
+        {
+            MetaWebMapperItem item;
+            List<MetaWebMapperItem> tooOldItems = null;
+            List<MetaWebMapperItem> dropItemsWithNoPrimaryMatchForDomain = null;
+            List<MetaWebMapperItem> dropItemsWithPrimaryMatchForDomain = null;
+
+            item = null;
+            Monitor.Enter(itemList);
+            tooOldItems = new List<MetaWebMapperItem>();
+            dropItemsWithNoPrimaryMatchForDomain = new List<MetaWebMapperItem>();
+            dropItemsWithPrimaryMatchForDomain = new List<MetaWebMapperItem>();
+            foreach (MetaWebMapperItem i in itemList)
+            {
+                item = i;
+                if (item.IsTooOldToMap(currTime))
+                {
+                    if (IsNoPrimaryMatchForDomain(item))
+                        dropItemsWithNoPrimaryMatchForDomain.Add(item);
+                    else
+                        dropItemsWithPrimaryMatchForDomain.Add(item);
+                    tooOldItems.Add(item);
+                }
+            }
+            CList<MetaWebMapperItem>.RemoveItemList(itemList, tooOldItems);
+            Monitor.Exit(itemList);
+
+            foreach (MetaWebMapperItem i in dropItemsWithPrimaryMatchForDomain)
+            {
+                item = i;
+                // all file writing operations of a MPW-job must not be queued close in time
+                Thread.Sleep(1000);
+                ForwardItem(item, ForwardReason.TooOld);
+            }
+            foreach (MetaWebMapperItem i in dropItemsWithNoPrimaryMatchForDomain)
+            {
+                item = i;
+                DropItem(item, DropReason.NotMatchingDomain);
+            }
+        }
+
+        private void ForwardTooOldToMapItems(double currTime)
+        {
+            ForwardTooOldToMapItems(m_recordableItemList, currTime);
+            ForwardTooOldToMapItems(m_downloadableItemList, currTime);
+        }
+
+        private void ForwardMappedItems(double currTime)
+        {
+            MetaWebMapperItem recordableItem, downloadableItem;
+            List<MetaWebMapperItem> mappedItems;
+            List<MetaWebMapperItem> dropItems;
+
+            mappedItems = null;
+            dropItems = null;
+            recordableItem = null;
+            downloadableItem = null;
+            Monitor.Enter(m_recordableItemList);
+            mappedItems = new List<MetaWebMapperItem>();
+            dropItems = new List<MetaWebMapperItem>();
+            foreach (MetaWebMapperItem i in m_recordableItemList)
+            {
+                recordableItem = i;
+                downloadableItem = null;
+                if (FindMapping(recordableItem, ref downloadableItem, currTime))
+                {
+                    ForwardMapping(recordableItem, downloadableItem, dropItems);
+                    mappedItems.Add(recordableItem);
+                    m_downloadableItemList.Remove(downloadableItem);
+                }
+            }
+            CList<MetaWebMapperItem>.RemoveItemList(m_recordableItemList, mappedItems);
+            Monitor.Exit(m_recordableItemList);
+
+            foreach (MetaWebMapperItem i in dropItems)
+            {
+                downloadableItem = i;
+                DropItem(downloadableItem, DropReason.MappingLoser);
+            }
+        }
+
+        private void ForwardMapping(MetaWebMapperItem recordableItem, MetaWebMapperItem downloadableItem, List<MetaWebMapperItem> dropItems)
+        {
+            if (downloadableItem.IsEncrypted())
+            {
+                ForwardItem(recordableItem, ForwardReason.Mapped);
+                dropItems.Add(downloadableItem);
+            }
+            else if (downloadableItem.ComesFromUnprotectedDomain())
+            {
+                downloadableItem.UpdateVideoWindowFrom(recordableItem);
+                ForwardItem(downloadableItem, ForwardReason.Mapped);
+                dropItems.Add(recordableItem);
+            }
+            else if (downloadableItem.ComesFromProtectedDomain())
+            {
+                ForwardItem(recordableItem, ForwardReason.Mapped);
+                dropItems.Add(downloadableItem);
+            }
+            else
+            {
+                downloadableItem.UpdateVideoWindowFrom(recordableItem);
+                ForwardItem(downloadableItem, ForwardReason.Mapped);
+                ForwardItem(recordableItem, ForwardReason.Mapped);
+            }
+        }
+
+        private bool IsNoPrimaryMatchForDomain(MetaWebMapperItem item)
+        {
+            return ((item.IsRecordable() && item.ComesFromUnprotectedDomain()) || (item.IsDownloadable() && item.ComesFromProtectedDomain()));
+        }
+    }
+}

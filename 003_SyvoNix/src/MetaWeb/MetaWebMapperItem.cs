@@ -1,0 +1,270 @@
+using System;
+
+namespace MetaWeb
+{
+    internal partial class MappingWindow
+    {
+        public enum Readiness
+        {
+            TooYoung,
+            Ready,
+            TooOld
+        }
+
+        double startTime;
+        double minAge;
+        double maxAge;
+
+        public MappingWindow(double minAge, double maxAge)
+        {
+            revive(minAge, maxAge);
+        }
+
+        public MappingWindow.Readiness checkReadiness(double currTime)
+        {
+            MappingWindow.Readiness res = Readiness.TooYoung;
+            double age = currTime - startTime;
+
+            if (age < minAge)
+            {
+                res = Readiness.TooYoung;
+            }
+            else if (age > maxAge)
+            {
+                res = Readiness.TooOld;
+            }
+            else
+            {
+                res = Readiness.Ready;
+            }
+
+            return res;
+        }
+    }
+
+    internal class MappedItemState
+    {
+        public bool isFinished;
+        public bool isAborted;
+        public bool manualDownloadRequired;
+
+        public uint bytesDownloaded;
+
+        public MappedItemState()
+        {
+            isFinished = false;
+            isAborted = false;
+            manualDownloadRequired = false;
+            bytesDownloaded = 0;
+        }
+    }
+
+    internal partial class MetaWebMapperItem
+    {
+        MetaWebTormeraItem metaWebItem;
+        bool isFollowUp;
+
+        string appTitle;
+        Domain urlDomain;
+        Domain titleDomain;
+
+        bool isMapped;
+        MappingWindow mappingWindow;
+        
+        MappedItemState state;
+
+        public MetaWebMapperItem(MetaWebTormeraItem metaWebItem, bool isFollowUp)
+        {
+            this.metaWebItem = metaWebItem;
+            this.isFollowUp = isFollowUp;
+
+            state = new MappedItemState();
+            isMapped = false;
+
+            Init();
+        }
+
+        public uint GetId()
+        {
+            uint id = (uint)metaWebItem.info.MetaWebId;
+            return id;
+        }
+
+        public MetaWebTormeraItem GetMetaWebItem()
+        {
+            MetaWebTormeraItem item = metaWebItem;
+            return item;
+        }
+
+        public MappedItemState GetMappedItemState()
+        {
+            MappedItemState s = state;
+            return s;
+        }
+
+        public string GetDesc()
+        {
+            string s = String.Format("{0} id={1}", GetTypeAsString(), metaWebItem.info.MetaWebId);
+            return s;
+        }
+
+        public bool IsMapped
+        {
+            get
+            {
+                bool b = isMapped;
+                return b;
+            }
+            set { isMapped = (bool)value; }
+        }
+
+        public void ReviveMappingWindow()
+        {
+            if (IsRecordable())
+            {
+                mappingWindow.revive(300, 20000);
+            }
+            else if (IsEncrypted())
+            {
+                mappingWindow.revive(100, 20000);
+            }
+            else
+            {
+                mappingWindow.revive(1000, 3000);
+            }
+        }
+
+        public bool IsEncrypted()
+        {
+            bool b = metaWebItem.info.IsEncrypted;
+            return b;
+        }
+
+        public bool IsRecordable()
+        {
+            bool b = (bool)(MetaWebCategory.RECORDABLE_AUDIO == this.metaWebItem.Category);
+            return b;
+        }
+
+        public bool IsDownloadable()
+        {
+            bool b = (bool)(IsRecordable() == false);
+            return b;
+        }
+        public bool IsNonMappable()
+        {
+            bool b;
+            if (isFollowUp)
+            {
+                b = true;
+            }
+            else
+            {
+                if (IsRecordable())
+                {
+                    string a = metaWebItem.ProcessName.ToLower();
+                    b = a.Equals("itunes.exe");
+                }
+                else
+                {
+                    b = false;
+                }
+            }
+            return b;
+        }
+
+        public bool IsTooOldToMap(double currTime)
+        {
+            bool b = (bool)(mappingWindow.checkReadiness(currTime) == MappingWindow.Readiness.TooOld);
+            return b;
+        }
+
+        public bool IsReadyToMap(double currTime)
+        {
+            bool b = (bool)(mappingWindow.checkReadiness(currTime) == MappingWindow.Readiness.Ready);
+            return b;
+        }
+        
+        public bool IsCompatibleWith(MetaWebMapperItem anotherItem)
+        {
+            bool b = (bool)(metaWebItem.ProcessId == anotherItem.metaWebItem.ProcessId);
+            return b;
+        }
+
+        public double GetAgeDifference(MetaWebMapperItem anotherItem)
+        {
+            double d;
+
+            double dd = metaWebItem.CreationTime - anotherItem.metaWebItem.CreationTime;
+            d = Math.Abs(dd);
+            
+            return d;
+        }
+
+        public bool ComesFromUnprotectedDomain()
+        {
+            bool b = (bool)(DomainRecognizer.IsUnprotected(urlDomain) || DomainRecognizer.IsUnprotected(titleDomain));
+            return b;
+        }
+
+        public bool ComesFromProtectedDomain()
+        {
+            bool b = (bool)(DomainRecognizer.IsProtected(urlDomain) || DomainRecognizer.IsProtected(titleDomain));
+            return b;
+        }
+
+        public unsafe void UpdateVideoWindowFrom(MetaWebMapperItem anotherItem)
+        {
+            metaWebItem.VideoWindowHandle = anotherItem.metaWebItem.VideoWindowHandle;
+        }
+
+        public void UpdateState_Finished()
+        {
+            state.isFinished = true;
+        }
+
+        public unsafe void UpdateState_Finished(bool isAborted, bool manualDownloadRequired, ATL.InvalidFolderInfo* rrpartsFilePath)
+        {
+            metaWebItem.info.RRPartsFilePath = new string(rrpartsFilePath->AsPCSTR);
+
+            state.isFinished = true;
+            state.isAborted = isAborted;
+            state.manualDownloadRequired = manualDownloadRequired;
+        }
+
+        public void UpdateState_Progress(uint bytesDownloaded)
+        {
+            state.bytesDownloaded = bytesDownloaded;
+        }
+
+        protected string GetTypeAsString()
+        {
+            string s;
+            if (IsRecordable())
+            {
+                s = "recordable";
+            }
+            else
+            {
+                s = "downloadable";
+            }
+            return s;
+        }
+
+        protected void CreateMappingWindow()
+        {
+            if (IsRecordable())
+            {
+                mappingWindow = new MappingWindow(300, 3000);
+            }
+            else if (IsEncrypted())
+            {
+                mappingWindow = new MappingWindow(100, 20000);
+            }
+            else
+            {
+                mappingWindow = new MappingWindow(1000, 3000);
+            }
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Diagnostics;
+using BelsaTra.Utils;
+using Microsoft.Win32;
+
+
+partial class ProfilingHelper : IDisposable
+{
+    private static string LAST_START_KEY_NAME = @"HKEY_CURRENT_USER\Software\BelsaTra\Starter";
+    private static string LAST_START_VALUE_NAME = "LastStartTime";
+
+    private static string STARTUP_COMPLETE_KEY_NAME = @"HKEY_CURRENT_USER\Software\BelsaTra\Starter";
+    private static string STARTUP_COMPLETE_VALUE_NAME = "StartupComplete";
+
+    private DateTime mainEnteredTimeStamp;
+    private unsafe StopWatch* showDialogStopWatch;
+
+    public unsafe ProfilingHelper(DateTime _mainEnteredTimeStamp)
+    {
+        mainEnteredTimeStamp = _mainEnteredTimeStamp;
+        showDialogStopWatch = null;
+    }
+
+    ~ProfilingHelper()
+    {
+        Dispose(false);
+    }
+
+    private void Cleanup()
+    {
+        ReleaseStopWatch();
+    }
+
+    private unsafe void ReleaseStopWatch()
+    {
+        if (showDialogStopWatch != null)
+        {
+            showDialogStopWatch->ResetAll();
+            showDialogStopWatch->Dispose();
+        }
+    }
+
+    public unsafe void FinishProfiling()
+    {
+        try
+        {
+            showDialogStopWatch->StopWatchTime();
+            Miscellaneous.CSection.CSectionSummary();
+            DateTime callEndTimeStamp = DateTime.Now;
+            DateTime realStartTimeStamp = GetRealStartTime();
+
+            TimeSpan startupDuration = callEndTimeStamp - realStartTimeStamp;
+            TimeSpan startupPreShowDialog = mainEnteredTimeStamp - realStartTimeStamp;
+            TimeSpan startupPostShowDialog = callEndTimeStamp - mainEnteredTimeStamp;
+            AppendStartupSummaryToProfile(startupDuration, startupPreShowDialog, startupPostShowDialog);
+            RemoveLastStartFromRegistry();
+        }
+        catch (Exception ex)
+        {
+            Trace.WriteLine(ex);
+        }
+
+        try
+        {
+            WriteModuleList();
+        }
+        catch (Exception ex2)
+        {
+            Trace.WriteLine(ex2);
+        }
+    }
+
+    private DateTime GetRealStartTime()
+    {
+        string realStartTimeString = null;
+
+        realStartTimeString = (string)Microsoft.Win32.Registry.GetValue(LAST_START_KEY_NAME, LAST_START_VALUE_NAME, null);
+        return DateTime.Parse(realStartTimeString);
+    }
+
+    private void RemoveLastStartFromRegistry()
+    {
+        Microsoft.Win32.Registry.SetValue(LAST_START_KEY_NAME, LAST_START_VALUE_NAME, "");
+    }
+
+    protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+    {
+
+        if (disposing)
+        {
+            Cleanup();
+        }
+        else
+        {
+            ReleaseStopWatch();
+        }
+    }
+
+    #region IDisposable Members
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+
+    #endregion
+}

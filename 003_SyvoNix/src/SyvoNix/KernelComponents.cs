@@ -1,0 +1,85 @@
+using ManagedInterfaces;
+using MetaWeb;
+
+using BelsaTra.Utils;
+using PostProcessing;
+
+namespace SyvoNix
+{
+    unsafe class KernelComponents : IAudialsComponent
+    {
+        // This class contains managed components specific to both managed and unmanaged Audials:
+        // instances of audials service providers...
+
+        public unsafe IAudialsManager* audialsManagerInterface;
+        public unsafe IRSLicenseManager* m_pLicenseManager;
+        public unsafe CFingerprintManager* m_pFingerprintManager;
+
+        public unsafe IUsageStatistics* m_pUsageStatistics;
+        public unsafe CAutotagger* m_pAutotagger;
+        public unsafe CDriverOnDemandManager* m_pDriverOnDemandManager;
+        public unsafe SharedPointerHandle* m_pGlobalDownloaderSP;
+        public unsafe IIdGenerator* m_pIdGenerator;
+
+        public ManagedMetaWebWrapper managedMetaWebWrapper;
+        public unsafe CMetaWebWrapper* m_pMetaWebWrapper;
+
+        public unsafe CHookEngine* m_pHookEngine;
+
+        public BelsaTra.ArtistBrowser.ArtistViewControlDataModelImpl miniArtistBrowserDataModel;
+
+        public PostProcessingComponent ppqComponent;
+
+        private MOPComponent.MOPAudialsComponent mopComponent;
+
+        private PluginsManager.PluginsManagerComponent pluginsManagerComponent;
+
+        private EncodingProfiles.EncodingProfilesComponent encodingProfilesComponent;
+
+        private GlobalPlayer.GlobalPlayerComponent gpComponent;
+
+        private FeaturesValidator featuresValidator;
+        private AudialsLogin audialsLogin;
+
+        private unsafe CJobSectionManager* m_pJobSectionManager;
+
+        public void AddKernelComponentsTo(AudialsComponentsList audialsComponentsList)
+        {
+            audialsComponentsList.AddComponent(this);
+
+            audialsComponentsList.AddComponent(Options.OptionsAudialsComponent.Instance());
+            audialsComponentsList.AddComponent(mopComponent);
+            audialsComponentsList.AddComponent(ppqComponent);
+
+            encodingProfilesComponent = EncodingProfiles.EncodingProfilesComponent.Instance();
+            audialsComponentsList.AddComponent(encodingProfilesComponent);
+
+            gpComponent = new GlobalPlayer.GlobalPlayerComponent();
+            audialsComponentsList.AddComponent(gpComponent);
+
+            pluginsManagerComponent = new PluginsManager.PluginsManagerComponent();
+            audialsComponentsList.AddComponent(pluginsManagerComponent);
+        }
+
+        #region IAudialsComponent Members
+
+        public virtual unsafe void getInterfaces(ManagedInterfaces.InterfacesCollector collector)
+        {
+            featuresValidator = new FeaturesValidator((IAudialsFeatures*)m_pLicenseManager);
+            audialsLogin = new AudialsLogin(featuresValidator.OnLoginStateChanged);
+            collector.setMiniArtistBrowserDataModel(miniArtistBrowserDataModel);
+            collector.setPostProcessing(ppqComponent);
+            collector.setManagedMetaWebWrapper(managedMetaWebWrapper);
+            collector.setFeaturesValidator(featuresValidator);
+            collector.setAudialsLogin(audialsLogin);
+        }
+
+        public virtual ManagedInterfaces.IComponentThreadSafeOperations getComponentThreadSafeOperations()
+        {
+            return null;
+        }
+
+        #endregion
+    }
+
+}

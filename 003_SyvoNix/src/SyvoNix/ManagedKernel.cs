@@ -1,0 +1,282 @@
+using System;
+using System.Windows;
+using System.Windows.Threading;
+using System.Threading;
+
+using AudialsGUI;
+using System.ComponentModel;
+using ManagedInterfaces;
+using PluginsManager;
+using PostProcessing;
+using BelsaTra.Options;
+using EncodingProfiles;
+
+using OptionsDlg;
+using OptionsPageNotifications;
+using AudialsComponents;
+
+using fastJSON;
+
+namespace SyvoNix
+{
+    public partial class ManagedKernel :  AutoTag.IAutoTagger, IManagedSyvoNix
+    {
+
+        private unsafe HICON__* hAppIconSmall;
+
+        #region Managed components
+
+        private KernelComponents kernel;
+
+        /// Managed Part
+        private AudialsInterfaces audialsInterfacesImpl;
+        private AllActionsActivityStatesHandler allActionsActivityStatesHandler;
+        private ITabIconStatesProvider tabIconStatesProvider;
+
+        private AudialsActionsMaster audialsActionsMaster;
+
+        // Unmanaged Part Objects
+        private unsafe CAudialsActionsWrapper* m_pAudialsActionsWrapper;
+        private unsafe CAudialsHelp* m_pAudialsHelp;
+        private unsafe CCOMediator* m_pCOMediator;
+        private unsafe CAudialsDiskSpaceChecker* m_pAudialsDiskSpaceChecker;
+        private unsafe CKernelConfigListener* m_pKernelConfigListener;
+        private unsafe CAudialsUrlOpener* m_pAudialsUrlOpener;
+        private unsafe CAudialsLicenseManagerListener* m_pAudialsLicenseManagerListener;
+
+        private AudialsView currentAudialsView;
+
+
+        private unsafe IUpdateDLL* m_pUpdateDLL; // this will point to unmanaged code
+        #endregion
+
+        private unsafe CAudialsWpfWrapper* m_pWpfWrapper;
+
+        private unsafe RSConfig* m_pRSConfig;
+
+        private AudialsComponentsList audialsComponentsList;
+        private TabButtonSelectionModel tabSelectionModel;
+        private ETabButtonsSelection startingTab;
+
+        private MainWnd audialsWpfWindow;
+        private unsafe HWND__* audialsWpfWindowHwnd;
+        bool showUpdateButton;
+        bool isStartedHiddenByICE;
+        bool exitAfterCommandLineProcessing;
+        bool isWindowsStartup;
+        bool askUserBeforeExitApp;
+        bool compatibilityModeDialogDisplayed;
+        private unsafe CSystemWideFlag* m_pAppRunning;
+        private unsafe CRSModule* m_pModuleInfo;
+        private int cmdLineRet;
+        private unsafe InvalidFolderInfo* invalidTempFolder;
+        bool invalidExportFolders;
+        bool bShowUSBDialogs;
+        bool checkForUpdates;
+        bool showSplashScreen;
+        bool audialsIsOperational;
+        bool showResumeSuspendMsg;
+        bool isFullScreenModeOn;
+        bool checkForCompatibilityMode;
+
+        ProfilingHelper m_profilingHelper;
+        uint m_ticksAtStartup;
+
+
+        WpfGuiEventsHandler guiEventsHandler;
+
+        private unsafe CLanguageSupport* m_pLanguageSupport;
+
+        private unsafe CAudialsCmdLineParser* m_pCommandLine;
+        private unsafe CPowerManagement* m_pPowerManager; 
+
+        ManualResetEvent allStartUpTasksCompleted;
+        uint m_ticksAtAfterGuiIsDisplayed;
+
+        // Does not call m_pWpfWrapper
+        private Delegate delegSwitchTabMOP;
+
+        bool bInsideOnMainWnd_Closing;
+
+        public void ReportMainEnteredTimeStamp(DateTime mainEnteredTimeStamp)
+        {
+            m_profilingHelper = new ProfilingHelper(mainEnteredTimeStamp);
+        }           
+
+        public TabButtonSelectionModel GetTabSelectionModel()
+        {
+            return tabSelectionModel;
+        }
+
+        public ITabIconStatesProvider GetTabIconStatesProvider()
+        {
+            return tabIconStatesProvider;
+        }
+
+        #region IManagedSyvoNix Members
+
+        public unsafe void onFoldersListChange()
+        {
+            m_pAudialsDiskSpaceChecker->update();
+        }
+
+        #endregion
+
+        public virtual void GetCoverAsynchronously(string amazonID, AutoTag.CoverResultDelegate deleg)
+        {
+            BackgroundWorker coverDownloader = null;
+                
+            GetCoverHelper backgroundHelper = new GetCoverHelper(amazonID, deleg);
+
+            coverDownloader = new BackgroundWorker();
+            coverDownloader.DoWork += new DoWorkEventHandler(backgroundHelper.DoWorkOnThread);
+            coverDownloader.WorkerSupportsCancellation = true;
+            coverDownloader.WorkerReportsProgress = true;
+            coverDownloader.RunWorkerAsync();
+
+        }
+
+
+        public void StartShowDialogInitProfiling()
+        {
+            m_profilingHelper.StartShowDialogProfiling();
+        }
+
+
+        public IPPQCountersStatus GetPPQCountersDataModel()
+        {
+            IPPQCountersStatus countersDataModel = null;
+
+            countersDataModel = kernel.ppqComponent.getCountersDataModel();
+
+            return countersDataModel;
+        }
+
+
+        public IWpfGuiEventsHandler GetGuiEventsHandler()
+        {
+            return guiEventsHandler;
+        }
+
+        private void OnActiveTabSelectionChanged()
+        {
+            AudialsWnd().OnTabSelectionChanged();
+
+            audialsWpfWindow.Dispatcher.BeginInvoke(DispatcherPriority.Background, delegSwitchTabMOP);
+        }
+
+
+        private unsafe CSkinParsersManager* GetSPManager()
+        {
+            return (CSkinParsersManager*)((byte*)GetAudialsManager() + 12);
+        }
+
+        // Computing DPI for the case when window is maximized to determine if we go full screen
+        private unsafe void VerifyScreenSizeAndDPIForFullScreen(bool* bFullScreen)
+        {
+            double dDPIRatio;
+            double dDPIConsidered = 1280;
+
+            *bFullScreen = false;
+
+            dDPIRatio = System.Windows.SystemParameters.PrimaryScreenWidth / audialsWpfWindow.dpiXRatioMain;
+            if (dDPIRatio <= dDPIConsidered)
+               *bFullScreen = true;
+        }
+
+        private void SwitchTabMOP()
+        {
+            ETabButtonsSelection tabButtonSelection = guiEventsHandler.ActiveTab;            
+
+            IMusicOrganizerBussinessLogic mo = audialsInterfacesImpl.getMusicOrganizerBussinessLogic();
+            if (null != mo)
+            {
+                if ((tabButtonSelection == ETabButtonsSelection.TAB_MO_ACTIONS) ||
+                     (tabButtonSelection == ETabButtonsSelection.TAB_MO_CATALOGUE) ||
+                     (tabButtonSelection == ETabButtonsSelection.TAB_MO_SEARCH)
+                   )
+                {
+                    mo.setTab(tabButtonSelection);
+                }
+                mo.onActiveTabStateChanged(tabButtonSelection, AudialsWnd().GetCurrentFoldingState());
+            }
+        }
+
+        public virtual unsafe void restartAudials()
+        {
+            Utils.ConfigWriteInt(Utils.cszAudialsDontBringUpExistingWindow, true);
+            ExitAudials(true);
+        }
+
+        public virtual void applyNewLanguage()
+        {
+            CopyHelpFiles(currentAudialsView.getViewType());
+        }
+
+        public virtual unsafe AudialsManagerImpl* GetAudialsManager()
+        {
+            return audialsInterfacesImpl.m_pAudialsManagerImpl;
+        }
+
+        public virtual MainWnd AudialsWnd()
+        {
+            return audialsWpfWindow;
+        }
+
+        public virtual void StopAllComponents([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool isWeakStopAll)
+        {
+            EAudialsNotifications whatNotification;
+
+            if (isWeakStopAll)
+                whatNotification = EAudialsNotifications.NONE_RUNNING_ACTION;
+            else
+                whatNotification = EAudialsNotifications.ABORT_RUNNING_ACTION;
+
+            audialsComponentsList.NotifyComponents(whatNotification);
+        }
+
+        public virtual void activateMainWnd()
+        {
+            if (Miscellaneous.theGlobalDisableAutoSelectTab)
+            {
+                if (isWindowsStartup)
+                {
+                    MultipleThreadHelpers.SetWindowPosWrapper(audialsWpfWindow);
+                    audialsWpfWindow.AdjustMainWndHeightBasedOnBottomFolding(true);
+                }
+                Miscellaneous.theGlobalDisableAutoSelectTab = false;
+            }
+
+            audialsWpfWindow.ShowInTaskbar = true;
+            audialsWpfWindow.WindowState = WindowState.Normal;
+        }
+
+        public virtual bool IsFullScreenMode
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return isFullScreenModeOn;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            set
+            {
+                isFullScreenModeOn = value;
+            }
+        }
+
+        public virtual void OnSystemIsSuspending()
+        {
+            showResumeSuspendMsg = allActionsActivityStatesHandler.IsAnyActionRunning();
+
+            StopAllComponents(true);
+        }
+
+        public virtual IAudialsInterfaces GetAudialsInterfaces()
+        {
+            return audialsInterfacesImpl;
+        }
+    }
+
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ManagedInterfaces;
+
+class TormeraComponentsList:IDisposable
+{
+    List<ITormeraComponent> componentsList;
+    Dictionary<int, ICommandLineExecutor> commandLineExecutors;
+    public TormeraComponentsList()
+    {
+        componentsList=new List<ITormeraComponent>();
+        commandLineExecutors = new Dictionary<int, ICommandLineExecutor>();
+    }
+    public bool AddComponent(ITormeraComponent component)
+    {
+        bool bResult = false;
+        if((null==component) || componentsList.Contains(component))
+        {
+            bResult = false;
+        }
+        else
+        {
+            componentsList.Add(component);
+            bResult = true;
+        }
+        return bResult;
+    }
+
+    public void CollectInterfaces(InterfacesCollector collector)
+    {
+        ITormeraComponent currentComponent = null;
+        foreach(ITormeraComponent component in componentsList)
+        {
+            currentComponent=component;
+            currentComponent.getInterfaces(collector);
+        }
+    }
+
+    public List<IComponentThreadSafeOperations> getComponentThreadSafeOperations()
+    {
+        IComponentThreadSafeOperations componentThreadSafeOperations = null;
+        List<IComponentThreadSafeOperations> allComponentsThreadSafeOperations = null;
+        ITormeraComponent currentComponent = null;
+        componentThreadSafeOperations = null;
+
+        allComponentsThreadSafeOperations = new List<IComponentThreadSafeOperations>();
+        foreach (ITormeraComponent component in componentsList)
+        {
+            currentComponent = component;
+            componentThreadSafeOperations = currentComponent.getComponentThreadSafeOperations();
+            if (null != componentThreadSafeOperations)
+            {
+                allComponentsThreadSafeOperations.Add(componentThreadSafeOperations);
+            }
+        }
+        return allComponentsThreadSafeOperations;
+    }
+    protected virtual void Dispose(bool bFromUserCode)
+    {
+    }
+    #region IDisposable Members
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+
+    #endregion
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Text;
+using ManagedInterfaces;
+
+class TormeraLoginAccount : ManagedInterfaces.ITormeraLoginAccount
+{
+    public string username;
+    public string password;
+    public string authenticationHeader;
+    public string baseUrl;
+    public string editAccountUrl;
+    public bool isAnonymous;
+
+    public virtual string Username { get { return username; } }
+    public string getPassword() { return password; }
+    public virtual string AuthenticationHeader { get { return authenticationHeader; } }
+    public virtual string BaseUrl { get { return baseUrl; } }
+    public virtual string EditAccountUrl { get { return editAccountUrl; } }
+
+    private string createAuthHeader(string username, string password)
+    {
+        byte[] plainTextBytes = null;
+        byte[] plainTextBytes2 = null;
+
+        plainTextBytes2 = System.Text.Encoding.Unicode.GetBytes(username + ":" + password);
+
+        plainTextBytes = System.Text.Encoding.Convert(System.Text.Encoding.Unicode, System.Text.Encoding.UTF8, plainTextBytes2);           
+
+        string result = "Authorization: Basic " + System.Convert.ToBase64String(plainTextBytes);
+
+        return result;
+    }
+}

@@ -1,0 +1,33 @@
+using ManagedInterfaces;
+using f;
+
+class TormeraLoginDataModel : ManagedInterfaces.BindableObject, ITormeraLoginDataModel
+{
+    private EnumLoginState loginState;
+    private string loginedUsername;
+
+    public virtual EnumLoginState LoginState
+    {
+        set
+        {
+            if (this.loginState != value)
+            {
+                this.loginState = value;
+                base.Notify("LoginState");
+            }
+        }
+    }
+
+    public virtual string LoginedUsername
+    {
+        get { return this.loginedUsername; }
+        set
+        {
+            if (this.loginedUsername != value)
+            {
+                this.loginedUsername = value;
+                base.Notify("LoginedUsername");
+            }
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Runtime.InteropServices;
+using AudioCutterCore;
+using AudioCutterCoreManaged;
+
+namespace AudioCutterCoreManaged
+{
+    partial class CACTrackAccessorWrapper : IACTrackAccessor, IDisposable
+    {
+        unsafe AudioCutterCore.IACTrackAccessor* m_pTrackAccessor;
+
+        public unsafe CACTrackAccessorWrapper(AudioCutterCore.IACTrackAccessor* pTrackAccessor)
+        {
+            this.m_pTrackAccessor = pTrackAccessor;
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                DestroyInstance();
+                return;
+            }
+            this.FinalizeInstance();
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace AudioCutterCoreManaged
+{
+    public interface IACTrackAccessor
+    {
+        void GetMapings();
+
+    }
+}

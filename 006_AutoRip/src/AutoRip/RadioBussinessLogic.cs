@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AudialsComponents.Favorites;
+using IW.IWWFArchDetection;
+using NLogger;
+using System.Runtime.InteropServices;
+using AudialsComponents.Registration;
+using ManagedInterfaces;
+using AutoRip.properties;
+using AudialsComponents.RestoreList;
+using AudialsComponents;
+using System.Collections.Concurrent;
+using g;
+
+namespace AutoRip
+{
+    partial class RadioBussinessLogic : IRadioBussinessLogic {
+
+        private RadioDataModel radioDataModel;
+        private StationProposalsDataModel stationProposalsDataModel;
+        private unsafe CRipModeUIHelper* m_pRipModeUIHelper;
+        private unsafe CRipperListHelper* ripperListHelper;
+
+        private unsafe FavouriteStationChangedNotifier* favouriteStationChangedNotifier;
+        private List<FavoriteStationInterface> favoriteStations;
+        private FavoriteStationsRepositoryInterface favoritesRepository = null;
+        private FavoriteSynchronizer favoritesSynchronizer;
+        private unsafe CStationLogoHelper* m_logoHelper;
+        private CServerInfoOperationManager serverInfoOperationManager;
+
+        private IRadioItemsGUIListInterface radioItemsGUIListInterface;
+
+        private unsafe List<FavoriteStationInterface> CreateFavoriteStationsFromId(List<int> stationIdList) {
+            List<FavoriteStationInterface> favorites = null; favorites = new List<FavoriteStationInterface>(stationIdList.Count); CServerMap* smap = null;
+            CServerInfo* server = null;
+            int stationId;
+            if (null != DataModel.CurrentFavoriteList) {
+                smap = CServerMap.GetInstance();
+                smap->LockMap(false, 0);
+                foreach (int i in stationIdList) {
+                    stationId = i;
+                    server = smap->GetServerInfoById(stationId, false);
+                    if (null != server) {
+                        favorites.Add(new FavoriteStation(stationId,
+                                                          CStringExtractor.extract_bstr(server->GetServerName()),
+                                                          radioDataModel.CurrentFavoriteList.Name,
+                                                          -1));
+                    }                    
+                }
+                smap->UnlockMap(true);
+            }
+            return favorites;
+        }
+
+        public unsafe CRipModeUIHelper* GetRipModeHelper() { return m_pRipModeUIHelper; }
+        public unsafe CRipperListHelper* GetRipperListHelper() { return ripperListHelper; }
+
+        public CServerInfoOperationManager getServerInfoOperationManager() {
+            return serverInfoOperationManager;
+        }
+
+        public IRadioItemsGUIListInterface GetItemsGUIListInterface() {
+            return radioItemsGUIListInterface;
+        }
+
+        public virtual ManagedInterfaces.IUnmanagedDialogWrapper getRipperDlgWrapper() {
+            return new RipperDlgWrapper();
+        }
+
+        public virtual IRadioDataModel DataModel { get { return radioDataModel; } }
+
+        public virtual IStationProposalsDataModel getStationsProposalDataModel() {
+            return stationProposalsDataModel;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool PlayItem(IRadioItem item) {
+            return playRadioItem(item.ServerID);
+        }
+
+        public virtual void SetItemsGUIListInterface(IRadioItemsGUIListInterface list) {
+            this.radioItemsGUIListInterface = list;
+        }
+
+        public virtual void AddFavoriteStations(List<int> stationIdList) {
+            favoritesRepository.AddOrUpdateFavorites(CreateFavoriteStationsFromId(stationIdList));
+            this.RefreshFavorites();
+        }
+
+        public virtual void RemoveFavoriteStations(List<int> stationIdList) {
+            FavoriteStationInterface fav = null; List<string> removeIds = null;
+            removeIds = new List<string>();
+            foreach (int i in stationIdList) {
+                int stationId = i;
+                foreach (FavoriteStationInterface f in favoriteStations) {
+                    fav = f;
+                    if (fav.StationId == stationId) {
+                        removeIds.Add(fav.Id);
+                        break;
+                    }
+                }
+            }
+            favoritesRepository.RemoveFavorites(removeIds);
+            this.RefreshFavorites();
+        }
+
+        public virtual void MoveFavoriteStation(int index, int newIndex) {
+            List<FavoriteStationInterface> modified = null;
+            int i;
+            modified = new List<FavoriteStationInterface>();
+
+            // Change index of dragged element
+            favoriteStations[index].sortIndex = favoriteStations[newIndex].sortIndex;
+            modified.Add(favoriteStations[index]);
+            
+
+            // Now change all index between them
+            if (index < newIndex) {
+                for (i = (index + 1); i <= newIndex; i++) {
+                    favoriteStations[i].sortIndex--;
+                    modified.Add(favoriteStations[i]);
+                }
+            } else if (index > newIndex) {
+                for (i = newIndex; i < index; i++) {
+                    favoriteStations[i].sortIndex++;
+                    modified.Add(favoriteStations[i]);
+                }
+            }
+
+            // Save
+            favoritesRepository.AddOrUpdateFavorites(modified);
+            this.RefreshFavorites();
+        }
+
+        public virtual void AddFavoriteList(string name) {
+            FavoriteList favlist = null;
+            favlist = new FavoriteList(name);
+            if (DataModel.Favorites.Contains(favlist)) {
+                return;
+            }
+
+            this.favoritesRepository.AddFavoritesList(name);
+            DataModel.Favorites.Add(favlist);
+            this.SelectFavoriteList(name);
+            Program.TrackEvent(Program.SPECIAL, "Session", "CreateFavoriteFolder");
+        }
+
+        public virtual void DeleteFavoriteList(string listName) {
+            IEnumerator<FavoriteListInterface> it = null;
+            FavoriteListInterface newSelection = null;
+            FavoriteList favlistModel = null;
+            favoritesRepository.RemoveFavoriteList(listName);
+            favlistModel = new FavoriteList(listName);
+            if (null != radioDataModel.CurrentFavoriteList &&
+                DataModel.CurrentFavoriteList.Equals(favlistModel)) {
+                // AAO-418 - Deleting the current favorite selects a new favorite list to be selected.
+                it = this.DataModel.Favorites.GetEnumerator();
+                try {
+                    while (it.MoveNext()) {
+                        newSelection = it.Current;
+                        if (!favlistModel.Equals(newSelection)) {
+                            this.SelectFavoriteList(newSelection.Name);
+                            break;
+                        }
+                    }
+                }
+                finally {
+                    if (it != null) {
+                        it.Dispose();
+                    }
+                }
+            }
+            else {
+                this.RefreshFavorites();
+            }
+        }
+
+        public virtual void RenameFavoriteList(string listName, string newName) {
+            FavoriteList newFavList = null;
+            FavoriteList oldFavList = null;
+
+            favoritesRepository.RenameFavoriteList(listName, newName);
+            oldFavList = new FavoriteList(listName);
+            if (null != radioDataModel.CurrentFavoriteList &&
+                oldFavList.Equals(radioDataModel.CurrentFavoriteList)) {
+                // Do not call RefreshFavorites because AAO-1319.
+                // Instead, add the new item to the list,
+                // because the renamed item must go to the end of list.
+                newFavList = new FavoriteList(newName);
+                DataModel.Favorites.Add(newFavList);
+                this.SelectFavoriteList(newName);
+            }
+            else {
+                this.RefreshFavorites();
+            }
+        }
+    }
+}

@@ -1,0 +1,691 @@
+using ManagedInterfaces;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace AutoRip
+{
+	internal class RadioDataModel : BindableObject, IRadioDataModel
+	{
+		public unsafe RadioDataModel()
+		{
+			this.isNormalView = false;
+			this.radioItems = new ObservableCollection<IRadioItem>();
+			this.bsLimits = null;
+			this.rippingButtonState = EnumRippingButtonState.START_RIPPING;
+			this.isRippingButtonEnabled = true;
+			this.openRecordingTimerButtonState = EnumOpenRecordingTimerButtonState.CLOSED;
+			this.isGenreMenuButtonEnabled = true;
+			this.isDeleteFavoritesButtonEnabled = true;
+			this.isAddFavoritesButtonEnabled = true;
+			this.isSocialRadiosChecked = false;
+			this.isSocialRadiosEnabled = false;
+			this.isSocialRadiosVisible = false;
+			this.selectedServersIDs = null;
+			this.searchRadioRipInSearchStations = false;
+			this.isManualRipMenuEnabled = false;
+			this.isManualRipButtonEnabled = false;
+			this.statusCounters = new RadioCountersDataModel();
+			this.audialsFeatures = null;
+			this.isFavoriteButtonVisible = false;
+			this.favorites = new ObservableCollection<FavoriteListInterface>();
+			this.currentFavoriteList = null;
+		}
+
+		public unsafe void UpdateLicenseDependentSettings()
+		{
+			BandwidthAndStationLimits bandwidthAndStationLimits = null;
+			bandwidthAndStationLimits = BandwidthAndStationLimits.CreateNewBandwidthAndStationLimits_IfLicenseChanged(this.audialsFeatures);
+			if (null != bandwidthAndStationLimits)
+			{
+				bool flag = bandwidthAndStationLimits.CompareIndexes(this.bsLimits);
+				this.bsLimits = bandwidthAndStationLimits;
+				base.Notify("LimitValuesDisplayList");
+				base.Notify("LimitTypesDisplayList");
+				if (flag)
+				{
+					base.Notify("LimitTypeIndex");
+					base.Notify("LimitValueIndex");
+				}
+			}
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool IsMinBandwidthOKForStartRipping()
+		{
+			bool result = this.bsLimits.CheckIfMinBitrateIsOkAndDisplayWarning();
+			return result;
+		}
+
+		public List<IRadioItem> SelectedServersIDs
+		{
+			get
+			{
+				List<IRadioItem> result = this.selectedServersIDs;
+				return result;
+			}
+			set
+			{
+				this.selectedServersIDs = value;
+			}
+		}
+
+		public bool SearchRadioRipInSearchStations
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.searchRadioRipInSearchStations;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				this.searchRadioRipInSearchStations = value;
+			}
+		}
+
+		public virtual bool IsNormalView
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isNormalView;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isNormalView != value)
+				{
+					this.isNormalView = value;
+					base.Notify("IsNormalView");
+				}
+			}
+		}
+
+		public virtual ObservableCollection<IRadioItem> RadioItems
+		{
+			get
+			{
+				ObservableCollection<IRadioItem> result = this.radioItems;
+				return result;
+			}
+		}
+
+		public virtual List<string> LimitTypesDisplayList
+		{
+			get
+			{
+				List<string> result = this.bsLimits.getLimitTypesDisplayList();
+				return result;
+			}
+		}
+
+		public virtual int LimitTypeIndex
+		{
+			get
+			{
+				int result = this.bsLimits.getCurrentLimitTypeIndex();
+				return result;
+			}
+		}
+
+		public virtual List<string> LimitValuesDisplayList
+		{
+			get
+			{
+				List<string> result = this.bsLimits.getValuesDisplayList();
+				return result;
+			}
+		}
+
+		public virtual int LimitValueIndex
+		{
+			get
+			{
+				int result = this.bsLimits.getCurrentLimitValueIndex();
+				return result;
+			}
+		}
+
+		public virtual EnumRippingButtonState RippingButtonState
+		{
+			get
+			{
+				EnumRippingButtonState result = this.rippingButtonState;
+				return result;
+			}
+			set
+			{
+				if (this.rippingButtonState != value)
+				{
+					this.rippingButtonState = value;
+					base.Notify("RippingButtonState");
+				}
+			}
+		}
+
+		public virtual bool IsRippingButtonEnabled
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isRippingButtonEnabled;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isRippingButtonEnabled != value)
+				{
+					this.isRippingButtonEnabled = value;
+					base.Notify("IsRippingButtonEnabled");
+				}
+			}
+		}
+
+		public virtual EnumOpenRecordingTimerButtonState OpenRecordingTimerButtonState
+		{
+			set
+			{
+				if (this.openRecordingTimerButtonState != value)
+				{
+					this.openRecordingTimerButtonState = value;
+					base.Notify("OpenRecordingTimerButtonState");
+				}
+			}
+		}
+
+		public virtual string GenreMenuButtonCaption
+		{
+			get
+			{
+				string result = this.genreMenuButtonCaption;
+				return result;
+			}
+			set
+			{
+				if (0 != string.Compare(this.genreMenuButtonCaption, value))
+				{
+					this.genreMenuButtonCaption = value;
+					base.Notify("GenreMenuButtonCaption");
+				}
+			}
+		}
+
+		public virtual bool IsGenreMenuButtonEnabled
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isGenreMenuButtonEnabled;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isGenreMenuButtonEnabled != value)
+				{
+					this.isGenreMenuButtonEnabled = value;
+					base.Notify("IsGenreMenuButtonEnabled");
+				}
+			}
+		}
+
+		public virtual bool IsAddFavoritesButtonEnabled
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isAddFavoritesButtonEnabled;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isAddFavoritesButtonEnabled != value)
+				{
+					this.isAddFavoritesButtonEnabled = value;
+					base.Notify("IsAddFavoritesButtonEnabled");
+				}
+			}
+		}
+
+		public virtual bool IsDeleteFavoritesButtonEnabled
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isDeleteFavoritesButtonEnabled;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isDeleteFavoritesButtonEnabled != value)
+				{
+					this.isDeleteFavoritesButtonEnabled = value;
+					base.Notify("IsDeleteFavoritesButtonEnabled");
+				}
+			}
+		}
+
+		public virtual bool IsSocialRadiosVisible
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isSocialRadiosVisible;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isSocialRadiosVisible != value)
+				{
+					this.isSocialRadiosVisible = value;
+					base.Notify("IsSocialRadiosVisible");
+				}
+			}
+		}
+
+		public virtual bool IsSocialRadiosEnabled
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isSocialRadiosEnabled;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isSocialRadiosEnabled != value)
+				{
+					this.isSocialRadiosEnabled = value;
+					base.Notify("IsSocialRadiosEnabled");
+				}
+			}
+		}
+
+		public virtual bool IsSocialRadiosChecked
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isSocialRadiosChecked;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isSocialRadiosChecked != value)
+				{
+					this.isSocialRadiosChecked = value;
+					base.Notify("IsSocialRadiosChecked");
+				}
+			}
+		}
+
+		public virtual List<ISocialRadioLink> SocialRadioLinks
+		{
+			get
+			{
+				List<ISocialRadioLink> result = this.socialRadioLinks;
+				return result;
+			}
+			set
+			{
+				this.socialRadioLinks = value;
+				base.Notify("SocialRadioLinks");
+				base.Notify("SocialRadioName1");
+				base.Notify("SocialRadioName2");
+				base.Notify("SocialRadioName3");
+				base.Notify("SocialRadioUrl1");
+				base.Notify("SocialRadioUrl2");
+				base.Notify("SocialRadioUrl3");
+			}
+		}
+
+		public virtual string SocialRadioName1
+		{
+			get
+			{
+				string result;
+				if (this.socialRadioLinks != null && this.socialRadioLinks.Count > 0)
+				{
+					result = this.socialRadioLinks[0].Name;
+				}
+				else
+				{
+					result = "";
+				}
+				return result;
+			}
+		}
+
+		public virtual string SocialRadioName2
+		{
+			get
+			{
+				string result;
+				if (this.socialRadioLinks != null && this.socialRadioLinks.Count > 1)
+				{
+					result = this.socialRadioLinks[1].Name;
+				}
+				else
+				{
+					result = "";
+				}
+				return result;
+			}
+		}
+
+		public virtual string SocialRadioName3
+		{
+			get
+			{
+				string result;
+				if (this.socialRadioLinks != null && this.socialRadioLinks.Count > 2)
+				{
+					result = this.socialRadioLinks[2].Name;
+				}
+				else
+				{
+					result = "";
+				}
+				return result;
+			}
+		}
+
+		public virtual string SocialRadioUrl1
+		{
+			get
+			{
+				string result;
+				if (this.socialRadioLinks != null && this.socialRadioLinks.Count > 0)
+				{
+					result = this.socialRadioLinks[0].Url;
+				}
+				else
+				{
+					result = "";
+				}
+				return result;
+			}
+		}
+
+		public virtual string SocialRadioUrl2
+		{
+			get
+			{
+				string result;
+				if (this.socialRadioLinks != null && this.socialRadioLinks.Count > 1)
+				{
+					result = this.socialRadioLinks[1].Url;
+				}
+				else
+				{
+					result = "";
+				}
+				return result;
+			}
+		}
+
+		public virtual string SocialRadioUrl3
+		{
+			get
+			{
+				string result;
+				if (this.socialRadioLinks != null && this.socialRadioLinks.Count > 2)
+				{
+					result = this.socialRadioLinks[2].Url;
+				}
+				else
+				{
+					result = "";
+				}
+				return result;
+			}
+		}
+
+		public virtual bool IsManualRipButtonEnabled
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isManualRipButtonEnabled;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isManualRipButtonEnabled != value)
+				{
+					this.isManualRipButtonEnabled = value;
+					base.Notify("IsManualRipButtonEnabled");
+				}
+			}
+		}
+
+		public virtual EnumManualRipButtonState ManualRipButtonState
+		{
+			set
+			{
+				if (this.manualRipButtonState != value)
+				{
+					this.manualRipButtonState = value;
+					base.Notify("ManualRipButtonState");
+				}
+			}
+		}
+
+		public virtual bool IsManualRipMenuEnabled
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isManualRipMenuEnabled;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isManualRipMenuEnabled != value)
+				{
+					this.isManualRipMenuEnabled = value;
+					base.Notify("IsManualRipMenuEnabled");
+				}
+			}
+		}
+
+		public virtual IRadioCountersDataModel StatusCounters
+		{
+			get
+			{
+				IRadioCountersDataModel result = this.statusCounters;
+				return result;
+			}
+		}
+
+		public virtual bool IsFavoriteButtonVisible
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isFavoriteButtonVisible;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isFavoriteButtonVisible != value)
+				{
+					this.isFavoriteButtonVisible = value;
+					base.Notify("IsFavoriteButtonVisible");
+				}
+			}
+		}
+
+		public virtual ObservableCollection<FavoriteListInterface> Favorites
+		{
+			get
+			{
+				ObservableCollection<FavoriteListInterface> result = this.favorites;
+				return result;
+			}
+		}
+
+		public virtual FavoriteListInterface CurrentFavoriteList
+		{
+			get
+			{
+				FavoriteListInterface result = this.currentFavoriteList;
+				return result;
+			}
+			set
+			{
+				if (value != this.currentFavoriteList && value != null && this.favorites.Count > 0)
+				{
+					int index = this.favorites.IndexOf(value);
+					if (-1 != index)
+					{
+						this.currentFavoriteList = this.favorites[index];
+					}
+					else
+					{
+						this.currentFavoriteList = this.favorites[0];
+					}
+					base.Notify("CurrentFavoriteList");
+					if (this.currentFavoriteList.FavoritesCount > 0)
+					{
+						this.IsNormalView = true;
+					}
+				}
+			}
+		}
+
+		public virtual List<FavoriteListInterface> GetFavoriteLists(Predicate<FavoriteListInterface> filter)
+		{
+			IEnumerator<FavoriteListInterface> enumerator = null;
+			FavoriteListInterface favoriteListInterface = null;
+			List<FavoriteListInterface> list = null;
+			list = new List<FavoriteListInterface>();
+			enumerator = this.Favorites.GetEnumerator();
+			List<FavoriteListInterface> result;
+			try
+			{
+				while (enumerator.MoveNext())
+				{
+					favoriteListInterface = enumerator.Current;
+					if (filter(favoriteListInterface))
+					{
+						list.Add(favoriteListInterface);
+					}
+				}
+			}
+			finally
+			{
+				IDisposable disposable = enumerator as IDisposable;
+				if (disposable != null)
+				{
+					disposable.Dispose();
+				}
+			}
+			result = list;
+			return result;
+		}
+
+		private void UpdateFavouriteButtonVisibility()
+		{
+			IEnumerator<FavoriteListInterface> enumerator = null;
+			bool flag = false;
+			int num = 0;
+			FavoriteListInterface favoriteListInterface = null;
+			num = 0;
+			flag = false;
+			enumerator = this.Favorites.GetEnumerator();
+			try
+			{
+				while (enumerator.MoveNext())
+				{
+					favoriteListInterface = enumerator.Current;
+					if (favoriteListInterface.IsSelectable)
+					{
+						num++;
+						if (favoriteListInterface.FavoritesCount > 3)
+						{
+							flag = true;
+							break;
+						}
+					}
+					if (num > 1)
+					{
+						flag = true;
+						break;
+					}
+				}
+			}
+			finally
+			{
+				IDisposable disposable = enumerator as IDisposable;
+				if (disposable != null)
+				{
+					disposable.Dispose();
+				}
+			}
+			this.IsFavoriteButtonVisible = flag;
+		}
+
+		private bool isNormalView;
+
+		private ObservableCollection<IRadioItem> radioItems;
+
+		private BandwidthAndStationLimits bsLimits;
+
+		private EnumRippingButtonState rippingButtonState;
+
+		private bool isRippingButtonEnabled;
+
+		private EnumOpenRecordingTimerButtonState openRecordingTimerButtonState;
+
+		private string genreMenuButtonCaption;
+
+		private bool isGenreMenuButtonEnabled;
+
+		private bool isAddFavoritesButtonEnabled;
+
+		private bool isDeleteFavoritesButtonEnabled;
+
+		private bool isSocialRadiosVisible;
+
+		private bool isSocialRadiosEnabled;
+
+		private bool isSocialRadiosChecked;
+
+		private List<ISocialRadioLink> socialRadioLinks;
+
+		private List<IRadioItem> selectedServersIDs;
+
+		private bool searchRadioRipInSearchStations;
+
+		private bool isManualRipButtonEnabled;
+
+		private EnumManualRipButtonState manualRipButtonState;
+
+		private bool isManualRipMenuEnabled;
+
+		private RadioCountersDataModel statusCounters;
+
+		private unsafe IAudialsFeatures* audialsFeatures;
+
+		private bool isFavoriteButtonVisible;
+
+		private ObservableCollection<FavoriteListInterface> favorites;
+
+		private FavoriteListInterface currentFavoriteList;
+	}
+}

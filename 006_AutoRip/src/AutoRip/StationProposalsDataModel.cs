@@ -1,0 +1,81 @@
+using ManagedInterfaces;
+using System.Collections.ObjectModel;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace AutoRip
+{
+	internal class StationProposalsDataModel : BindableObject, IStationProposalsDataModel
+	{
+		public StationProposalsDataModel()
+		{
+			this.isArtistSectionVisible = true;
+			this.isLicenseColumnVisible = Module1.IsStationLicenseInfoEnabled();
+		}
+
+		public virtual ObservableCollection<StationProposal> Stations
+		{
+			get
+			{
+				ObservableCollection<StationProposal> result = this.stations;
+				return result;
+			}
+			set
+			{
+				this.stations = value;
+				base.Notify("Stations");
+			}
+		}
+
+		public virtual ObservableCollection<string> Artists
+		{
+			get
+			{
+				ObservableCollection<string> result = this.artists;
+				return result;
+			}
+			set
+			{
+				this.artists = value;
+				base.Notify("Artists");
+			}
+		}
+
+		public virtual bool IsArtistSectionVisible
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isArtistSectionVisible;
+				return result;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this.isArtistSectionVisible != value)
+				{
+					this.isArtistSectionVisible = value;
+					base.Notify("IsArtistSectionVisible");
+				}
+			}
+		}
+
+		public virtual bool IsLicenseColumnVisible
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool result = this.isLicenseColumnVisible;
+				return result;
+			}
+		}
+
+		private ObservableCollection<StationProposal> stations;
+
+		private ObservableCollection<string> artists;
+
+		private bool isArtistSectionVisible;
+
+		private bool isLicenseColumnVisible;
+	}
+}

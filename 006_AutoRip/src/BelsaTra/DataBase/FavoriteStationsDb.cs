@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace BelsaTra.DataBase
+{
+	public partial class FavoriteStationsDb : AutoRip.FavoriteStationsDbInterface, IDisposable
+	{
+		private void DestroyInstance()
+		{
+			this.FinalizeInstance();
+		}
+
+		public static string FilePath
+		{
+			get
+			{
+				string result = FavoriteStationsDb.filePath;
+				return result;
+			}
+			set
+			{
+				FavoriteStationsDb.filePath = value;
+			}
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool IsGood()
+		{
+			FileInfo fileInfo = null;
+			bool result;
+			Exception ex = null;
+			FileStream fileStream = null;
+			fileInfo = new FileInfo(FavoriteStationsDb.FilePath);
+			if (fileInfo.Exists && fileInfo.Length > 0L)
+			{
+				try
+				{
+					fileStream = fileInfo.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+					fileStream.Close();
+					result = true;
+					return result;
+				}
+				catch (Exception ex2)
+				{
+					ex = ex2;
+					Trace.WriteLine(ex);
+				}
+			}
+			result = false;
+			return result;
+		}
+
+		public virtual unsafe void Open()
+		{
+			Module1.Open_CSQLiteDB(this.dbSQLite);
+		}
+
+		public virtual unsafe void Close()
+		{
+			Module1.Close_CSQLiteDB(this.dbSQLite);
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual unsafe bool IsOpen()
+		{
+			byte b;
+			if (0 != this.dbSQLite->dbHandle)
+			{
+				b = 1;
+			}
+			else
+			{
+				b = 0;
+			}
+			bool result = b != 0;
+			return result;
+		}
+
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				this.DestroyInstance();
+			}
+			else
+			{
+				this.FinalizeInstance();
+			}
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		private unsafe CSQLiteDB* dbSQLite;
+
+		private static string filePath;
+	}
+}
