@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 
 namespace BelsaTra.ArtistBrowser
@@ -10,6 +11,36 @@ namespace BelsaTra.ArtistBrowser
         private FuzzyStringComparer fuzzyComparer;
         private Regex regexDoubleQuoted;
         private Regex regexParentheses;
+        private static readonly string[] phrasesToRemove = { "extended mix", "radio edit", "original mix" };
+
+        public unsafe TrackNameNormalizer()
+        {
+            regexDoubleQuoted = new Regex("\"(.+?)\"");
+            regexParentheses = new Regex(@"^(.+?)\s*[\(\[]");
+            fuzzyComparer = new FuzzyStringComparer();
+            trackNameParser = (CTrackNameParser*)Marshal.AllocHGlobal(sizeof(CTrackNameParser));
+        }
+
+        ~TrackNameNormalizer()
+        {
+            Dispose(false);
+        }
+
+        public string Normalize(string title)
+        {
+            string result = ExtractIfQuoted(ExtractIfInSingleQuotes(title));
+            result = RemoveParenthesesAndFollowingDetails(result);
+            return phrasesToRemove.Aggregate(result, RemovePhrase);
+        }
+
+        private unsafe void ReleaseNativeResources()
+        {
+            if (trackNameParser != null)
+            {
+                Marshal.FreeHGlobal((IntPtr)trackNameParser);
+                trackNameParser = null;
+            }
+        }
 
         private void ReleaseResources()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using AudioCutterCore;
 using System.Runtime.InteropServices;
 
@@ -13,8 +14,34 @@ namespace AudioCutterCoreManaged
             this.m_pStreamAccessor = pStreamAccessor;
         }
 
-        public virtual void ReCutTrack(Guid trackID, long begin, long end, long fadeBegin, long fadeEnd)
+        ~CACStreamAccessorWrapper()
         {
+            Dispose(false);
+        }
+
+        public unsafe void GetTrackList(List<IACTrackAccessor> trackList)
+        {
+            foreach (IntPtr pTrackAccessor in m_pStreamAccessor->GetTrackList())
+                trackList.Add(new CACTrackAccessorWrapper((AudioCutterCore.IACTrackAccessor*)pTrackAccessor));
+        }
+
+        public virtual unsafe void ReCutTrack(Guid trackID, long begin, long end, long fadeBegin, long fadeEnd)
+        {
+            m_pStreamAccessor->ReCutTrack(trackID, begin, end, fadeBegin, fadeEnd);
+        }
+
+        private void DestroyInstance()
+        {
+            this.FinalizeInstance();
+        }
+
+        private unsafe void FinalizeInstance()
+        {
+            if (m_pStreamAccessor != null)
+            {
+                CutterStore.Delete(m_pStreamAccessor);
+                m_pStreamAccessor = null;
+            }
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

@@ -14,6 +14,30 @@ namespace AudioCutterCoreManaged
             this.m_pTrackAccessor = pTrackAccessor;
         }
 
+        ~CACTrackAccessorWrapper()
+        {
+            Dispose(false);
+        }
+
+        public unsafe void GetMapings()
+        {
+            m_pTrackAccessor->GetMapings();
+        }
+
+        private void DestroyInstance()
+        {
+            this.FinalizeInstance();
+        }
+
+        private unsafe void FinalizeInstance()
+        {
+            if (m_pTrackAccessor != null)
+            {
+                CutterStore.Delete(m_pTrackAccessor);
+                m_pTrackAccessor = null;
+            }
+        }
+
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             if (disposing)

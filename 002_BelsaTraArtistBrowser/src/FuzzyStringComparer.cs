@@ -1,0 +1,6 @@
+namespace BelsaTra.ArtistBrowser
+{
+    internal class FuzzyStringComparer
+    {
+    }
+}
