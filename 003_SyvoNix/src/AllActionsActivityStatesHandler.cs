@@ -44,6 +44,27 @@ unsafe class AllActionsActivityStatesHandler : BindableObject, IAudialsActionsDa
 
     #endregion
 
+    public void onTabActivityStatusChanged(ETabButtonsSelection tab, ELedState ledState)
+    {
+        lock (tabsWithAnyActions)
+        {
+            if (ELedState.LEDSTATE_OFF == ledState)
+                tabsWithAnyActions.Remove(tab);
+            else
+                tabsWithAnyActions.Add(tab);
+            if (ELedState.LEDSTATE_ON_ACTIVE == ledState)
+                tabsWithRunningActions.Add(tab);
+            else
+                tabsWithRunningActions.Remove(tab);
+
+            isStopAllEnabled = tabsWithAnyActions.Count > 0;
+            isAnyActionRunning = tabsWithRunningActions.Count > 0;
+        }
+        Notify("IsStopAllEnabled");
+        if (m_pIPowerManager != null)
+            m_pIPowerManager->SetActionRunning(isAnyActionRunning);
+    }
+
     public unsafe void setPowerManager(IPowerManager *p)
     {
         m_pIPowerManager = p;

@@ -10,4 +10,23 @@ partial class FeaturesValidator : IFeaturesValidator
     {
         m_pIAudialsFeatures = pIAudialsFeatures;
     }
+
+    private bool isLoggedIn;
+
+    // asks the licence manager; a feature it does not license is refused
+    public virtual unsafe bool isFeatureAllowed(EnumAudialsFeatures feature, bool showLicenseDlg)
+    {
+        bool allowed = m_pIAudialsFeatures != null && m_pIAudialsFeatures->IsFeatureLicensed((int)feature);
+        if (!allowed && showLicenseDlg)
+        {
+            Logger.Instance().WriteLog(LogLevels.WARNING, "Feature " + feature + " needs a licence");
+            BelsaTra.License.BuyNow.BuyNowInterface.RaiseCheckLicense();
+        }
+        return allowed;
+    }
+
+    public void OnLoginStateChanged(bool logined)
+    {
+        isLoggedIn = logined;
+    }
 }

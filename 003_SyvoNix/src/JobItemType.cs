@@ -31,6 +31,7 @@ class JobItemType : ManagedInterfaces.BindableObject, JobLimit.IJobItemType
     
     public virtual JobLimit.eJobType JobType
     {
+        get { return _jobType; }
         set
         {
             if (_jobType != value)

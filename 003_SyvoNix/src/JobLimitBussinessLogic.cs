@@ -78,6 +78,63 @@ public partial class JobLimitBussinessLogic : IJobLimitBussinessLogic
         UpdateJobProgress(bits, eJobType.eDataAmount);
     }
 
+    public eJobType GetRunningJobType()
+    {
+        return (runningJob.JobType == null) ? eJobType.eNoJob : runningJob.JobType.JobType;
+    }
+
+    // starts the limit chosen in the data model
+    public void StartJobLimit()
+    {
+        runningJob.JobType = jobLimitDataModel.CurrentJobTypeItem;
+        runningJob.JobData1 = jobLimitDataModel.CurrentJobDataItem;
+        runningJob.JobData2 = jobLimitDataModel.JobDataMinutesList != null ? jobLimitDataModel.CurrentJobDataMinuteItem : null;
+        m_jobProgress = 0;
+        switch (GetRunningJobType())
+        {
+            case eJobType.eInMinutes:
+                m_progressRange = runningJob.JobData1.ItemValue * 60;
+                break;
+            case eJobType.eAtClock:
+                m_progressRange = CalculateTimer(runningJob.JobData1.ItemValue, runningJob.JobData2.ItemValue);
+                break;
+            default:
+                m_progressRange = runningJob.JobData1.ItemValue;
+                break;
+        }
+        jobCurrentState.IsJobActive = true;
+        UpdateCurrentstate(GetRemainData(), 0);
+    }
+
+    public void StopJobLimit()
+    {
+        runningJob.JobType = null;
+        runningJob.JobData1 = null;
+        runningJob.JobData2 = null;
+        m_jobProgress = 0;
+        m_progressRange = 0;
+        jobCurrentState.IsJobActive = false;
+        UpdateCurrentstate(string.Empty, 0);
+    }
+
+    // what is left of the running job, for its display
+    public string GetRemainData()
+    {
+        int remain = m_progressRange - m_jobProgress;
+        switch (GetRunningJobType())
+        {
+            case eJobType.eTrackCount:
+                return remain + " tracks left";
+            case eJobType.eDataAmount:
+                return remain + " MB left";
+            case eJobType.eInMinutes:
+            case eJobType.eAtClock:
+                return TimeSpan.FromSeconds(remain) + " left";
+            default:
+                return string.Empty;
+        }
+    }
+
     public bool IsJobFinished()
     {
         return (m_jobProgress == m_progressRange) && (GetRunningJobType() != eJobType.eNoJob);

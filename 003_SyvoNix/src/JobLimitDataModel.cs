@@ -31,6 +31,37 @@ class JobLimitDataModel : BindableObject, IJobLimitDataModel, IDisposable
 
     private static string minuteTokens = "0, 5, 10, 15, 20, 25, 30, 35, 40, 45, 50, 55";
 
+    public JobLimitDataModel(IJobLimitConfig config)
+    {
+        jobLimitConfig = config;
+        bIsEnabled = true;
+        jobTrackCountDisplayList = ParseTokens(trackTokens, "{0} tracks", config.JobTrackCount);
+        jobDataAmountDisplayList = ParseTokens(dataTokens, "{0} MB", config.JobData);
+        jobTimeDisplayList = ParseTokens(timeTokens, "{0} minutes", config.JobEndTime);
+        jobHoursList = ParseTokens(hourTokens, "{0:00}", config.JobTimeHour);
+        jobMinutestList = ParseTokens(minuteTokens, "{0:00}", config.JobTimeMinutes);
+
+        jobTypesDisplayList = new List<IJobItemType>();
+        jobTypesDisplayList.Add(new JobItemType("Stop after tracks", eJobType.eTrackCount));
+        jobTypesDisplayList.Add(new JobItemType("Stop after data amount", eJobType.eDataAmount));
+        jobTypesDisplayList.Add(new JobItemType("Stop after minutes", eJobType.eInMinutes));
+        jobTypesDisplayList.Add(new JobItemType("Stop at clock time", eJobType.eAtClock));
+        currentJob = jobTypesDisplayList.Find(t => (int)t.JobType == config.JobType) ?? jobTypesDisplayList[0];
+    }
+
+    // "5, 10, 20" -> items; the configured value (else the first) is the current one
+    private static List<IJobItemData> ParseTokens(string tokens, string textFormat, int currentValue)
+    {
+        List<IJobItemData> items = new List<IJobItemData>();
+        foreach (string token in tokens.Split(','))
+        {
+            int value = int.Parse(token.Trim());
+            items.Add(new JobItemData(String.Format(textFormat, value), value));
+        }
+        (items.Find(i => i.ItemValue == currentValue) ?? items[0]).IsCurrent = true;
+        return items;
+    }
+
     private void OnDispose()
     {
         SaveToCfg();

@@ -37,6 +37,8 @@ partial class ProfilingHelper : IDisposable
         {
             showDialogStopWatch->ResetAll();
             showDialogStopWatch->Dispose();
+            System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)showDialogStopWatch);
+            showDialogStopWatch = null;
         }
     }
 
@@ -68,6 +70,35 @@ partial class ProfilingHelper : IDisposable
         {
             Trace.WriteLine(ex2);
         }
+    }
+
+    // the start-up profile of the program
+    public static string ProfileFilePath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BelsaTra", "StartupProfile.txt");
+
+    public unsafe void StartShowDialogProfiling()
+    {
+        ReleaseStopWatch();
+        showDialogStopWatch = (StopWatch*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(StopWatch));
+        *showDialogStopWatch = StopWatch.StartNew();
+    }
+
+    private void AppendStartupSummaryToProfile(TimeSpan startupDuration, TimeSpan startupPreShowDialog, TimeSpan startupPostShowDialog)
+    {
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(ProfileFilePath));
+        System.IO.File.AppendAllText(ProfileFilePath, string.Format(
+            "Startup at {0}: total {1} ms, before main {2} ms, after main {3} ms{4}",
+            DateTime.Now, (long)startupDuration.TotalMilliseconds, (long)startupPreShowDialog.TotalMilliseconds,
+            (long)startupPostShowDialog.TotalMilliseconds, Environment.NewLine));
+    }
+
+    private void WriteModuleList()
+    {
+        System.Text.StringBuilder modules = new System.Text.StringBuilder("Modules:" + Environment.NewLine);
+        foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+        {
+            modules.AppendLine("  " + assembly.FullName);
+        }
+        System.IO.File.AppendAllText(ProfileFilePath, modules.ToString());
     }
 
     private DateTime GetRealStartTime()

@@ -19,6 +19,7 @@ class TabIconState : BindableObject, ITabIconStates
 
     public virtual ELedState LedState
     {        
+        get { return ledState; }
         set
         {
             if (ledState != value)

@@ -68,6 +68,7 @@ class SynchronisedActionsList
         activeActionsList.Remove(action);
         passiveActionsList.Remove(action);
         Monitor.Exit(this);
+        onActionStatusChanged();
     }
 
     public void onActionStatusChanged()

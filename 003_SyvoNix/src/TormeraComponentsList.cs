@@ -56,6 +56,14 @@ class TormeraComponentsList:IDisposable
         }
         return allComponentsThreadSafeOperations;
     }
+    public void NotifyComponents(EAudialsNotifications notification)
+    {
+        foreach (ITormeraComponent component in componentsList)
+        {
+            component.Notify(notification);
+        }
+    }
+
     protected virtual void Dispose(bool bFromUserCode)
     {
     }

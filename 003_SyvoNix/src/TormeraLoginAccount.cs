@@ -11,6 +11,21 @@ class TormeraLoginAccount : ManagedInterfaces.ITormeraLoginAccount
     public string editAccountUrl;
     public bool isAnonymous;
 
+    public TormeraLoginAccount()
+    {
+        isAnonymous = true;
+    }
+
+    public TormeraLoginAccount(string username, string password, string baseUrl, string editAccountUrl)
+    {
+        this.username = username;
+        this.password = password;
+        this.baseUrl = baseUrl;
+        this.editAccountUrl = editAccountUrl;
+        this.authenticationHeader = createAuthHeader(username, password);
+        this.isAnonymous = false;
+    }
+
     public virtual string Username { get { return username; } }
     public string getPassword() { return password; }
     public virtual string AuthenticationHeader { get { return authenticationHeader; } }

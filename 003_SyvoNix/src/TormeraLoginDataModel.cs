@@ -8,6 +8,7 @@ class TormeraLoginDataModel : ManagedInterfaces.BindableObject, ITormeraLoginDat
 
     public virtual EnumLoginState LoginState
     {
+        get { return this.loginState; }
         set
         {
             if (this.loginState != value)

@@ -13,6 +13,7 @@ class TormeraSettings : ManagedInterfaces.ITormeraSettings
 
     public TormeraSettings()
     {
+        commandLineExecutors = new Dictionary<int, ICommandLineExecutor>();
     }
 
     public virtual unsafe System.IntPtr getUnmanagedInterfacesSetter()

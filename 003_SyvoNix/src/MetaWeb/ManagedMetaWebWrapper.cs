@@ -162,6 +162,36 @@ namespace MetaWeb
             return stateInfo;
         }
 
+        // the items caught in an earlier run: one line an item in cachedItemsFilePath, as flat JSON
+        private void LoadCatchedObjects()
+        {
+            if (string.IsNullOrEmpty(cachedItemsFilePath) || !System.IO.File.Exists(cachedItemsFilePath))
+                return;
+            foreach (string line in System.IO.File.ReadAllLines(cachedItemsFilePath))
+            {
+                if (line.Trim().Length == 0)
+                    continue;
+                f.JSONMapping_FromString fields = new f.JSONMapping_FromString(line);
+                int id = int.Parse(fields.getFieldValue("id"));
+                if (GetMetaWebItem(id) != null)
+                    continue;
+                MetaWebTormeraItem item = new MetaWebTormeraItem(id);
+                item.Category = (MetaWebCategory)Enum.Parse(typeof(MetaWebCategory), fields.getFieldValue("category"));
+                item.info.IsVideo = bool.Parse(fields.getFieldValue("isVideo"));
+                item.mw_FileInfo.fileName = fields.getFieldValue("fileName");
+                item.tormeraItem.ProcessingState = (TormeraItems.ProcessingStateType)Enum.Parse(typeof(TormeraItems.ProcessingStateType), fields.getFieldValue("state"));
+                System.Threading.Monitor.Enter(tormeraItems);
+                tormeraItems[id] = item;
+                allItemsOrderedByCreationTime.Add(item);
+                System.Threading.Monitor.Exit(tormeraItems);
+            }
+        }
+
+        private unsafe bool Opt_GetHideVideoLinks()
+        {
+            return RSConfig.Instance()->GetSection("Options")->GetKey("HideVideoLinks", "0")->GetInt() != 0;
+        }
+
         public virtual unsafe bool GetHideVideoLinks()
         {
             bool b = Opt_GetHideVideoLinks();

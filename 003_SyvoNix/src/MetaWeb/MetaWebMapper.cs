@@ -29,6 +29,68 @@ namespace MetaWeb
         private CMetaWebMapperThread* m_pMetaWebMapperThread;
         private IMetaWebMapperListener* m_pMetaWebMapperListener;
 
+        public MetaWebMapper(IMetaWebMapperListener* pMetaWebMapperListener)
+        {
+            m_recordableItemList = new List<MetaWebMapperItem>();
+            m_downloadableItemList = new List<MetaWebMapperItem>();
+            m_pMetaWebMapperListener = pMetaWebMapperListener;
+            m_pMetaWebMapperThread = CMetaWebMapperThread.Create(() => DoMapping(MappingWindow.Now()));
+        }
+
+        ~MetaWebMapper()
+        {
+            Dispose(false);
+        }
+
+        // the periodic work of the mapper thread
+        public void DoMapping(double currTime)
+        {
+            ForwardNonMappableItems();
+            ForwardMappedItems(currTime);
+            ForwardTooOldToMapItems(currTime);
+        }
+
+        private bool FindMapping(MetaWebMapperItem recordableItem, ref MetaWebMapperItem downloadableItem, double currTime)
+        {
+            downloadableItem = null;
+            if (!recordableItem.IsReadyToMap(currTime))
+                return false;
+            Monitor.Enter(m_downloadableItemList);
+            foreach (MetaWebMapperItem candidate in m_downloadableItemList)
+            {
+                if (candidate.IsReadyToMap(currTime) && candidate.IsCompatibleWith(recordableItem)
+                    && (downloadableItem == null || candidate.GetAgeDifference(recordableItem) < downloadableItem.GetAgeDifference(recordableItem)))
+                {
+                    downloadableItem = candidate;
+                }
+            }
+            Monitor.Exit(m_downloadableItemList);
+            return downloadableItem != null;
+        }
+
+        private void ForwardItem(MetaWebMapperItem item, ForwardReason reason)
+        {
+            item.IsMapped = (reason == ForwardReason.Mapped);
+            BelsaTra.Utils.Logger.Instance().WriteLog(BelsaTra.Utils.LogLevels.DEBUG, "MetaWebMapper forwards " + item.GetDesc() + " (" + reason + ")");
+            m_pMetaWebMapperListener->OnItemForwarded(item.GetId());
+        }
+
+        private void DropItem(MetaWebMapperItem item, DropReason reason)
+        {
+            BelsaTra.Utils.Logger.Instance().WriteLog(BelsaTra.Utils.LogLevels.DEBUG, "MetaWebMapper drops " + item.GetDesc() + " (" + reason + ")");
+            m_pMetaWebMapperListener->OnItemDropped(item.GetId());
+            item.GetMetaWebItem().Dispose();
+        }
+
+        private void ReleaseUnmanaged()
+        {
+            if (m_pMetaWebMapperThread != null)
+            {
+                CMetaWebMapperThread.Destroy(m_pMetaWebMapperThread);
+                m_pMetaWebMapperThread = null;
+            }
+        }
+
         private void OnDispose()
         {
             ReleaseUnmanaged();
@@ -267,6 +329,74 @@ namespace MetaWeb
         private bool IsNoPrimaryMatchForDomain(MetaWebMapperItem item)
         {
             return ((item.IsRecordable() && item.ComesFromUnprotectedDomain()) || (item.IsDownloadable() && item.ComesFromProtectedDomain()));
+        }
+    }
+
+    // list helpers of the mapper: every access holds the list's lock
+    internal static unsafe class CList<T> where T : MetaWebMapperItem
+    {
+        public static void PushBack(List<T> list, T item)
+        {
+            lock (list) list.Add(item);
+        }
+
+        private static T Find(List<T> list, uint id)
+        {
+            return list.Find(item => item.GetId() == id);
+        }
+
+        public static bool RemoveItem(List<T> list, uint id, bool isAborted, bool manualDownloadRequired, InvalidFolderInfo* rrpartsFilePath)
+        {
+            lock (list)
+            {
+                T item = Find(list, id);
+                if (item != null)
+                    item.UpdateState_Finished(isAborted, manualDownloadRequired, rrpartsFilePath);
+                return item != null;
+            }
+        }
+
+        public static bool RemoveItem(List<T> list, uint id)
+        {
+            lock (list)
+            {
+                T item = Find(list, id);
+                if (item != null)
+                    item.UpdateState_Finished();
+                return item != null;
+            }
+        }
+
+        public static bool UpdateDownloadProgress(List<T> list, uint id, uint bytesDownloaded)
+        {
+            lock (list)
+            {
+                T item = Find(list, id);
+                if (item != null)
+                    item.UpdateState_Progress(bytesDownloaded);
+                return item != null;
+            }
+        }
+
+        public static bool UpdateStreamActivity(List<T> list, uint id, bool isActive)
+        {
+            lock (list)
+            {
+                T item = Find(list, id);
+                if (item == null)
+                    return false;
+                item.GetMetaWebItem().VideoHookingStreamActive = isActive;
+                if (isActive)
+                    item.ReviveMappingWindow();
+                return true;
+            }
+        }
+
+        public static void RemoveItemList(List<T> list, List<T> removables)
+        {
+            lock (list)
+                foreach (T item in removables)
+                    list.Remove(item);
         }
     }
 }

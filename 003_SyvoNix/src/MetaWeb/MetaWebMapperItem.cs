@@ -20,6 +20,19 @@ namespace MetaWeb
             revive(minAge, maxAge);
         }
 
+        // milliseconds, the time base of the mapper
+        public static double Now()
+        {
+            return DateTime.Now.Ticks / (double)TimeSpan.TicksPerMillisecond;
+        }
+
+        public void revive(double minAge, double maxAge)
+        {
+            this.startTime = Now();
+            this.minAge = minAge;
+            this.maxAge = maxAge;
+        }
+
         public MappingWindow.Readiness checkReadiness(double currTime)
         {
             MappingWindow.Readiness res = Readiness.TooYoung;
@@ -82,6 +95,14 @@ namespace MetaWeb
             isMapped = false;
 
             Init();
+        }
+
+        private void Init()
+        {
+            appTitle = metaWebItem.info.AppTitle;
+            urlDomain = DomainRecognizer.RecognizeUrl(metaWebItem.info.Url);
+            titleDomain = DomainRecognizer.RecognizeTitle(appTitle);
+            CreateMappingWindow();
         }
 
         public uint GetId()

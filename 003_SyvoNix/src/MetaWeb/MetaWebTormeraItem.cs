@@ -221,6 +221,34 @@ namespace MetaWeb
             mw_FileInfo.tag_year = (int)fileInfo->aTag_Year;
         }
 
+        public void SetDownloadingStatus(IPostProcessingQueue.CJob.eStates state)
+        {
+            stateForPPQ = state;
+        }
+
+        private void UpdateVideoStreamActivity()
+        {
+            lastUpdateTime = DateTime.Now;
+        }
+
+        public void DeleteFiles()
+        {
+            DeleteFile(mw_FileInfo.fileName);
+            DeleteFile(originalFilePath);
+        }
+
+        public void DeleteBackupWavFile()
+        {
+            if (!string.IsNullOrEmpty(mw_FileInfo.fileName))
+                DeleteFile(System.IO.Path.ChangeExtension(mw_FileInfo.fileName, ".wav"));
+        }
+
+        private static void DeleteFile(string path)
+        {
+            if (!string.IsNullOrEmpty(path) && System.IO.File.Exists(path))
+                System.IO.File.Delete(path);
+        }
+
         public IPostProcessingQueue.CJob.eStates GetDownloadingStatus()
         {
             return stateForPPQ;

@@ -35,14 +35,14 @@ namespace SyvoNix
 {
 internal interface IManagedSyvoNix: ISyvoNix
 {
-    unsafe AudialsManagerImpl* GetAudialsManager();
+    unsafe TormeraManagerImpl* GetAudialsManager();
     unsafe int ExecuteCommandLine(CAudialsCmdLineParser* cmdLine, [MarshalAs(UnmanagedType.U1)]bool wasInitiatedByOtherInstance);
     [return: MarshalAs(UnmanagedType.U1)] bool CanExitApp();
     MainWnd   	AudialsWnd();
     [return: MarshalAs(UnmanagedType.U1)]  bool switchToTab(ETabButtonsSelection tabSelection);
     void StopAllComponents([MarshalAs(UnmanagedType.U1)]bool isWeakStopAll);
     void ExitAudials([MarshalAs(UnmanagedType.U1)]bool askUserAboutRunningActivities);
-    void changeActiveView(eAudialsViews newView, [MarshalAs(UnmanagedType.U1)]bool bAllowRestart);
+    void changeActiveView(eTormeraViews newView, [MarshalAs(UnmanagedType.U1)]bool bAllowRestart);
     bool IsFullScreenMode { [return: MarshalAs(UnmanagedType.U1)] get; [param: MarshalAs(UnmanagedType.U1)] set; }
     void OnLicenseWasChanged(ActionsAfterLicenseChange action);
     void ShowUpdateDialog();
@@ -51,6 +51,6 @@ internal interface IManagedSyvoNix: ISyvoNix
     void InvokeHelp(string  section);
     void OnSystemIsSuspending();
     void OnSystemResumingAfterSuspension();
-    IAudialsInterfaces GetAudialsInterfaces();
+    ITormeraInterfaces GetAudialsInterfaces();
 }
 }

@@ -6,7 +6,7 @@ using PostProcessing;
 
 namespace SyvoNix
 {
-    unsafe class KernelComponents : IAudialsComponent
+    unsafe class KernelComponents : ITormeraComponent
     {
         // This class contains managed components specific to both managed and unmanaged Audials:
         // instances of audials service providers...
@@ -39,11 +39,19 @@ namespace SyvoNix
         private GlobalPlayer.GlobalPlayerComponent gpComponent;
 
         private FeaturesValidator featuresValidator;
-        private AudialsLogin audialsLogin;
+        private TormeraLogin audialsLogin;
 
         private unsafe CJobSectionManager* m_pJobSectionManager;
 
-        public void AddKernelComponentsTo(AudialsComponentsList audialsComponentsList)
+        public KernelComponents()
+        {
+            managedMetaWebWrapper = new ManagedMetaWebWrapper();
+            miniArtistBrowserDataModel = new BelsaTra.ArtistBrowser.ArtistViewControlDataModelImpl();
+            ppqComponent = new PostProcessingComponent();
+            mopComponent = new MOPComponent.MOPAudialsComponent();
+        }
+
+        public void AddKernelComponentsTo(TormeraComponentsList audialsComponentsList)
         {
             audialsComponentsList.AddComponent(this);
 
@@ -61,22 +69,34 @@ namespace SyvoNix
             audialsComponentsList.AddComponent(pluginsManagerComponent);
         }
 
-        #region IAudialsComponent Members
+        // registers the kernel's components, hands their interfaces to the hub and runs their init
+        public void StartComponents(TormeraComponentsList componentsList, TormeraInterfaces interfaces)
+        {
+            AddKernelComponentsTo(componentsList);
+            componentsList.CollectInterfaces(interfaces);
+            new AudialsGlobalInitOrUpdateHelper(componentsList.getComponentThreadSafeOperations()).DoWorkOnThread(this, null);
+        }
+
+        #region ITormeraComponent Members
 
         public virtual unsafe void getInterfaces(ManagedInterfaces.InterfacesCollector collector)
         {
             featuresValidator = new FeaturesValidator((IAudialsFeatures*)m_pLicenseManager);
-            audialsLogin = new AudialsLogin(featuresValidator.OnLoginStateChanged);
+            audialsLogin = new TormeraLogin(featuresValidator.OnLoginStateChanged);
             collector.setMiniArtistBrowserDataModel(miniArtistBrowserDataModel);
             collector.setPostProcessing(ppqComponent);
             collector.setManagedMetaWebWrapper(managedMetaWebWrapper);
             collector.setFeaturesValidator(featuresValidator);
-            collector.setAudialsLogin(audialsLogin);
+            collector.setTormeraLogin(audialsLogin);
         }
 
         public virtual ManagedInterfaces.IComponentThreadSafeOperations getComponentThreadSafeOperations()
         {
             return null;
+        }
+
+        public virtual void Notify(EAudialsNotifications notification)
+        {
         }
 
         #endregion

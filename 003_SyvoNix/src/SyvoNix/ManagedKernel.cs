@@ -29,11 +29,11 @@ namespace SyvoNix
         private KernelComponents kernel;
 
         /// Managed Part
-        private AudialsInterfaces audialsInterfacesImpl;
+        private TormeraInterfaces audialsInterfacesImpl;
         private AllActionsActivityStatesHandler allActionsActivityStatesHandler;
         private ITabIconStatesProvider tabIconStatesProvider;
 
-        private AudialsActionsMaster audialsActionsMaster;
+        private TormeraActionsMaster audialsActionsMaster;
 
         // Unmanaged Part Objects
         private unsafe CAudialsActionsWrapper* m_pAudialsActionsWrapper;
@@ -44,7 +44,7 @@ namespace SyvoNix
         private unsafe CAudialsUrlOpener* m_pAudialsUrlOpener;
         private unsafe CAudialsLicenseManagerListener* m_pAudialsLicenseManagerListener;
 
-        private AudialsView currentAudialsView;
+        private TormeraView currentAudialsView;
 
 
         private unsafe IUpdateDLL* m_pUpdateDLL; // this will point to unmanaged code
@@ -54,7 +54,7 @@ namespace SyvoNix
 
         private unsafe RSConfig* m_pRSConfig;
 
-        private AudialsComponentsList audialsComponentsList;
+        private TormeraComponentsList audialsComponentsList;
         private TabButtonSelectionModel tabSelectionModel;
         private ETabButtonsSelection startingTab;
 
@@ -97,6 +97,48 @@ namespace SyvoNix
         private Delegate delegSwitchTabMOP;
 
         bool bInsideOnMainWnd_Closing;
+
+        public unsafe ManagedKernel()
+        {
+            m_ticksAtStartup = (uint)Environment.TickCount;
+            allStartUpTasksCompleted = new ManualResetEvent(false);
+            m_pRSConfig = RSConfig.Instance();
+
+            audialsInterfacesImpl = new TormeraInterfaces();
+            audialsInterfacesImpl.setSyvoNix(this);
+            audialsInterfacesImpl.setAutoTagger(this);
+            audialsInterfacesImpl.m_pZenraZo = new ZenraZo.ZenraZo(new IntPtr(m_pRSConfig));
+
+            allActionsActivityStatesHandler = new AllActionsActivityStatesHandler();
+            tabIconStatesProvider = new TabIconStatesProvider(allActionsActivityStatesHandler);
+            audialsActionsMaster = new TormeraActionsMaster(tabIconStatesProvider);
+            audialsInterfacesImpl.setTormeraActionsMaster(audialsActionsMaster);
+
+            currentAudialsView = new TormeraView();
+            tabSelectionModel = new TabButtonSelectionModel();
+            startingTab = ETabButtonsSelection.TAB_NONE;
+            guiEventsHandler = new WpfGuiEventsHandler(this, false);
+            delegSwitchTabMOP = new OnSwitchTabMOP(SwitchTabMOP);
+            askUserBeforeExitApp = true;
+
+            audialsComponentsList = new TormeraComponentsList();
+            kernel = new KernelComponents();
+            kernel.m_pLicenseManager = IRSLicenseManager.Instance();
+            kernel.StartComponents(audialsComponentsList, audialsInterfacesImpl);
+            audialsIsOperational = true;
+            allStartUpTasksCompleted.Set();
+        }
+
+        // shows the main window and runs the program until it is closed
+        public int Run()
+        {
+            audialsWpfWindow = new MainWnd();
+            audialsWpfWindow.Closing += (sender, e) => e.Cancel = !CanExitApp();
+            audialsWpfWindow.ContentRendered += (sender, e) => m_profilingHelper.FinishProfiling();
+            StartShowDialogInitProfiling();
+            CopyHelpFiles(currentAudialsView.getViewType());
+            return new Application().Run(audialsWpfWindow);
+        }
 
         public void ReportMainEnteredTimeStamp(DateTime mainEnteredTimeStamp)
         {
@@ -213,9 +255,9 @@ namespace SyvoNix
             CopyHelpFiles(currentAudialsView.getViewType());
         }
 
-        public virtual unsafe AudialsManagerImpl* GetAudialsManager()
+        public virtual unsafe TormeraManagerImpl* GetAudialsManager()
         {
-            return audialsInterfacesImpl.m_pAudialsManagerImpl;
+            return audialsInterfacesImpl.m_pTormeraManagerImpl;
         }
 
         public virtual MainWnd AudialsWnd()
@@ -273,7 +315,132 @@ namespace SyvoNix
             StopAllComponents(true);
         }
 
-        public virtual IAudialsInterfaces GetAudialsInterfaces()
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool CanExitApp()
+        {
+            if (askUserBeforeExitApp && allActionsActivityStatesHandler.IsAnyActionRunning())
+            {
+                return MessageBox.Show("Actions are still running. Stop them and exit?", "Tormera", MessageBoxButton.YesNo) == MessageBoxResult.Yes;
+            }
+            return true;
+        }
+
+        public virtual unsafe int ExecuteCommandLine(CAudialsCmdLineParser* cmdLine, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool wasInitiatedByOtherInstance)
+        {
+            m_pCommandLine = cmdLine;
+            cmdLineRet = 0;
+            if (wasInitiatedByOtherInstance && audialsWpfWindow != null)
+            {
+                activateMainWnd();
+            }
+            if (exitAfterCommandLineProcessing)
+            {
+                ExitAudials(false);
+            }
+            return cmdLineRet;
+        }
+
+        public virtual void ExitAudials([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool askUserAboutRunningActivities)
+        {
+            askUserBeforeExitApp = askUserAboutRunningActivities;
+            if (askUserAboutRunningActivities && !CanExitApp())
+            {
+                return;
+            }
+            askUserBeforeExitApp = false;
+            StopAllComponents(false);
+            if (audialsWpfWindow != null)
+            {
+                bInsideOnMainWnd_Closing = true;
+                audialsWpfWindow.Close();
+            }
+        }
+
+        public virtual void InvokeHelp(string section)
+        {
+            string helpFile = System.IO.Path.Combine(HelpFolder(), "help.html");
+            System.Diagnostics.Process.Start(string.IsNullOrEmpty(section) ? helpFile : helpFile + "#" + section);
+        }
+
+        public virtual void OnLicenseWasChanged(ActionsAfterLicenseChange action)
+        {
+            if (action == ActionsAfterLicenseChange.Restart)
+            {
+                restartAudials();
+            }
+        }
+
+        public virtual unsafe void OnLowHDSpaceDetected(ATL.InvalidFolderInfo* strPath, uint uiSpaceLeftMb)
+        {
+            string message = string.Format("Only {0} MB are left on {1}", uiSpaceLeftMb, new string(strPath->AsPCSTR));
+            BelsaTra.Utils.Logger.Instance().WriteLog(BelsaTra.Utils.LogLevels.WARNING, message);
+            MessageBox.Show(message, "Tormera");
+        }
+
+        public virtual void OnSystemResumingAfterSuspension()
+        {
+            if (showResumeSuspendMsg)
+            {
+                showResumeSuspendMsg = false;
+                MessageBox.Show("The running actions were stopped when the computer went to sleep.", "Tormera");
+            }
+        }
+
+        public virtual unsafe void ShowUpdateDialog()
+        {
+            if (m_pUpdateDLL != null)
+            {
+                m_pUpdateDLL->ShowUpdateDialog();
+            }
+        }
+
+        public virtual void changeActiveView(eTormeraViews newView, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bAllowRestart)
+        {
+            if (newView == currentAudialsView.getViewType())
+            {
+                return;
+            }
+            TormeraView_Registry.SaveRegistryViewByUnmanaged((int)newView);
+            TormeraView_Registry.SaveRegistryViewByUnmanagedToJavascript();
+            CopyHelpFiles(newView);
+            if (bAllowRestart)
+            {
+                restartAudials();
+            }
+        }
+
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool switchToTab(ETabButtonsSelection tabSelection)
+        {
+            if (guiEventsHandler.ActiveTab == tabSelection)
+            {
+                return false;
+            }
+            guiEventsHandler.ActiveTab = tabSelection;
+            OnActiveTabSelectionChanged();
+            return true;
+        }
+
+        private static string HelpFolder()
+        {
+            return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help");
+        }
+
+        // the help of the edition: Help\<edition> is copied over Help
+        private void CopyHelpFiles(eTormeraViews view)
+        {
+            string source = System.IO.Path.Combine(HelpFolder(), view.ToString());
+            if (!System.IO.Directory.Exists(source))
+            {
+                return;
+            }
+            foreach (string file in System.IO.Directory.GetFiles(source))
+            {
+                System.IO.File.Copy(file, System.IO.Path.Combine(HelpFolder(), System.IO.Path.GetFileName(file)), true);
+            }
+        }
+
+        public virtual ITormeraInterfaces GetAudialsInterfaces()
         {
             return audialsInterfacesImpl;
         }

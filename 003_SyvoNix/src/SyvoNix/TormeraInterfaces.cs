@@ -197,5 +197,10 @@ namespace SyvoNix
         {
             m_pGlobalPlayer = null;
         }
+
+        public unsafe void InitGlobalPlayer(IntPtr tormeraManager)
+        {
+            m_pGlobalPlayer = IGlobalPlayer.Create((TormeraManagerImpl*)tormeraManager.ToPointer());
+        }
     }
 }

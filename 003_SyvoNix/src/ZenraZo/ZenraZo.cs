@@ -52,6 +52,21 @@ namespace ZenraZo
         private unsafe RSConfigKey *keyMinimumSecondsToReport;
         private unsafe RSConfigKey *keyReportURLSkeleton;
         private unsafe RSConfigKey* keyBaseURL_on_CDN;
+
+        public unsafe MusicTelevisionConfig(RSConfig* pRSConfig)
+        {
+            m_pRSConfig = pRSConfig;
+            m_CountryDictionary = new SortedList<string, string>();
+            secMusicTelevision = m_pRSConfig->GetSection("MusicTelevision");
+            keyLastUpdate = secMusicTelevision->GetKey("LastUpdate", "");
+            keyUpdateDelay = secMusicTelevision->GetKey("UpdateDelay", "");
+            keyUpdateURL = secMusicTelevision->GetKey("UpdateURL", "");
+            keyVersionURL = secMusicTelevision->GetKey("VersionURL", "");
+            keyMyFileVer = secMusicTelevision->GetKey("MyFileVer", "");
+            keyMinimumSecondsToReport = secMusicTelevision->GetKey("MinimumSecondsToReport", "");
+            keyReportURLSkeleton = secMusicTelevision->GetKey("ReportURLSkeleton", "");
+            keyBaseURL_on_CDN = secMusicTelevision->GetKey("BaseURL_on_CDN", "");
+        }
         public virtual string MusicTelevisionUserFolderPath
         {
             get

@@ -13,6 +13,32 @@ namespace BelsaTra.License
     {
         private unsafe global::IBuyNowCallbacks* m_pCallbacks;
 
+        public unsafe BuyNowWrapper(global::IBuyNowCallbacks* pCallbacks)
+        {
+            m_pCallbacks = pCallbacks;
+            BuyNowInterface.CheckLicense += BuyNowInterface_CheckLicense;
+            BuyNowInterface.RegisterLicense += BuyNowInterface_RegisterLicense;
+            BuyNowInterface.ChangeView += BuyNowInterface_ChangeView;
+        }
+
+        private unsafe bool BuyNowInterface_CheckLicense()
+        {
+            return m_pCallbacks != null && m_pCallbacks->CheckLicense();
+        }
+
+        private unsafe bool BuyNowInterface_RegisterLicense(string serial)
+        {
+            return m_pCallbacks != null && m_pCallbacks->RegisterLicense(serial);
+        }
+
+        private unsafe void BuyNowInterface_ChangeView(int view)
+        {
+            if (m_pCallbacks != null)
+            {
+                m_pCallbacks->ChangeView(view);
+            }
+        }
+
         private unsafe void ReleaseCallbacks()
         {
             BuyNowInterface.CheckLicense -= BuyNowInterface_CheckLicense;

@@ -1,0 +1,6 @@
+namespace BelsaTra.ArtistBrowser
+{
+    public interface ArtistViewControlDataModel
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace AutoTag
+{
+    public delegate void CoverResultDelegate(string amazonID, byte[] cover);
+}

@@ -1,0 +1,7 @@
+namespace AutoTag
+{
+    public interface IAutoTagger
+    {
+        void GetCoverAsynchronously(string amazonID, CoverResultDelegate deleg);
+    }
+}

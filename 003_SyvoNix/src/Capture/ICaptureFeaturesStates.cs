@@ -1,0 +1,6 @@
+namespace Capture
+{
+    public interface ICaptureFeaturesStates
+    {
+    }
+}

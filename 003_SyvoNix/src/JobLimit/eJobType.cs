@@ -1,0 +1,11 @@
+namespace JobLimit
+{
+    public enum eJobType
+    {
+        eNoJob,
+        eTrackCount,
+        eDataAmount,
+        eInMinutes,
+        eAtClock
+    }
+}

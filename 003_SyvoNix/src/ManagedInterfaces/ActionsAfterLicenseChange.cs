@@ -1,0 +1,8 @@
+namespace ManagedInterfaces
+{
+    public enum ActionsAfterLicenseChange
+    {
+        None,
+        Restart
+    }
+}

@@ -1,0 +1,7 @@
+namespace ManagedInterfaces
+{
+    public enum ECloseButtonAction
+    {
+        BCA_EXIT_APLICATION
+    }
+}

@@ -1,0 +1,7 @@
+namespace ManagedInterfaces
+{
+    public enum EnumAudialsFeatures
+    {
+        ENCODE_AAC_ALLOWED
+    }
+}

@@ -1,0 +1,8 @@
+namespace ManagedInterfaces
+{
+    public enum EnumLoginState
+    {
+        LOGIN_OFFLINE,
+        logged
+    }
+}

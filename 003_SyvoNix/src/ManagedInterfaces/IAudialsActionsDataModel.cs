@@ -1,0 +1,8 @@
+namespace ManagedInterfaces
+{
+    public interface IAudialsActionsDataModel
+    {
+        bool IsStopAllEnabled { get; }
+        bool IsAnyActionRunning();
+    }
+}

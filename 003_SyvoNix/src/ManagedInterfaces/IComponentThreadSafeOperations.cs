@@ -1,0 +1,7 @@
+namespace ManagedInterfaces
+{
+    public interface IComponentThreadSafeOperations
+    {
+        void InitOrUpdateComponentDataOnMyThread();
+    }
+}

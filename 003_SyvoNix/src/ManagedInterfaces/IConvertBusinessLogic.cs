@@ -1,0 +1,6 @@
+namespace ManagedInterfaces
+{
+    public interface IConvertBusinessLogic
+    {
+    }
+}

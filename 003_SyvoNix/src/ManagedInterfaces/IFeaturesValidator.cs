@@ -1,0 +1,7 @@
+namespace ManagedInterfaces
+{
+    public interface IFeaturesValidator
+    {
+        bool isFeatureAllowed(EnumAudialsFeatures feature, bool showLicenseDlg);
+    }
+}

@@ -1,0 +1,9 @@
+namespace ManagedInterfaces
+{
+    public interface IGroupTabMoDataModel
+    {
+        EGroupTabMoDeviceIcon DeviceIcon { set; }
+        string DeviceName { get; set; }
+        bool ExistDeviceSelOrCofigured { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ManagedInterfaces
+{
+    public interface IMusicOrganizerBussinessLogic
+    {
+        void setTab(ETabButtonsSelection tab);
+        void onActiveTabStateChanged(ETabButtonsSelection tab, bool isFolded);
+    }
+}

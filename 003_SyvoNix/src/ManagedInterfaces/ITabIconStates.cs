@@ -1,0 +1,8 @@
+namespace ManagedInterfaces
+{
+    public interface ITabIconStates
+    {
+        ELedState LedState { get; set; }
+        bool PlayingIconShouldBeVisible { get; set; }
+    }
+}

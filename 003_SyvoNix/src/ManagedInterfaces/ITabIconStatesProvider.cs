@@ -1,0 +1,7 @@
+namespace ManagedInterfaces
+{
+    public interface ITabIconStatesProvider
+    {
+        ITabIconStates getTabIconStates(ETabButtonsSelection tabType);
+    }
+}

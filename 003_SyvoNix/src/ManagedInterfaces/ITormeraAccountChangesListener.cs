@@ -1,0 +1,7 @@
+namespace ManagedInterfaces
+{
+    public interface ITormeraAccountChangesListener
+    {
+        void OnAccountChanged(ITormeraLoginAccount account);
+    }
+}

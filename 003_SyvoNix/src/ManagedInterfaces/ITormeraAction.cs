@@ -1,0 +1,8 @@
+namespace ManagedInterfaces
+{
+    public interface ITormeraAction
+    {
+        void setActionStatus(bool status);
+        void unregisterAction();
+    }
+}

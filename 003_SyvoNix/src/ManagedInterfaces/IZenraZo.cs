@@ -1,0 +1,8 @@
+namespace ManagedInterfaces
+{
+    public interface IZenraZo
+    {
+        IMusicTelevisionConfig getMusicTelevisionConfig();
+        IJobLimitConfig getJobLimitConfig();
+    }
+}

@@ -1,0 +1,7 @@
+namespace MetaWeb
+{
+    public interface IMetaWebItemInfo
+    {
+        bool IsVideo { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MetaWeb
+{
+    public interface IMetaWebTormeraItem
+    {
+        IMetaWebItemInfo MetaWebInfo { get; }
+        TormeraItems.ManagedTormeraItemState TormeraItem { get; }
+    }
+}

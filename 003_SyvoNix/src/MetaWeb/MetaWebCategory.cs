@@ -1,0 +1,7 @@
+public enum MetaWebCategory
+{
+    UNDEFINED,
+    PURE_AUDIO,
+    RECORDABLE_AUDIO,
+    Radio
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace PostProcessing
+{
+    public interface IPPQJob
+    {
+        IntPtr GetUnmanagedJob();
+    }
+}

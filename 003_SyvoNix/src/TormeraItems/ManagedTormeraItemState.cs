@@ -1,0 +1,7 @@
+namespace TormeraItems
+{
+    public class ManagedTormeraItemState
+    {
+        public ProcessingStateType ProcessingState;
+    }
+}

@@ -1,0 +1,12 @@
+namespace TormeraItems
+{
+    public enum ProcessingStateType
+    {
+        UNKNOWN_PROCESSINGTYPE,
+        TOBEPROCESSED_PROCESSINGTYPE,
+        OPENED_PROCESSINGTYPE,
+        NORM_GAIN_CANCELLED_PROCESSINGTYPE,
+        SILENCE_CANCELLED_PROCESSINGTYPE,
+        DONE_PROCESSINGTYPE
+    }
+}

@@ -1,0 +1,6 @@
+namespace Wishlist
+{
+    public class NoWishlistBusinessLogic : WishlistBusinessLogicInterface
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Wishlist
+{
+    public interface WishlistBusinessLogicInterface
+    {
+    }
+}

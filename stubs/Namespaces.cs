@@ -1,0 +1,13 @@
+// Namespaces of parts of the program that are not in this repository (options pages, convert
+// profiles, search, licence activation). The kernel's files name them in using directives only.
+namespace AudialsComponents { }
+namespace BelsaTra.Options { }
+namespace BelsaTra.Convert.Profiles { }
+namespace BelsaTra.fastJSON { }
+namespace BuyNowActivationAndFaultTolerance { }
+namespace OptionsDlg { }
+namespace OptionsPageNotifications { }
+namespace OptionsPages.General { }
+namespace SearchMusic { }
+namespace ExecutionCallback { }
+namespace fastJSON { }

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
+using SyvoNix;
+using Xunit;
+
+namespace Tormera.Tests.Kernel
+{
+    public class KernelServicesTest
+    {
+        const string StarterKey = @"HKEY_CURRENT_USER\Software\BelsaTra\Starter";
+
+        [Fact]
+        public void StartupProfileGetsTheThreeDurations()
+        {
+            TestSettings.Use();
+            DateTime now = DateTime.Now;
+            DateTime start = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond)).AddSeconds(-3);
+            Registry.SetValue(StarterKey, "LastStartTime", start.ToString());
+            var profiling = new ProfilingHelper(start.AddSeconds(1));
+            profiling.StartShowDialogProfiling();
+            profiling.FinishProfiling();
+            profiling.Dispose();
+
+            string profile = File.ReadAllText(ProfilingHelper.ProfileFilePath);
+            Assert.Matches(@"total 3\d\d\d ms, before main 1000 ms, after main 2\d\d\d ms", profile);
+            Assert.Contains("Modules:", profile);
+            Assert.Equal("", Registry.GetValue(StarterKey, "LastStartTime", null));
+        }
+
+        [Theory]
+        [InlineData(eTormeraViews.eTormeraViewLight, eTormeraViews.eTormeraViewNone, eTormeraViews.eTormeraViewLight, true, false)]
+        [InlineData(eTormeraViews.eTormeraViewNone, eTormeraViews.eTormeraViewOne, eTormeraViews.eTormeraViewOne, false, true)]
+        [InlineData(eTormeraViews.eTormeraViewPower, eTormeraViews.eTormeraViewOne, eTormeraViews.eTormeraViewNone, true, true)]
+        [InlineData(eTormeraViews.eTormeraViewPlatinum, eTormeraViews.eTormeraViewPlatinum, eTormeraViews.eTormeraViewPlatinum, true, true)]
+        public void EditionFollowsTheRegistry(eTormeraViews view, eTormeraViews freeView, eTormeraViews expected, bool searchMusic, bool convertFiles)
+        {
+            Registry.SetValue(TormeraView_Registry.KEY_NAME, "View", (int)view, RegistryValueKind.DWord);
+            Registry.SetValue(TormeraView_Registry.KEY_NAME, "FreeView", (int)freeView, RegistryValueKind.DWord);
+            var edition = new TormeraView();
+            Assert.Equal(expected, edition.getViewType());
+            Assert.Equal(searchMusic, edition.hasSearchMusic());
+            Assert.Equal(convertFiles, edition.hasConvertFiles());
+            Assert.Equal(expected == eTormeraViews.eTormeraViewLight, edition.isTormeraLight());
+            Assert.Equal(expected.ToString(), Registry.GetValue(TormeraView_Registry.KEY_NAME, "CurrentViewName", null));
+        }
+
+        [Fact]
+        public void ProxyComesFromTheSettings()
+        {
+            var proxy = new TormeraHttpProxy();
+            var destination = new Uri("http://example.org/page");
+            TestSettings.Set("Proxy", "HttpProxy", "");
+            Assert.Equal(destination, proxy.GetProxy(destination));
+            Assert.True(proxy.IsBypassed(destination));
+
+            TestSettings.Set("Proxy", "HttpProxy", "proxy.example.org:8080");
+            Assert.Equal(new Uri("http://proxy.example.org:8080/"), proxy.GetProxy(destination));
+            Assert.False(proxy.IsBypassed(destination));
+            Assert.True(proxy.IsBypassed(new Uri("http://127.0.0.1/")));
+        }
+    }
+}
