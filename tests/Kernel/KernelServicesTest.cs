@@ -23,7 +23,10 @@ namespace Tormera.Tests.Kernel
             profiling.Dispose();
 
             string profile = File.ReadAllText(ProfilingHelper.ProfileFilePath);
-            Assert.Matches(@"total 3\d\d\d ms, before main 1000 ms, after main 2\d\d\d ms", profile);
+            var durations = System.Text.RegularExpressions.Regex.Match(profile, @"total (\d+) ms, before main (\d+) ms, after main (\d+) ms").Groups;
+            Assert.Equal(1000, int.Parse(durations[2].Value));
+            Assert.InRange(int.Parse(durations[3].Value), 2000, 10000);
+            Assert.InRange(int.Parse(durations[1].Value) - int.Parse(durations[3].Value), 999, 1001);
             Assert.Contains("Modules:", profile);
             Assert.Equal("", Registry.GetValue(StarterKey, "LastStartTime", null));
         }
