@@ -10,4 +10,9 @@ namespace OptionsPageNotifications { }
 namespace OptionsPages.General { }
 namespace SearchMusic { }
 namespace ExecutionCallback { }
-namespace fastJSON { }
+namespace IW.IWWFArchDetection { }
+namespace NLogger { }
+namespace AudialsComponents.Registration { }
+namespace AudialsComponents.RestoreList { }
+namespace AutoRip.properties { }
+namespace boost { }

@@ -219,15 +219,15 @@ internal partial class Module1
     #endregion
 
     #region CRadioRipManager
-    internal static unsafe void RegisterRadioRipActions(CRadioRipManager* manager, IAudialsActionsMaster master)
+    internal static unsafe void RegisterRadioRipActions(CRadioRipManager* manager, ITormeraActionsMaster master)
     {
         if (master != null)
         {
-            IAudialsAction activeAction = master.registerActiveAction(ETabButtonsSelection.Radio, RadioRipActionName);
+            ITormeraAction activeAction = master.registerActiveAction(ETabButtonsSelection.Radio, RadioRipActionName);
             GCHandle activeHandle = GCHandle.FromIntPtr(manager->m_hActiveAction);
             activeHandle.Target = activeAction;
 
-            IAudialsAction passiveAction = master.registerPassiveAction(ETabButtonsSelection.Radio, RadioRipActionName);
+            ITormeraAction passiveAction = master.registerPassiveAction(ETabButtonsSelection.Radio, RadioRipActionName);
             GCHandle passiveHandle = GCHandle.FromIntPtr(manager->m_hPassiveAction);
             passiveHandle.Target = passiveAction;
         }
@@ -285,13 +285,13 @@ internal partial class Module1
         GCHandle activeHandle = GCHandle.FromIntPtr(manager->m_hActiveAction);
         if (activeHandle.Target != null)
         {
-            ((IAudialsAction)activeHandle.Target).setActionStatus(activeEnabled);
+            ((ITormeraAction)activeHandle.Target).setActionStatus(activeEnabled);
         }
 
         GCHandle passiveHandle = GCHandle.FromIntPtr(manager->m_hPassiveAction);
         if (passiveHandle.Target != null)
         {
-            ((IAudialsAction)passiveHandle.Target).setActionStatus(passiveEnabled);
+            ((ITormeraAction)passiveHandle.Target).setActionStatus(passiveEnabled);
         }
     }
     #endregion

@@ -4,5 +4,6 @@ namespace ManagedInterfaces
     {
         void setTab(ETabButtonsSelection tab);
         void onActiveTabStateChanged(ETabButtonsSelection tab, bool isFolded);
+        void onTabFileDblClicked(string fileGuid);
     }
 }

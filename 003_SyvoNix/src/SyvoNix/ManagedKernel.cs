@@ -124,7 +124,9 @@ namespace SyvoNix
             audialsComponentsList = new TormeraComponentsList();
             kernel = new KernelComponents();
             kernel.m_pLicenseManager = IRSLicenseManager.Instance();
+            audialsComponentsList.AddComponent(AutoRip.AutoRipAudialsComponent.Instance());
             kernel.StartComponents(audialsComponentsList, audialsInterfacesImpl);
+            AutoRip.AutoRipAudialsComponent.Instance().InitComponent(audialsInterfacesImpl);
             audialsIsOperational = true;
             allStartUpTasksCompleted.Set();
         }

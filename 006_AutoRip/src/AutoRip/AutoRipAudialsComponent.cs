@@ -3,7 +3,7 @@ using System.Collections.Concurrent;
 
 namespace AutoRip
 {
-    unsafe public class AutoRipAudialsComponent : ManagedInterfaces.IAudialsComponent, ManagedInterfaces.ICommandLineExecutor, ManagedInterfaces.IAudialsAccountChangesListener
+    unsafe public class AutoRipAudialsComponent : ManagedInterfaces.ITormeraComponent, ManagedInterfaces.ICommandLineExecutor, ManagedInterfaces.ITormeraAccountChangesListener
     {
         static AutoRipAudialsComponent theComponent = null;
 
@@ -15,7 +15,7 @@ namespace AutoRip
 
         RadioBussinessLogic bussinessLogic;
         RadioDataModel dataModel;
-        ManagedInterfaces.IAudialsInterfaces audialsInterfacesProvider;
+        ManagedInterfaces.ITormeraInterfaces audialsInterfacesProvider;
 
         public static AutoRipAudialsComponent Instance()
         {
@@ -34,6 +34,41 @@ namespace AutoRip
             ManagedInterfaces.IComponentThreadSafeOperations ret = null;
 
             return ret;
+        }
+
+        public virtual void Notify(ManagedInterfaces.EAudialsNotifications notification)
+        {
+            if (notification == ManagedInterfaces.EAudialsNotifications.ABORT_RUNNING_ACTION)
+            {
+                CRipperThreadManager.GetInstance()->StopAll();
+            }
+        }
+
+        // creates the component's models over the native managers; the kernel calls it once its interfaces are collected
+        public void InitComponent(ManagedInterfaces.ITormeraInterfaces interfaces)
+        {
+            this.audialsInterfacesProvider = interfaces;
+            this.m_pRecordingTimerManager = CRecordingTimerManager.GetInstance();
+            this.recTimersDataModel = new RecTimersDataModel(interfaces, m_pRecordingTimerManager, CRipperThreadManager.GetInstance());
+            this.dataModel = new RadioDataModel();
+            this.dataModel.UpdateLicenseDependentSettings();
+            this.bussinessLogic = new RadioBussinessLogic(dataModel, new BelsaTra.DataBase.FavoriteStationsRepository(new BelsaTra.DataBase.FavoriteStationsDb()), interfaces.getTormeraLogin());
+            if (null != interfaces.getTormeraLogin())
+            {
+                interfaces.getTormeraLogin().RegisterAccountChangesListener(this);
+            }
+        }
+
+        public virtual void OnAccountChanged(ManagedInterfaces.ITormeraLoginAccount account)
+        {
+            try
+            {
+                this.bussinessLogic.SynchronizeFavorites();
+            }
+            catch (System.Net.WebException ex)
+            {
+                BelsaTra.Utils.Logger.Instance().WriteLog(BelsaTra.Utils.LogLevels.WARNING, "Favourites not synchronised: " + ex.Message);
+            }
         }
 
         public IRecTimersDataModel GetRecTimersDataModel() {

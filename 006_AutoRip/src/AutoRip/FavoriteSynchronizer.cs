@@ -11,13 +11,30 @@ namespace AutoRip
 {
 	public partial class FavoriteSynchronizer : AudialsSynchronizerInterface
 	{
-		public unsafe FavoriteSynchronizer(FavoriteStationsRepositoryInterface localRepository, IAudialsLogin audialsLogin)
+		public unsafe FavoriteSynchronizer(FavoriteStationsRepositoryInterface localRepository, ITormeraLogin audialsLogin)
 		{
 			this.localRepository = localRepository;
 			this.audialsLogin = audialsLogin;
 			this.lastSyncTimeStamp = Module1.GetLastSynchTimeStamp(Module1.GetFavoritesSettings());
 			this.cloud = new AudialsCloudComunicator(audialsLogin.getCurrentAccount(), AudialsCloudComunicator.eCollection.COLLECTION_FAVORITES);
 			this.justLoggedOut = false;
+		}
+
+		// one round: remote records are fetched, merged with the local ones (the newer wins) and both sides updated
+		public void Synchronize()
+		{
+			this.UpdateSyncInfoOnUserChange();
+			this.SynchronizeLocalAndRemoteFavorites(new FavoriteToWBOConverter().ConvertBack(this.cloud.GetWBOs()));
+			this.justLoggedOut = false;
+			this.UpdateLastSyncTimeStamp(this.FindLastSynchTimeStamp(this.localRepository.GetFavoritesModifiedSince(this.lastSyncTimeStamp)));
+		}
+
+		private void UploadFavorites(List<FavoriteStationInterface> favorites)
+		{
+			if (favorites.Count > 0)
+			{
+				this.cloud.UpdateWBO(new FavoriteToWBOConverter().Convert(favorites));
+			}
 		}
 
 		private void UpdateSyncInfoOnUserChange()
@@ -152,7 +169,7 @@ namespace AutoRip
 
 		private FavoriteStationsRepositoryInterface localRepository;
 
-		private IAudialsLogin audialsLogin;
+		private ITormeraLogin audialsLogin;
 
 		private double lastSyncTimeStamp;
 

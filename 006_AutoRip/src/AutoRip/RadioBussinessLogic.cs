@@ -53,6 +53,57 @@ namespace AutoRip
             return favorites;
         }
 
+        public RadioBussinessLogic(RadioDataModel dataModel, FavoriteStationsRepositoryInterface repository, ITormeraLogin login) {
+            radioDataModel = dataModel;
+            stationProposalsDataModel = new StationProposalsDataModel();
+            favoritesRepository = repository;
+            favoriteStations = new List<FavoriteStationInterface>();
+            serverInfoOperationManager = new CServerInfoOperationManager(dataModel);
+            if (null != login) {
+                favoritesSynchronizer = new FavoriteSynchronizer(repository, login);
+            }
+            RefreshFavorites();
+        }
+
+        private unsafe bool playRadioItem(int serverId) {
+            if (null == CServerMap.GetInstance()->GetServerInfoById(serverId, false)) {
+                return false;
+            }
+            return CRipperThreadManager.GetInstance()->Play(serverId);
+        }
+
+        // reloads the lists from the repository and the stations of the current list
+        private void RefreshFavorites() {
+            FavoriteListInterface current = radioDataModel.CurrentFavoriteList;
+            DataModel.Favorites.Clear();
+            foreach (FavoriteListInterface list in favoritesRepository.GetFavoriteLists(false)) {
+                DataModel.Favorites.Add(list);
+            }
+            if (DataModel.Favorites.Count > 0) {
+                radioDataModel.CurrentFavoriteList = current ?? DataModel.Favorites[0];
+            }
+            favoriteStations = favoritesRepository.GetFavoritesModifiedSince(double.MinValue)
+                .Where(f => !f.IsMarkedToDelete && null != radioDataModel.CurrentFavoriteList && f.ListName == radioDataModel.CurrentFavoriteList.Name)
+                .OrderBy(f => f.sortIndex)
+                .ToList();
+        }
+
+        private void SelectFavoriteList(string name) {
+            radioDataModel.CurrentFavoriteList = new FavoriteList(name);
+            RefreshFavorites();
+        }
+
+        public List<FavoriteStationInterface> FavoriteStations {
+            get { return favoriteStations; }
+        }
+
+        public void SynchronizeFavorites() {
+            if (null != favoritesSynchronizer) {
+                favoritesSynchronizer.Synchronize();
+                RefreshFavorites();
+            }
+        }
+
         public unsafe CRipModeUIHelper* GetRipModeHelper() { return m_pRipModeUIHelper; }
         public unsafe CRipperListHelper* GetRipperListHelper() { return ripperListHelper; }
 

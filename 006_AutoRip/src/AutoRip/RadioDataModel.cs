@@ -28,7 +28,7 @@ namespace AutoRip
 			this.isManualRipMenuEnabled = false;
 			this.isManualRipButtonEnabled = false;
 			this.statusCounters = new RadioCountersDataModel();
-			this.audialsFeatures = null;
+			this.audialsFeatures = (IAudialsFeatures*)IRSLicenseManager.Instance();
 			this.isFavoriteButtonVisible = false;
 			this.favorites = new ObservableCollection<FavoriteListInterface>();
 			this.currentFavoriteList = null;
@@ -40,7 +40,7 @@ namespace AutoRip
 			bandwidthAndStationLimits = BandwidthAndStationLimits.CreateNewBandwidthAndStationLimits_IfLicenseChanged(this.audialsFeatures);
 			if (null != bandwidthAndStationLimits)
 			{
-				bool flag = bandwidthAndStationLimits.CompareIndexes(this.bsLimits);
+				bool flag = null == this.bsLimits || bandwidthAndStationLimits.CompareIndexes(this.bsLimits);
 				this.bsLimits = bandwidthAndStationLimits;
 				base.Notify("LimitValuesDisplayList");
 				base.Notify("LimitTypesDisplayList");
@@ -131,6 +131,15 @@ namespace AutoRip
 				int result = this.bsLimits.getCurrentLimitTypeIndex();
 				return result;
 			}
+			set
+			{
+				if (this.bsLimits.setCurrentLimitTypeIndex(value))
+				{
+					base.Notify("LimitValuesDisplayList");
+					base.Notify("LimitValueIndex");
+				}
+				base.Notify("LimitTypeIndex");
+			}
 		}
 
 		public virtual List<string> LimitValuesDisplayList
@@ -148,6 +157,11 @@ namespace AutoRip
 			{
 				int result = this.bsLimits.getCurrentLimitValueIndex();
 				return result;
+			}
+			set
+			{
+				this.bsLimits.setCurrentLimitValueIndex(value);
+				base.Notify("LimitValueIndex");
 			}
 		}
 

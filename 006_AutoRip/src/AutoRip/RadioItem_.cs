@@ -48,6 +48,42 @@ namespace AutoRip
 			set { isRadioRipTrack = value; }
 		}
 
+		public unsafe RadioItem(global::CRippingListItem* item)
+		{
+			rippingListItem = item;
+			serverID = item->serverId;
+			songHistoryList = new List<string>();
+			firstTimeAskingForLogo = true;
+		}
+
+		public List<string> SongHistory
+		{
+			get { return songHistoryList; }
+		}
+
+		public static string LogosFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BelsaTra", "StationLogos");
+
+		// the station's logo file, looked for once
+		private ImageSource InitBitmapLogo()
+		{
+			string logoFile = Path.Combine(LogosFolder, serverID + ".png");
+			if (!firstTimeAskingForLogo || !File.Exists(logoFile))
+			{
+				return null;
+			}
+			firstTimeAskingForLogo = false;
+			return new BitmapImage(new Uri(logoFile));
+		}
+
+		public unsafe void UpdateBitrate()
+		{
+			CServerInfo* server = CServerMap.GetInstance()->GetServerInfoById(serverID, true);
+			if (server != null)
+			{
+				RippBitrate = server->bitrate + " kbps";
+			}
+		}
+
 		public unsafe global::CRippingListItem* GetRippingListItem()
 		{
 			return rippingListItem;

@@ -20,7 +20,7 @@ namespace AutoRip
         protected IMusicOrganizerBussinessLogic musicOrganizerBussinessLogic;
         protected IFeaturesValidator featuresValidator;
 
-        public unsafe RecTimersDataModel(IAudialsInterfaces audialsInterfaces, CRecordingTimerManager* pManager, CRipperThreadManager* pRipperManagerInstance)
+        public unsafe RecTimersDataModel(ITormeraInterfaces audialsInterfaces, CRecordingTimerManager* pManager, CRipperThreadManager* pRipperManagerInstance)
         {
             this.musicOrganizerBussinessLogic = audialsInterfaces.getMusicOrganizerBussinessLogic();
             this.featuresValidator = audialsInterfaces.getFeaturesValidator();

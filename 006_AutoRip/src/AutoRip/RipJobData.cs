@@ -7,6 +7,10 @@ namespace AutoRip
     partial class RipJobData : BindableObject, IRecordingTimer {
 
         public unsafe CRecordingTimer* m_pUnmanagedOwner;
+        private string comment;
+        private string serverName;
+        private DateTime startDate;
+        private DateTime endDate;
 
         public unsafe RipJobData() {
             m_pUnmanagedOwner = null;
@@ -30,30 +34,41 @@ namespace AutoRip
 
         public virtual string Comment
         {
-            set
-            {
-            }
+            get { return comment; }
+            set { comment = value; }
         }
 
         public virtual string ServerName
         {
-            set
-            {
-            }
+            get { return serverName; }
+            set { serverName = value; }
         }
 
         public virtual DateTime StartDate
         {
-            set
-            {
-            }
+            get { return startDate; }
+            set { startDate = value; }
         }
 
         public virtual DateTime EndDate
         {
-            set
+            get { return endDate; }
+            set { endDate = value; }
+        }
+
+        public virtual unsafe bool IsScheduled
+        {
+            get { return m_pUnmanagedOwner != null && m_pUnmanagedOwner->state == 0; }
+        }
+
+        // the icon of a timer's state: 0 scheduled, 1 recording, 2 stopping, 3 done, 4 failed
+        private static unsafe int RecStatusToIconIndex(CRecordingTimer* timer)
+        {
+            if (timer->state == 3 && timer->stopCode != 0)
             {
+                return 4;
             }
+            return timer->state;
         }
 
         public virtual unsafe int StatusID

@@ -36,6 +36,18 @@ namespace AutoRip
             }
         }
 
+        public virtual unsafe string ServerName
+        {
+            get
+            {
+                if (((IntPtr) m_pUnmanagedServerInfo != IntPtr.Zero))
+                {
+                    return CStringExtractor.extract_bstr(m_pUnmanagedServerInfo->GetServerName());
+                }
+                return "";
+            }
+        }
+
         public override string ToString() {
             return this.ServerName;
         }

@@ -8,6 +8,39 @@ namespace BelsaTra.DataBase
 {
 	public partial class FavoriteStationsDb : AutoRip.FavoriteStationsDbInterface, IDisposable
 	{
+		public static string DefaultFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BelsaTra", "Favorites.db");
+
+		public unsafe FavoriteStationsDb()
+		{
+			if (null == FavoriteStationsDb.FilePath)
+			{
+				FavoriteStationsDb.FilePath = DefaultFilePath;
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FavoriteStationsDb.FilePath)));
+			this.dbSQLite = (CSQLiteDB*)Marshal.AllocHGlobal(sizeof(CSQLiteDB));
+			this.dbSQLite->dbHandle = 0;
+		}
+
+		~FavoriteStationsDb()
+		{
+			this.Dispose(false);
+		}
+
+		internal unsafe Mono.Data.Sqlite.SqliteConnection Connection
+		{
+			get { return Module1.sqliteConnections[this.dbSQLite->dbHandle]; }
+		}
+
+		private unsafe void FinalizeInstance()
+		{
+			if (null != this.dbSQLite)
+			{
+				Module1.Close_CSQLiteDB(this.dbSQLite);
+				Marshal.FreeHGlobal((IntPtr)this.dbSQLite);
+				this.dbSQLite = null;
+			}
+		}
+
 		private void DestroyInstance()
 		{
 			this.FinalizeInstance();

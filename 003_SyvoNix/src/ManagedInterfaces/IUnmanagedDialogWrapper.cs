@@ -1,0 +1,7 @@
+namespace ManagedInterfaces
+{
+    public interface IUnmanagedDialogWrapper
+    {
+        bool ShowDialog();
+    }
+}

@@ -1,0 +1,7 @@
+namespace AudialsComponents.AudialsSync
+{
+    public interface AudialsSynchronizerInterface
+    {
+        void Synchronize();
+    }
+}

@@ -1,0 +1,9 @@
+namespace AutoRip
+{
+    public enum EnumOpenRecordingTimerButtonState
+    {
+        Normal,
+        Active,
+        CLOSED = Normal
+    }
+}

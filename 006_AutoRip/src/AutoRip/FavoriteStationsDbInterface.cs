@@ -1,0 +1,9 @@
+namespace AutoRip
+{
+    public interface FavoriteStationsDbInterface
+    {
+        void Open();
+        void Close();
+        bool IsOpen();
+    }
+}

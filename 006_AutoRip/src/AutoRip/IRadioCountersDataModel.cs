@@ -1,0 +1,8 @@
+namespace AutoRip
+{
+    public interface IRadioCountersDataModel
+    {
+        int StationsCount { get; }
+        void setStationsCount(int count);
+    }
+}

@@ -1,0 +1,7 @@
+namespace AutoRip
+{
+    public interface IRadioItemsGUIListInterface
+    {
+        void SelectItem(int index);
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.ObjectModel;
+
+namespace AutoRip
+{
+    public interface IRipJobManager
+    {
+        bool DeleteRecordingTimers(ObservableCollection<IRecordingTimer> delList);
+        void SaveRecordingList();
+    }
+}

@@ -1,0 +1,8 @@
+namespace AutoRip
+{
+    public interface IServerInfo
+    {
+        string ServerType { get; }
+        string ServerName { get; }
+    }
+}

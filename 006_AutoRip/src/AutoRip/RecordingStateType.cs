@@ -1,0 +1,9 @@
+namespace AutoRip
+{
+    public enum RecordingStateType
+    {
+        NotRecording,
+        Recording,
+        Stopping
+    }
+}
