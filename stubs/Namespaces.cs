@@ -2,7 +2,6 @@
 // profiles, search, licence activation). The kernel's files name them in using directives only.
 namespace AudialsComponents { }
 namespace BelsaTra.Options { }
-namespace BelsaTra.Convert.Profiles { }
 namespace BelsaTra.fastJSON { }
 namespace BuyNowActivationAndFaultTolerance { }
 namespace OptionsDlg { }

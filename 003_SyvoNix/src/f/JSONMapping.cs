@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using ExecutionCallback;
-using BelsaTra.Convert.Profiles;
 using BelsaTra.fastJSON;
 
 namespace f

@@ -67,7 +67,7 @@ namespace BelsaTra.DataBase
                 if (sortIndex < 0)
                 {
                     using (SqliteCommand command = Command("SELECT COALESCE(MAX(sort_index) + 1, 0) FROM favorites WHERE list_name = @p0", new object[] { favorite.ListName }))
-                        sortIndex = System.Convert.ToInt32(command.ExecuteScalar());
+                        sortIndex = Convert.ToInt32(command.ExecuteScalar());
                 }
                 FavoriteStation station = favorite as FavoriteStation;
                 Execute("INSERT OR REPLACE INTO favorites (id, station_id, uber_id, name, list_name, sort_index, modified) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",

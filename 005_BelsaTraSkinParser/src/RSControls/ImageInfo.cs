@@ -1,0 +1,8 @@
+namespace BelsaTra.RSControls
+{
+    public class ImageInfo
+    {
+        public bool animated;
+        public byte[] data;
+    }
+}
