@@ -25,7 +25,7 @@ namespace AmazonPurchase
 {
     #region Amazon Plugin 
 
-    public class AmazonPlugin
+    public class AmazonPlugin : ManagedInterfaces.IAmazonPurchase
 	{
 
 		#region Class variables
@@ -79,6 +79,10 @@ namespace AmazonPurchase
 		/// Background STA thread whose only job is to run the hidden form's message loop.
 		/// </summary>
 		Thread			amazonThread;
+		/// <summary>
+		/// Set once the browser thread has created formAmazon; the constructor waits for it.
+		/// </summary>
+		ManualResetEvent	formCreated = new ManualResetEvent(false);
 
 		/// <summary>
 		/// Watches the helper's download folder for AMZ*.tmp files. It is only enabled between
@@ -216,6 +220,7 @@ namespace AmazonPurchase
             formAmazon.buyProgress    += new OnBuy(OnBuyProgress);
 			formAmazon.installProgress+= new OnInstall(OnInstallProgress);
 			formAmazon.loginProgress  +=new OnLogin(OnLoginProgress);
+			formCreated.Set();
 
             // ApplicationContext keeps the message loop alive while the form is hidden. The loop
             // ends when Application.Exit is called from ShutDown.
@@ -250,6 +255,7 @@ namespace AmazonPurchase
             // The thread starts here and the constructor carries on without waiting for the form
             // to be created.
             amazonThread.Start();
+            formCreated.WaitOne();
 
 			watcher									= new System.IO.FileSystemWatcher();
 
@@ -269,6 +275,7 @@ namespace AmazonPurchase
             watcher.EnableRaisingEvents				= false;
             watcher.Changed						   += new FileSystemEventHandler(OnFileChanged);
             watcher.Renamed						   += new RenamedEventHandler(OnFileRenamed);
+            watcher.Deleted						   += new FileSystemEventHandler(OnFileDeleted);
             watcher.Error						   += new ErrorEventHandler(OnWatcherError);
 
             // Transport mode makes the binding use HTTPS.
@@ -278,7 +285,7 @@ namespace AmazonPurchase
             httpbind.MaxReceivedMessageSize		= 2147483647;
 
             clientAmazon						= new ECommerce.AWSECommerceServicePortTypeClient(httpbind,
-                                                 new EndpointAddress(ECommerceServer));
+                                                 new EndpointAddress(ECommerceServerAddress()));
 
             // The behaviour is built from the same key pair as the requests, and every message
             // sent through this channel factory passes through it.
@@ -289,6 +296,15 @@ namespace AmazonPurchase
 			// issues the next page itself.
 			clientAmazon.ItemSearchCompleted		+= new EventHandler<AmazonPurchase.ECommerce.ItemSearchCompletedEventArgs>(OnItemSearchCompleted);
 
+		}
+
+		/// <summary>
+		/// The catalogue service named in the program's settings (Amazon/ECommerceServer), by
+		/// default the store's own.
+		/// </summary>
+		private static unsafe string ECommerceServerAddress()
+		{
+			return RSConfig.Instance()->GetSection("Amazon")->GetKey("ECommerceServer", ECommerceServer)->GetString();
 		}
 
 		#endregion csInit
@@ -448,9 +464,9 @@ namespace AmazonPurchase
 		/// </summary>
 		void OnItemSearchCompleted(object sender, AmazonPurchase.ECommerce.ItemSearchCompletedEventArgs e)
 		{
-            // A missing result or an empty item list is reported as an error, with the counters as
+            // A failed call, a missing result or an empty item list is reported as an error, with the counters as
             // they stand, and paging stops.
-            if (e == null || e.Result == null || e.Result.Items ==null || e.Result.Items.Length <= 0 || e.Result.Items[0].Item == null) {
+            if (e == null || e.Error != null || e.Result == null || e.Result.Items ==null || e.Result.Items.Length <= 0 || e.Result.Items[0].Item == null) {
                 if (searchStateEvent != null) {
 
                     SearchStatusEventArgs searchStatusEvent = new SearchStatusEventArgs();
@@ -1359,6 +1375,27 @@ namespace AmazonPurchase
 			}
 		}	
 		#endregion OnFileRenamed
+		#region OnFileDeleted
+
+		/// <summary>
+		/// Some watchers (Mono's) report the helper's rename of the followed AMZ*.tmp to a name
+		/// outside the filter as a deletion. The .mp3 that replaced it is then the newest one in
+		/// its folder, and the deletion is handled as that rename.
+		/// </summary>
+		private void OnFileDeleted(object sender, System.IO.FileSystemEventArgs e)
+		{
+			if (localDownloadFile != e.FullPath)
+				return;
+			string strDir = Path.GetDirectoryName(e.FullPath);
+			string strNewest = null;
+			foreach (string strMp3 in Directory.GetFiles(strDir, "*.mp3"))
+				if (strNewest == null || File.GetLastWriteTimeUtc(strMp3) > File.GetLastWriteTimeUtc(strNewest))
+					strNewest = strMp3;
+			if (strNewest != null)
+				OnFileRenamed(sender, new RenamedEventArgs(WatcherChangeTypes.Renamed, strDir, Path.GetFileName(strNewest), Path.GetFileName(e.FullPath)));
+		}
+
+		#endregion OnFileDeleted
 		#region OnFileChanged
 		/// <summary>
 		/// Reports how far a temp file has grown. The first changed file after a reset becomes the

@@ -124,6 +124,7 @@ namespace SyvoNix
             audialsComponentsList = new TormeraComponentsList();
             kernel = new KernelComponents();
             kernel.m_pLicenseManager = IRSLicenseManager.Instance();
+            audialsInterfacesImpl.setAmazonPurchase(new AmazonPurchase.AmazonPlugin());
             audialsComponentsList.AddComponent(AutoRip.AutoRipAudialsComponent.Instance());
             kernel.StartComponents(audialsComponentsList, audialsInterfacesImpl);
             AutoRip.AutoRipAudialsComponent.Instance().InitComponent(audialsInterfacesImpl);

@@ -1,4 +1,4 @@
-namespace Capture
+namespace MetaWeb.Capture
 {
     public interface ICaptureFeaturesStates
     {

@@ -1,0 +1,4 @@
+namespace AmazonPurchase
+{
+    public delegate void OnAMDInstall(object sender, InstallEventArgs e);
+}

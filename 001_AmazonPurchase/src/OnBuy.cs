@@ -1,0 +1,4 @@
+namespace AmazonPurchase
+{
+    public delegate void OnBuy(object sender, BuyProgressEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace AmazonPurchase
+{
+    public delegate void OnBuyProgress(object sender, BuyProgressEventArgs e);
+}

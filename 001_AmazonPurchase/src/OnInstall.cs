@@ -1,0 +1,4 @@
+namespace AmazonPurchase
+{
+    public delegate void OnInstall(object sender, InstallEventArgs e);
+}

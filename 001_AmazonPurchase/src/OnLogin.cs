@@ -1,0 +1,4 @@
+namespace AmazonPurchase
+{
+    public delegate void OnLogin(object sender, LoginEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace AmazonPurchase
+{
+    public delegate void OnSearchResult(object sender, SearchResultEventArgs e);
+}

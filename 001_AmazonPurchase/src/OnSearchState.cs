@@ -1,0 +1,4 @@
+namespace AmazonPurchase
+{
+    public delegate void OnSearchState(object sender, SearchStatusEventArgs e);
+}
