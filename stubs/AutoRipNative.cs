@@ -28,7 +28,9 @@ public struct CSHServerInfo
         eTypeEncodedOGG,
         eTypeAAC,
         eTypeWMA,
-        eTypeMPEG1
+        eTypeMPEG1,
+        FMPSFileServer,
+        FMPSMMSServer
     }
 }
 
@@ -116,6 +118,17 @@ public enum eServerStopCode
 
 public struct IRecTimerNotifier
 {
+    public enum eNotifyMessage
+    {
+        ERecordJobManager_PrePingServer,
+        ERecordJobManager_StartJob,
+        ERecordJobManager_FinishJob,
+        ERecordJobManager_Rec_StopJob,
+        ERecordJobManager_Rec_PauseJob,
+        ERecordJobManager_Rec_UnPauseJob,
+        ERecordJobManager_Rec_RestartJob
+    }
+
     public enum eNotifyCode
     {
         KNotifyCodeOK,
@@ -124,15 +137,31 @@ public struct IRecTimerNotifier
     }
 }
 
-// One recording timer: state 0 scheduled, 1 running, 2 stopping, 3 done; stopCode 0 when it ended well.
+// One recording timer, laid out as the native code reads it: start and end dates at +24 and +36,
+// state at +52 (0 scheduled, 1 running, 2 stopping, 3 done), stop code at +64 (0 when it ended well).
+[StructLayout(LayoutKind.Explicit, Size = 80)]
 public struct CRecordingTimer
 {
-    public int id;
-    public int serverId;
-    public int state;
-    public int stopCode;
-    public double start;
-    public double end;
+    public enum eRipJobStopCode
+    {
+        None = 0,
+        Finished = 1,
+        Stopped = 2,
+        Failed = 3,
+        ServerError = 4,
+        NoSpace = 5,
+        Cancelled = 6,
+        TimeOut = 7,
+        Unknown = 8
+    }
+
+    [FieldOffset(0)] public int id;
+    [FieldOffset(4)] public int serverId;
+    [FieldOffset(8)] public unsafe GcHandleHolder* RecJob;
+    [FieldOffset(24)] public double start;
+    [FieldOffset(36)] public double end;
+    [FieldOffset(52)] public int state;
+    [FieldOffset(64)] public int stopCode;
 }
 
 public unsafe struct CRecordingTimerManager
@@ -255,22 +284,32 @@ public struct CSQLiteDB
     public int dbHandle;
 }
 
-public struct COleDateTime
+namespace ATL
 {
-    public double m_dt;
-    public int m_status;
+    public struct COleDateTime
+    {
+        public enum DateTimeStatus
+        {
+            valid,
+            invalid,
+            @null
+        }
+
+        public double m_dt;
+        public DateTimeStatus m_status;
+    }
+
+    public struct COleDateTimeSpan
+    {
+        public double m_span;
+        public COleDateTime.DateTimeStatus m_status;
+    }
 }
 
-public struct COleDateTimeSpan
-{
-    public double m_span;
-    public int m_status;
-}
-
-public struct CRecTimerListener { public int unused; }
+public unsafe struct CRecTimerListener { public void* SharedContext; }
 public struct ICOMediator { public int unused; }
 public struct CRipModeUIHelper { public int unused; }
-public struct CRipperListHelper { public int unused; }
-public struct FavouriteStationChangedNotifier { public int unused; }
+public unsafe struct CRipperListHelper { public CSkinPopupMenu m_Menu; public CManualRipMenu* m_pMenuManualRip; public CRipPage* m_pParentWnd; public int m_pRadioBusinessLogic; public int m_pRadioDataModel; public int m_radioItems_; }
+public struct FavouriteStationChangedNotifier { public bool m_bNotificationsEnabled; }
 public struct CStationLogoHelper { public int unused; }
 public struct CRippingListItem { public int serverId; }

@@ -46,6 +46,8 @@ public struct CAudialsDiskSpaceChecker
 
 public struct IPostProcessingQueue
 {
+    public struct CItemData { }
+
     public struct CJob
     {
         public enum eStates

@@ -516,7 +516,7 @@ internal unsafe partial class Module1
 				if (items != null) items.Dispose();
 			}
 		}
-		result_ = index;
+		result_ = (radioItem != null && radioItem.ServerID == id) ? index : -1;
 		return result_;
 	}
 	internal static int GetCollectionCount(CRipperListHelper* c)

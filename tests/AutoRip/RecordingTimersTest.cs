@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
+using ATL;
 using AutoRip;
 using Xunit;
 

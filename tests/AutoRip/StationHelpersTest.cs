@@ -6,6 +6,12 @@ namespace Tormera.Tests.AutoRip
 {
     public unsafe class StationHelpersTest
     {
+        class Station : IRadioItem
+        {
+            public int ServerID { get; set; }
+            public bool IsFavoredStation { get; set; }
+        }
+
         [Fact]
         public void StationListRipsAreStopped()
         {
@@ -15,6 +21,13 @@ namespace Tormera.Tests.AutoRip
             int stopped = CRipperThreadManager.GetInstance()->stoppedRips;
             logic.getServerInfoOperationManager().StopServerListRip(&list, eServerStopCode.eStopByUser);
             Assert.Equal(stopped + 3, CRipperThreadManager.GetInstance()->stoppedRips);
+
+            CServerMap.GetInstance()->AddServer(601, "Rock FM", CSHServerInfo.StreamType.eTypeMPEG3, 128);
+            Assert.True(logic.PlayItem(new Station { ServerID = 601 }));
+            Assert.Equal(601, CRipperThreadManager.GetInstance()->playingServerId);
+            logic.getServerInfoOperationManager().StopServerPlay(-1);
+            Assert.Equal(0, CRipperThreadManager.GetInstance()->playingServerId);
+            Assert.False(logic.PlayItem(new Station { ServerID = 699 }));
 
         }
 
