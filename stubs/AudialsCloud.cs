@@ -8,9 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using ManagedInterfaces;
 using Newtonsoft.Json;
 
@@ -78,61 +76,33 @@ namespace AudialsComponents.AudialsSync
         }
     }
 
-    public class CloudServer : IDisposable
+    public class CloudServer : LoopbackHttpServer
     {
-        readonly HttpListener listener = new HttpListener();
         readonly Dictionary<string, Dictionary<string, WeaveBasicObject>> collections = new Dictionary<string, Dictionary<string, WeaveBasicObject>>();
 
-        public string ServerUrl { get; private set; }
-
-        public CloudServer()
+        public string ServerUrl
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            ServerUrl = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(ServerUrl);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            get { return BaseUrl; }
         }
 
-        void Serve()
+        protected override void Answer(HttpListenerContext context)
         {
-            while (listener.IsListening)
+            string key = context.Request.Url.AbsolutePath;
+            Dictionary<string, WeaveBasicObject> records;
+            lock (collections)
             {
-                HttpListenerContext context;
-                try
+                if (!collections.TryGetValue(key, out records))
+                    collections[key] = records = new Dictionary<string, WeaveBasicObject>();
+                if (context.Request.HttpMethod == "POST")
                 {
-                    context = listener.GetContext();
+                    string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    foreach (WeaveBasicObject wbo in JsonConvert.DeserializeObject<List<WeaveBasicObject>>(body))
+                        records[wbo.id] = wbo;
                 }
-                catch (Exception)
-                {
-                    return;
-                }
-                string key = context.Request.Url.AbsolutePath;
-                Dictionary<string, WeaveBasicObject> records;
-                lock (collections)
-                {
-                    if (!collections.TryGetValue(key, out records))
-                        collections[key] = records = new Dictionary<string, WeaveBasicObject>();
-                    if (context.Request.HttpMethod == "POST")
-                    {
-                        string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                        foreach (WeaveBasicObject wbo in JsonConvert.DeserializeObject<List<WeaveBasicObject>>(body))
-                            records[wbo.id] = wbo;
-                    }
-                    byte[] answer = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(records.Values.ToList()));
-                    context.Response.ContentType = "application/json";
-                    context.Response.OutputStream.Write(answer, 0, answer.Length);
-                }
-                context.Response.Close();
+                byte[] answer = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(records.Values.ToList()));
+                context.Response.ContentType = "application/json";
+                context.Response.OutputStream.Write(answer, 0, answer.Length);
             }
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
         }
     }
 }

@@ -15,13 +15,6 @@ namespace AudioCutterCore
         internal static string WorkingDir;
         internal static readonly Dictionary<Guid, List<IACTrackAccessor>> Streams = new Dictionary<Guid, List<IACTrackAccessor>>();
 
-        internal static unsafe T* New<T>(T value) where T : unmanaged
-        {
-            T* p = (T*)Marshal.AllocHGlobal(sizeof(T));
-            *p = value;
-            return p;
-        }
-
         internal static unsafe void Delete(void* p)
         {
             Marshal.FreeHGlobal((IntPtr)p);
@@ -57,7 +50,7 @@ namespace AudioCutterCore
         {
             if (!CutterStore.Streams.ContainsKey(streamID))
                 return null;
-            return CutterStore.New(new IACStreamAccessor { streamID = streamID });
+            return NativeHeap.New(new IACStreamAccessor { streamID = streamID });
         }
 
         public unsafe IACStreamAccessor* OpenStreamByTrackID(Guid trackID)
@@ -75,7 +68,7 @@ namespace AudioCutterCore
 
         public unsafe List<IntPtr> GetTrackList()
         {
-            return CutterStore.Streams[streamID].Select(t => (IntPtr)CutterStore.New(t)).ToList();
+            return CutterStore.Streams[streamID].Select(t => (IntPtr)NativeHeap.New(t)).ToList();
         }
 
         public void ReCutTrack(Guid trackID, long begin, long end, long fadeBegin, long fadeEnd)
@@ -109,7 +102,7 @@ internal partial class Module1
     internal static unsafe AudioCutterCore.IAudioCutterCore* aqc()
     {
         if (audioCutterCore == null)
-            audioCutterCore = AudioCutterCore.CutterStore.New(new AudioCutterCore.IAudioCutterCore());
+            audioCutterCore = NativeHeap.New(new AudioCutterCore.IAudioCutterCore());
         return audioCutterCore;
     }
 }

@@ -9,16 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 
-internal static class NativeHeap
-{
-    internal static unsafe T* New<T>(T value) where T : unmanaged
-    {
-        T* p = (T*)Marshal.AllocHGlobal(sizeof(T));
-        *p = value;
-        return p;
-    }
-}
-
 public struct CSHServerInfo
 {
     public enum StreamType

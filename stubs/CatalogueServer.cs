@@ -87,8 +87,8 @@ public class CatalogueServer : IDisposable
                         Write(ssl, "HTTP/1.1 100 Continue\r\n\r\n");
                 }
                 byte[] body = new byte[length];
-                for (int read = 0; read < length; )
-                    read += ssl.Read(body, read, length - read);
+                for (int read = 0, n = 1; read < length && n > 0; read += n)
+                    n = ssl.Read(body, read, length - read);
                 int status;
                 string answer = Respond(XDocument.Parse(Encoding.UTF8.GetString(body)), out status);
                 byte[] content = Encoding.UTF8.GetBytes(answer);

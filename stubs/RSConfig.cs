@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.InteropServices;
 
 internal static class RSConfigFiles
 {
@@ -21,13 +20,6 @@ internal static class RSConfigFiles
             index = Names.Count - 1;
         }
         return index;
-    }
-
-    internal static unsafe T* New<T>(T value) where T : unmanaged
-    {
-        T* p = (T*)Marshal.AllocHGlobal(sizeof(T));
-        *p = value;
-        return p;
     }
 
     internal static void Save(int config)
@@ -77,14 +69,14 @@ public struct RSConfig
         }
         RSConfigFiles.Paths.Add(path);
         RSConfigFiles.Contents.Add(contents);
-        return RSConfigFiles.New(new RSConfig { config = RSConfigFiles.Paths.Count - 1 });
+        return NativeHeap.New(new RSConfig { config = RSConfigFiles.Paths.Count - 1 });
     }
 
     public unsafe RSConfigSection* GetSection(string name)
     {
         if (!RSConfigFiles.Contents[config].ContainsKey(name))
             RSConfigFiles.Contents[config][name] = new SortedDictionary<string, string>();
-        return RSConfigFiles.New(new RSConfigSection { config = config, name = RSConfigFiles.Name(name) });
+        return NativeHeap.New(new RSConfigSection { config = config, name = RSConfigFiles.Name(name) });
     }
 }
 
@@ -98,7 +90,7 @@ public struct RSConfigSection
         var section = RSConfigFiles.Contents[config][RSConfigFiles.Names[name]];
         if (!section.ContainsKey(keyName))
             section[keyName] = defaultValue;
-        return RSConfigFiles.New(new RSConfigKey { config = config, section = name, name = RSConfigFiles.Name(keyName) });
+        return NativeHeap.New(new RSConfigKey { config = config, section = name, name = RSConfigFiles.Name(keyName) });
     }
 }
 

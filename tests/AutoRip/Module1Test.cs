@@ -9,12 +9,6 @@ namespace Tormera.Tests.AutoRip
 {
     public unsafe class Module1Test
     {
-        class Station : IRadioItem
-        {
-            public int ServerID { get; set; }
-            public bool IsFavoredStation { get; set; }
-        }
-
         [Theory]
         [InlineData(9, 2)]
         [InlineData(11, 1)]

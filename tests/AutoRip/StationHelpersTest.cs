@@ -6,12 +6,6 @@ namespace Tormera.Tests.AutoRip
 {
     public unsafe class StationHelpersTest
     {
-        class Station : IRadioItem
-        {
-            public int ServerID { get; set; }
-            public bool IsFavoredStation { get; set; }
-        }
-
         [Fact]
         public void StationListRipsAreStopped()
         {
