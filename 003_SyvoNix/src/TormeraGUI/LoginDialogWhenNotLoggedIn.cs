@@ -15,7 +15,14 @@ namespace TormeraGUI
             Title = caption;
             SizeToContent = SizeToContent.WidthAndHeight;
             var ok = new Button { Content = caption, IsDefault = true };
-            ok.Click += (s, e) => DialogResult = login.isValidUsername(username.Text);
+            ok.Click += (s, e) =>
+            {
+                if (login.isValidUsername(username.Text))
+                {
+                    ((TormeraLogin)login).LogIn(username.Text, password.Password);
+                    DialogResult = true;
+                }
+            };
             var panel = new StackPanel();
             panel.Children.Add(username);
             panel.Children.Add(password);
