@@ -220,10 +220,12 @@ namespace AmazonPurchase
             formAmazon.buyProgress    += new OnBuy(OnBuyProgress);
 			formAmazon.installProgress+= new OnInstall(OnInstallProgress);
 			formAmazon.loginProgress  +=new OnLogin(OnLoginProgress);
+			// The window is created here, on this thread, so that calls can be marshalled to it.
+			IntPtr formWindow = formAmazon.Handle;
 			formCreated.Set();
 
             // ApplicationContext keeps the message loop alive while the form is hidden. The loop
-            // ends when Application.Exit is called from ShutDown.
+            // ends when ShutDown exits this thread's loop.
             ApplicationContext appCtx = new ApplicationContext(formAmazon);
             appCtx.MainForm.Visible = false;
             Application.Run(appCtx);
@@ -312,10 +314,11 @@ namespace AmazonPurchase
 
         public void ShutDown()
         {
-            // The flag is set before Application.Exit so the form can see it while its message
-            // loop is being shut down.
+            // The flag is set before the loop ends so the form can see it while its message loop
+            // is being shut down. Only the browser thread's own loop ends (Application.Exit would
+            // end every message loop of the host too).
             formAmazon.ShuttingDown = true;
-            Application.Exit(); 
+            formAmazon.BeginInvoke(new MethodInvoker(Application.ExitThread));
         }
 
 		#endregion ShutDown
@@ -835,7 +838,8 @@ namespace AmazonPurchase
                 watcher.Path						= strDest;						 
 				watcher.EnableRaisingEvents			= true;
 
-				formAmazon.BuyTrack(strTrackURL,strDownloadFile,strFullAMZPath);
+				// the browser is driven on its own thread
+				formAmazon.Invoke(new MethodInvoker(() => formAmazon.BuyTrack(strTrackURL,strDownloadFile,strFullAMZPath)));
 			}
 			else
 			{
@@ -850,7 +854,7 @@ namespace AmazonPurchase
 				Trace.TraceInformation("BuyTrack   : {0}",strTrackURL);
 				Trace.TraceInformation("Save mp3 to: {0}",strDownloadFile);
 
-				formAmazon.BuyTrack(strTrackURL , strDownloadFile ,strFullAMZPath);
+				formAmazon.Invoke(new MethodInvoker(() => formAmazon.BuyTrack(strTrackURL , strDownloadFile ,strFullAMZPath)));
 			}
 		}
 
