@@ -6,8 +6,8 @@
  * up to page 10, until the count is reached or SearchStop is called. BuyTrack looks up the item,
  * works out how many tracks to expect, rewrites the download helper's settings, points the watcher
  * at the helper's music folder and passes the URL to the form. The watcher handlers then report
- * progress through buyProgressEvent until downloadsPending reaches zero. Members that touch
- * formAmazon rely on the browser thread having already created it.
+ * progress through buyProgressEvent until downloadsPending reaches zero. The constructor waits
+ * until the browser thread has created formAmazon, so members can use it at once.
  */
 using System;
 using System.IO;
@@ -71,8 +71,8 @@ namespace AmazonPurchase
 		bool	stopSearch		 = false;
 
 		/// <summary>
-		/// Created inside BrowserThreadFunc, so it stays null until the browser thread has run that
-		/// far.
+		/// Created inside BrowserThreadFunc; the constructor returns only once it and its window
+		/// exist.
 		/// </summary>
 		AmazonForm		formAmazon;			
 		/// <summary>
@@ -254,8 +254,8 @@ namespace AmazonPurchase
             // Windows Forms and the browser control it hosts need a single-threaded apartment, so
             // this must be set before Start.
             amazonThread.SetApartmentState(System.Threading.ApartmentState.STA);
-            // The thread starts here and the constructor carries on without waiting for the form
-            // to be created.
+            // The thread starts here, and the constructor waits until the form and its window
+            // exist.
             amazonThread.Start();
             formCreated.WaitOne();
 
