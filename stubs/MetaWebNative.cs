@@ -1,37 +1,10 @@
-// Stand-ins for the native capture side of the captured-media registry: the item data that the
-// native capture engine hands over (MetaWebItemInfo), the thread that ticks the mapper
-// (CMetaWebMapperThread, here a timer) and the native listener that receives the items the mapper
+// Stand-ins for the native capture side of the captured-media registry: the thread that ticks the
+// mapper (CMetaWebMapperThread, here a timer) and the native listener that receives the items the mapper
 // forwards or drops (IMetaWebMapperListener, here a log of "forward:<id>" and "drop:<id>").
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading;
-
-namespace MetaWeb
-{
-    public class MetaWebItemInfo : IMetaWebItemInfo
-    {
-        public int MetaWebId;
-        public bool IsEncrypted;
-        public string RRPartsFilePath;
-        public uint DownloadTotalSize;
-        public string Url;
-        public string AppTitle;
-        public MetaWebCategory Type;
-
-        public MetaWebItemInfo(int id)
-        {
-            MetaWebId = id;
-        }
-
-        public bool IsVideo { get; set; }
-
-        public void SetType(MetaWebCategory type)
-        {
-            Type = type;
-        }
-    }
-}
 
 public struct CMetaWebMapperThread
 {

@@ -21,21 +21,26 @@ class TormeraHttpProxy : IWebProxy
     #region IWebProxy Members
 
     // the proxy of the program's settings ("host:port"; empty: direct connection)
-    public virtual unsafe Uri GetProxy(Uri destination)
+    public virtual Uri GetProxy(Uri destination)
     {
         requestsCounter++;
+        return IsBypassed(destination) ? destination : currentTormeraProxyUri;
+    }
+
+    public virtual bool IsBypassed(Uri host)
+    {
+        ReadProxySetting();
+        return currentTormeraProxyUri == null || host.IsLoopback;
+    }
+
+    private unsafe void ReadProxySetting()
+    {
         string proxyString = RSConfig.Instance()->GetSection("Proxy")->GetKey("HttpProxy", "")->GetString();
         if (proxyString != currentTormeraProxyString)
         {
             currentTormeraProxyString = proxyString;
             currentTormeraProxyUri = String.IsNullOrEmpty(proxyString) ? null : new Uri(proxyString.Contains("://") ? proxyString : "http://" + proxyString);
         }
-        return IsBypassed(destination) ? destination : currentTormeraProxyUri;
-    }
-
-    public virtual bool IsBypassed(Uri host)
-    {
-        return currentTormeraProxyUri == null || host.IsLoopback;
     }
 
     public virtual ICredentials Credentials

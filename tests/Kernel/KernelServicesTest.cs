@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using Microsoft.Win32;
 using SyvoNix;
 using Xunit;
@@ -46,6 +50,48 @@ namespace Tormera.Tests.Kernel
             Assert.Equal(convertFiles, edition.hasConvertFiles());
             Assert.Equal(expected == eTormeraViews.eTormeraViewLight, edition.isTormeraLight());
             Assert.Equal(expected.ToString(), Registry.GetValue(TormeraView_Registry.KEY_NAME, "CurrentViewName", null));
+        }
+
+        [Fact]
+        public void ChangedEditionIsReadAtTheNextStart()
+        {
+            Registry.SetValue(TormeraView_Registry.KEY_NAME, "View", (int)eTormeraViews.eTormeraViewPower, RegistryValueKind.DWord);
+            Registry.SetValue(TormeraView_Registry.KEY_NAME, "FreeView", (int)eTormeraViews.eTormeraViewNone, RegistryValueKind.DWord);
+            Assert.Equal(eTormeraViews.eTormeraViewPower, new TormeraView().getViewType());
+
+            // as ManagedKernel.changeActiveView saves the new edition
+            TormeraView_Registry.SaveRegistryViewByUnmanaged((int)eTormeraViews.eTormeraViewPlatinum);
+            TormeraView_Registry.SaveRegistryViewByUnmanagedToJavascript();
+
+            Assert.Equal(eTormeraViews.eTormeraViewPlatinum, new TormeraView().getViewType());
+            Assert.Equal("eTormeraViewPlatinum", Registry.GetValue(TormeraView_Registry.KEY_NAME, "CurrentViewName", null));
+        }
+
+        [Fact]
+        public async Task RequestGoesThroughTheProxyOfTheSettings()
+        {
+            var proxyServer = new TcpListener(IPAddress.Loopback, 0);
+            proxyServer.Start();
+            TestSettings.Set("Proxy", "HttpProxy", "127.0.0.1:" + ((IPEndPoint)proxyServer.LocalEndpoint).Port);
+            var accepted = proxyServer.AcceptTcpClientAsync();
+
+            var request = WebRequest.Create("http://example.org/page");
+            request.Proxy = new TormeraHttpProxy();
+            request.Timeout = 10000;
+            var response = request.GetResponseAsync();
+
+            Assert.Same(accepted, await Task.WhenAny(accepted, Task.Delay(10000)));
+            using (var client = await accepted)
+            {
+                var stream = client.GetStream();
+                var requestLine = new StreamReader(stream).ReadLine();
+                Assert.Equal("GET http://example.org/page HTTP/1.1", requestLine);
+                var answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                stream.Write(answer, 0, answer.Length);
+                Assert.Equal(HttpStatusCode.OK, ((HttpWebResponse)await response).StatusCode);
+            }
+            proxyServer.Stop();
+            TestSettings.Set("Proxy", "HttpProxy", "");
         }
 
         [Fact]

@@ -103,6 +103,7 @@ namespace SyvoNix
             m_ticksAtStartup = (uint)Environment.TickCount;
             allStartUpTasksCompleted = new ManualResetEvent(false);
             m_pRSConfig = RSConfig.Instance();
+            System.Net.WebRequest.DefaultWebProxy = new TormeraHttpProxy();
 
             audialsInterfacesImpl = new TormeraInterfaces();
             audialsInterfacesImpl.setSyvoNix(this);

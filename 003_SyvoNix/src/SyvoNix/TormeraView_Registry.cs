@@ -25,13 +25,13 @@ namespace SyvoNix
 
         public static void SaveRegistryViewByUnmanaged(int view)
         {
-            Registry.SetValue(KEY_NAME, "CurrentView", view, RegistryValueKind.DWord);
+            Registry.SetValue(KEY_NAME, "View", view, RegistryValueKind.DWord);
         }
 
         // the web pages of the program read the edition by name
         public static void SaveRegistryViewByUnmanagedToJavascript()
         {
-            object view = Registry.GetValue(KEY_NAME, "CurrentView", 0);
+            object view = Registry.GetValue(KEY_NAME, "View", 0);
             Registry.SetValue(KEY_NAME, "CurrentViewName", ((eTormeraViews)(int)view).ToString());
         }
 
