@@ -132,5 +132,27 @@ namespace Tormera.Tests.AutoRip
                 login.LogOut();
             }
         }
+
+        [Fact]
+        public void StoredAccountSyncsAtStartAndLogOutUploadsNothing()
+        {
+            using (var cloud = new CloudServer())
+            {
+                TestSettings.Set("Cloud", "ServerUrl", cloud.ServerUrl);
+                new TormeraLogin(null).LogIn("start-" + Guid.NewGuid().ToString("N"), "pw");
+                var otherComputer = new RadioBussinessLogic(new RadioDataModel(), Repository(NewFile()), new TormeraLogin(null));
+                otherComputer.AddFavoriteList("Road");
+                otherComputer.AddFavoriteStations(new List<int> { 701, 702 });
+                otherComputer.SynchronizeFavorites();
+
+                FavoriteStationsDb.FilePath = NewFile();
+                var interfaces = TestComponent.Restart();
+                Assert.Equal(new List<int> { 701, 702 }, Stations((RadioBussinessLogic)AutoRipAudialsComponent.Instance().GetBussinessLogic()));
+
+                ((TormeraLogin)interfaces.getTormeraLogin()).LogOut();
+                var loggedOut = new AudialsCloudComunicator(new TormeraLoginAccount(), AudialsCloudComunicator.eCollection.COLLECTION_FAVORITES);
+                Assert.Empty(loggedOut.GetWBOs());
+            }
+        }
     }
 }

@@ -1,7 +1,7 @@
 /*
  * The first half of BandwidthAndStationLimits: building the limit lists from the licence, and the
  * checks that ask the licence. Without a licence for unlimited stations only up to two stations
- * may record at once; bandwidth limits are open to everyone.
+ * may record at once, and the bandwidth type, which lifts the stations limit, is refused.
  */
 using System.Collections.Generic;
 using ManagedInterfaces;
@@ -49,9 +49,11 @@ namespace AutoRip
 
 			global::CAutoRipConfig* config = global::Module1.fci();
 			LimitTypesEnum configuredType = (LimitTypesEnum)config->GetInt("LimitType", (int)LimitTypesEnum.Stations);
-			limits.currentLimitType = configuredType == LimitTypesEnum.Bandwidth ? LimitTypesEnum.Bandwidth : LimitTypesEnum.Stations;
+			limits.currentLimitType = configuredType == LimitTypesEnum.Bandwidth && limits.isLimitTypeAllowedByLicense(LimitTypesEnum.Bandwidth, false) ? LimitTypesEnum.Bandwidth : LimitTypesEnum.Stations;
 			limits.stationsLimitIndex = IndexOrLast(limits.stationsLimitValuesList, config->GetInt("StationsLimit", NoLimit));
 			limits.bandwidthLimitIndex = IndexOrLast(limits.bandwidthLimitValuesList, config->GetInt("BandwidthLimit", NoLimit));
+			// the ripper records under the limits that the model shows
+			limits.applyNewLimitsToRipperThreadManager(limits.currentLimitType, limits.getCurrentLimitValue(LimitTypesEnum.Stations), limits.getCurrentLimitValue(LimitTypesEnum.Bandwidth), false);
 			return limits;
 		}
 
@@ -71,7 +73,12 @@ namespace AutoRip
 
 		protected bool isLimitTypeAllowedByLicense(LimitTypesEnum limitType, bool showLicenseDlg)
 		{
-			return limitType == LimitTypesEnum.Stations || limitType == LimitTypesEnum.Bandwidth;
+			if (limitType != LimitTypesEnum.Bandwidth)
+			{
+				return limitType == LimitTypesEnum.Stations;
+			}
+			// the bandwidth type leaves the number of stations unlimited
+			return this.isStationsLimitValueAllowedByLicense(NoLimit, showLicenseDlg);
 		}
 
 		protected unsafe bool isStationsLimitValueAllowedByLicense(int stationsLimit, bool showLicenseDlg)
