@@ -1,7 +1,13 @@
 // Stand-ins for the native functions of the radio-ripper DLL and of the frameworks it is built on
 // (Win32, the CRT, MFC, ATL, the MSVC STL and boost, TinyXML) that Module1*.cs calls and no file holds;
 // seen from C# they are members of Module1. The native host and engine are not rebuilt: each does
-// nothing or returns the default value.
+// nothing or returns the default value, except the C runtime's number functions (atof, atol, ceil)
+// and the string length and text conversions (lstrlenA, MultiByteToWideChar, WideCharToMultiByte),
+// which hand on to .NET.
+using System;
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
 using ATL;
 
 internal unsafe partial class Module1
@@ -38,14 +44,22 @@ internal unsafe partial class Module1
     internal static int AllocateLikelihoods(uint a0, int a1) { return default; }
     internal static sbyte* AllocateMemory(uint a0) { return default; }
     internal static void ApplyMode(CAllStationsDlg* a0, uint a1) { }
-    internal static double atof(sbyte* a0) { return default; }
-    internal static int atol(sbyte* a0) { return default; }
+    internal static double atof(sbyte* a0)
+    {
+        Match number = Regex.Match(new string(a0), @"^\s*[+-]?(\d+\.?\d*|\.\d+)([eE][+-]?\d+)?");
+        return number.Success ? double.Parse(number.Value, NumberStyles.Float, CultureInfo.InvariantCulture) : 0;
+    }
+    internal static int atol(sbyte* a0)
+    {
+        int value;
+        return int.TryParse(Regex.Match(new string(a0), @"^\s*[+-]?\d+").Value, NumberStyles.AllowLeadingWhite | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out value) ? value : 0;
+    }
     internal static void BaseOnHScroll(CWnd* a0, uint a1, uint a2, CScrollBar* a3) { }
     internal static int BaseOnInitDialog(CWnd* a0) { return default; }
     internal static int BasePreTranslateMessage(CDialog* a0, tagMSG* a1) { return default; }
     internal static void CallDefault(CWnd* a0) { }
     internal static char* calloc(uint a0, uint a1) { return default; }
-    internal static double ceil(double a0) { return default; }
+    internal static double ceil(double a0) { return Math.Ceiling(a0); }
     internal static void ClearLikelihoods(std.LikelihoodVector* a0) { }
     internal static void ClearStationEntries(StationEntryList* a0) { }
     internal static void cmr(int a0) { }
@@ -262,10 +276,25 @@ internal unsafe partial class Module1
     internal static int LoadLibraryW(int a0) { return default; }
     internal static int LoadMenuW(int a0, ushort a1) { return default; }
     internal static int LoadStationList(CAllStationsDlg* a0, ATL.CopyDestroyHelper* a1) { return default; }
-    internal static int lstrlenA(sbyte* a0) { return default; }
+    internal static int lstrlenA(sbyte* a0)
+    {
+        int length = 0;
+        while (a0 != null && a0[length] != 0)
+            length++;
+        return length;
+    }
     internal static uint MakeRipMode(int a0, ushort a1) { return default; }
-    internal static int MultiByteToWideChar(uint a0, uint a1, sbyte* a2, int a3, char* a4, int a5) { return default; }
-    internal static int MultiByteToWideChar(uint a0, uint a1, sbyte* a2, int a3, void* a4, int a5) { return default; }
+    // the text conversions: a length of -1 takes the terminator too; no room for the output gives 0
+    internal static int MultiByteToWideChar(uint a0, uint a1, sbyte* a2, int a3, char* a4, int a5)
+    {
+        Encoding encoding = a0 == 0 ? Encoding.Default : Encoding.GetEncoding((int)a0);
+        int bytes = a3 < 0 ? lstrlenA(a2) + 1 : a3;
+        int needed = encoding.GetCharCount((byte*)a2, bytes);
+        if (a5 == 0)
+            return needed;
+        return a4 == null || needed > a5 ? 0 : encoding.GetChars((byte*)a2, bytes, a4, a5);
+    }
+    internal static int MultiByteToWideChar(uint a0, uint a1, sbyte* a2, int a3, void* a4, int a5) { return MultiByteToWideChar(a0, a1, a2, a3, (char*)a4, a5); }
     internal static void NotifyFeatureListener(void* a0) { }
     internal static void PostMessageW(HWND__* a0, uint a1, uint a2, int a3) { }
     internal static void PostMessageW(int a0, int a1, uint a2, int a3) { }
@@ -307,7 +336,15 @@ internal unsafe partial class Module1
     internal static void UpdateStationList(CAllStationsDlg* a0, uint a1, int a2) { }
     internal static void UpdateStatusBar(CAllStationsDlg* a0) { }
     internal static void UpdateWindow(int a0) { }
-    internal static uint WideCharToMultiByte(uint a0, uint a1, char* a2, int a3, sbyte* a4, int a5, void* a6, void* a7) { return default; }
+    internal static uint WideCharToMultiByte(uint a0, uint a1, char* a2, int a3, sbyte* a4, int a5, void* a6, void* a7)
+    {
+        Encoding encoding = a0 == 0 ? Encoding.Default : Encoding.GetEncoding((int)a0);
+        int chars = a3 < 0 ? new string(a2).Length + 1 : a3;
+        int needed = encoding.GetByteCount(a2, chars);
+        if (a5 == 0)
+            return (uint)needed;
+        return a4 == null || needed > a5 ? 0u : (uint)encoding.GetBytes(a2, chars, (byte*)a4, a5);
+    }
     internal static void xmlFreeDoc(void* a0) { }
     // calls whose shape differs from the definition that Module1 holds
     internal static CRippingListItem* GetSelectedRippingItem(CAllStationsDlg* a0) { return default; }

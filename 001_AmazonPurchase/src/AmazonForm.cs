@@ -155,7 +155,8 @@ namespace AmazonPurchase
                 currentOp = AmazonOperation.checkLogin;
 
                 DeleteUrlCacheEntry(AmazonHomeURL);
-                amazonBrowser.Navigate(AmazonHomeURL);
+                // the browser navigates on its own thread while the caller waits
+                Invoke(new MethodInvoker(() => amazonBrowser.Navigate(AmazonHomeURL)));
                 bool signalled = waitLogin.WaitOne(10000, true);
                 if (signalled == true)
                 {

@@ -105,6 +105,10 @@ namespace AmazonPurchase
         /// is adopted, so BuyTrack and each completed rename reset it.
         /// </summary>
         string			localDownloadFile = null;
+        /// <summary>
+        /// The .mp3 files of the followed file's folder when it was adopted.
+        /// </summary>
+        System.Collections.Generic.HashSet<string>	mp3sBeforeDownload = new System.Collections.Generic.HashSet<string>();
 
 
 		/// <summary>
@@ -723,26 +727,28 @@ namespace AmazonPurchase
         #region Login
 
         /// <summary>
-        /// Login, logout and the login check are all carried out by the hidden browser form.
+        /// Login, logout and the login check are all carried out by the hidden browser form, on
+        /// its own thread.
         /// </summary>
         public void Login()
         {
             Trace.TraceInformation("Login user");
-            formAmazon.Login();
+            formAmazon.Invoke(new MethodInvoker(() => formAmazon.Login()));
         }
         public void Login(string strUser, string strPassword)
         {
             Trace.TraceInformation("Login user {0}", strUser);
-            formAmazon.Login(strUser, strPassword);
+            formAmazon.Invoke(new MethodInvoker(() => formAmazon.Login(strUser, strPassword)));
         }
         public void Logout()
         {
             Trace.TraceInformation("Logout");
-            formAmazon.Logout();
+            formAmazon.Invoke(new MethodInvoker(() => formAmazon.Logout()));
         }
         public string LoginCheck()
         {
-            // Returns whatever user name the form reports, and logs it.
+            // Returns whatever user name the form reports, and logs it. The form navigates on its
+            // own thread while this one waits for the answer.
             string strUser = formAmazon.LoginCheck();
 
             Trace.TraceInformation("LoginCheck : logged user name is {0}",strUser);
@@ -883,7 +889,7 @@ namespace AmazonPurchase
 				return;					
 
 			Trace.TraceInformation("Install AmazonDownloader");
-			formAmazon.InstallAmazonDownloader();
+			formAmazon.Invoke(new MethodInvoker(() => formAmazon.InstallAmazonDownloader()));
 		}
 
 		#endregion AMD_Install
@@ -971,7 +977,7 @@ namespace AmazonPurchase
 			}
 			// Reached whether the uninstaller started, failed or was missing. Only the early
 			// return for "not installed" skips it.
-			formAmazon.UninstallAmazonDownloader();
+			formAmazon.Invoke(new MethodInvoker(() => formAmazon.UninstallAmazonDownloader()));
 		}
 
 		#endregion AMD_Uninstall
@@ -1383,8 +1389,9 @@ namespace AmazonPurchase
 
 		/// <summary>
 		/// Some watchers (Mono's) report the helper's rename of the followed AMZ*.tmp to a name
-		/// outside the filter as a deletion. The .mp3 that replaced it is then the newest one in
-		/// its folder, and the deletion is handled as that rename.
+		/// outside the filter as a deletion. The .mp3 that replaced it is the newest one in its
+		/// folder that was not there when the temp file was adopted, and the deletion is handled
+		/// as that rename. Without such an .mp3 the download was cancelled, and nothing ends.
 		/// </summary>
 		private void OnFileDeleted(object sender, System.IO.FileSystemEventArgs e)
 		{
@@ -1393,7 +1400,7 @@ namespace AmazonPurchase
 			string strDir = Path.GetDirectoryName(e.FullPath);
 			string strNewest = null;
 			foreach (string strMp3 in Directory.GetFiles(strDir, "*.mp3"))
-				if (strNewest == null || File.GetLastWriteTimeUtc(strMp3) > File.GetLastWriteTimeUtc(strNewest))
+				if (!mp3sBeforeDownload.Contains(strMp3) && (strNewest == null || File.GetLastWriteTimeUtc(strMp3) > File.GetLastWriteTimeUtc(strNewest)))
 					strNewest = strMp3;
 			if (strNewest != null)
 				OnFileRenamed(sender, new RenamedEventArgs(WatcherChangeTypes.Renamed, strDir, Path.GetFileName(strNewest), Path.GetFileName(e.FullPath)));
@@ -1417,6 +1424,7 @@ namespace AmazonPurchase
 			if (localDownloadFile==string.Empty)
 			{
 				localDownloadFile=e.FullPath;
+				mp3sBeforeDownload = new System.Collections.Generic.HashSet<string>(Directory.GetFiles(Path.GetDirectoryName(e.FullPath), "*.mp3"));
 			}
 			else if (localDownloadFile!=e.FullPath)
 				return;

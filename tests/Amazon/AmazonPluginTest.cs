@@ -62,8 +62,11 @@ namespace Tormera.Tests.Amazon
         }
 
         [Fact]
-        public void CreateAccountOnlyLogsWhenNoBrowserStarts()
+        public void CreateAccountLogsWhenNoBrowserStarts()
         {
+            var log = new StringWriter();
+            var listener = new System.Diagnostics.TextWriterTraceListener(log);
+            System.Diagnostics.Trace.Listeners.Add(listener);
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", "");
             try
@@ -73,7 +76,10 @@ namespace Tormera.Tests.Amazon
             finally
             {
                 Environment.SetEnvironmentVariable("PATH", path);
+                System.Diagnostics.Trace.Listeners.Remove(listener);
             }
+            listener.Flush();
+            Assert.Contains("Failed to launch default browser", log.ToString());
         }
 
         [Fact]
@@ -145,6 +151,38 @@ namespace Tormera.Tests.Amazon
                 AmazonDownloader.Unregister();
             }
             Assert.False(plugin.AMD_IsInstalled());
+        }
+
+        [Fact]
+        public void CancelledDownloadEndsNothing()
+        {
+            string music = Path.Combine(TestSettings.Folder, "music-" + Guid.NewGuid());
+            Directory.CreateDirectory(music);
+            File.WriteAllText(Path.Combine(music, "Earlier purchase.mp3"), "");
+            AmazonDownloader.Register(Path.Combine(TestSettings.Folder, "amd", "AmazonMP3Downloader.exe"), music);
+            var progress = new List<BuyProgressEventArgs>();
+            var downloading = new ManualResetEvent(false);
+            plugin.buyProgressEvent += (sender, e) =>
+            {
+                lock (progress) progress.Add(e);
+                if (e.Type == BuyProgressEventArgs.progressType.downloadmp3)
+                    downloading.Set();
+            };
+            try
+            {
+                plugin.BuyTrack("B00ALB0001", "http://www.amazon.de/dp/B00ALB0001");
+                string temp = Path.Combine(music, "AMZ1.tmp");
+                File.WriteAllBytes(temp, new byte[1000]);
+                Assert.True(downloading.WaitOne(10000));
+                File.Delete(temp);
+                Thread.Sleep(3000);
+                lock (progress)
+                    Assert.DoesNotContain(progress, e => e.Type == BuyProgressEventArgs.progressType.ended);
+            }
+            finally
+            {
+                AmazonDownloader.Unregister();
+            }
         }
     }
 }

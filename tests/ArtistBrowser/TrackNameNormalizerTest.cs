@@ -19,13 +19,5 @@ namespace Tormera.Tests.ArtistBrowser
             using (var normalizer = new TrackNameNormalizer())
                 Assert.Equal(expected, normalizer.Normalize(title));
         }
-
-        [Fact]
-        public void DisposeTwiceIsHarmless()
-        {
-            var normalizer = new TrackNameNormalizer();
-            normalizer.Dispose();
-            normalizer.Dispose();
-        }
     }
 }

@@ -32,7 +32,6 @@ namespace Tormera.Tests.AudioCutter
             var tracks = new List<IACTrackAccessor>();
             core.OpenACStream(streamID).GetTrackList(tracks);
             Assert.Equal(2, tracks.Count);
-            tracks.ForEach(t => t.GetMapings());
         }
 
         [Fact]

@@ -46,6 +46,16 @@ namespace Tormera.Tests.AutoRip
         }
 
         [Fact]
+        public void TimerDatesBeforeTheEpochKeepTheirOrder()
+        {
+            var earlier = new ATL.COleDateTime { m_dt = new DateTime(1899, 12, 28, 6, 0, 0).ToOADate() };
+            var later = new ATL.COleDateTime { m_dt = new DateTime(1899, 12, 29, 18, 0, 0).ToOADate() };
+            Assert.True(Module1.IsDateLess(&earlier, &later));
+            Assert.False(Module1.IsDateLess(&later, &earlier));
+            Assert.True(Module1.IsDateGreater(&later, &earlier));
+        }
+
+        [Fact]
         public void RipModeFlagsFollowTheChosenMode()
         {
             IntPtr buffer = Marshal.AllocHGlobal(256);

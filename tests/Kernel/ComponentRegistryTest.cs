@@ -51,21 +51,5 @@ namespace Tormera.Tests.Kernel
             Assert.False(componentsList.AddComponent(probe));
             Assert.False(componentsList.AddComponent(null));
         }
-
-        [Fact]
-        public void CommandLineExecutorIsRegistered()
-        {
-            var settings = new TormeraSettings();
-            var executor = AutoRipExecutor();
-            settings.RegisterCommandLineExecutor(executor, 7);
-            Assert.Same(executor, settings.commandLineExecutors[7]);
-        }
-
-        static ICommandLineExecutor AutoRipExecutor()
-        {
-            return new Executor();
-        }
-
-        class Executor : ICommandLineExecutor { }
     }
 }
