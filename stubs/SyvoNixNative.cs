@@ -17,7 +17,6 @@ public struct CTranslatableStrings { public int unused; }
 public struct CSystemWideFlag { public int unused; }
 public struct CSkinParsersManager { public int unused; }
 public struct CRSModule { public int unused; }
-public struct CPowerManagement { public int unused; }
 public struct CMetaWebWrapper { public int unused; }
 public struct CLanguageSupport { public int unused; }
 public struct CKernelConfigListener { public int unused; }
@@ -156,6 +155,17 @@ public struct IPowerManager
     public void SetActionRunning(bool running)
     {
         keepAwake = running;
+    }
+}
+
+// The native power management: its IPowerManager keeps the computer awake while actions run.
+public unsafe struct CPowerManagement
+{
+    public IPowerManager powerManager;
+
+    public static CPowerManagement* Create()
+    {
+        return NativeHeap.New(new CPowerManagement());
     }
 }
 

@@ -3,12 +3,14 @@ using Xunit;
 
 namespace Tormera.Tests.Kernel
 {
-    public class ActivityLedTest
+    public unsafe class ActivityLedTest
     {
         [Fact]
         public void LedsAndStopAllFollowTheActionsOfTwoTabs()
         {
             var handler = new AllActionsActivityStatesHandler();
+            CPowerManagement* power = CPowerManagement.Create();
+            handler.setPowerManager((IPowerManager*)power);
             var provider = new TabIconStatesProvider(handler);
             var master = new TormeraActionsMaster(provider);
             ITabIconStates actionsTab = provider.getTabIconStates(ETabButtonsSelection.TAB_MO_ACTIONS);
@@ -30,10 +32,12 @@ namespace Tormera.Tests.Kernel
             Assert.Equal(ELedState.LEDSTATE_ON_ACTIVE, actionsTab.LedState);
             Assert.Equal(ELedState.LEDSTATE_ON_PASSIVE, searchTab.LedState);
             Assert.True(handler.IsAnyActionRunning());
+            Assert.True(power->powerManager.keepAwake);
 
             active.unregisterAction();
             Assert.Equal(ELedState.LEDSTATE_ON_PASSIVE, actionsTab.LedState);
             Assert.False(handler.IsAnyActionRunning());
+            Assert.False(power->powerManager.keepAwake);
 
             passive.setActionStatus(false);
             search.setActionStatus(false);

@@ -2,5 +2,6 @@ namespace ManagedInterfaces
 {
     public interface IAmazonPurchase
     {
+        void ShutDown();
     }
 }

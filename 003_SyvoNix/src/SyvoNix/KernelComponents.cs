@@ -41,7 +41,7 @@ namespace SyvoNix
         private FeaturesValidator featuresValidator;
         private TormeraLogin audialsLogin;
 
-        private unsafe CJobSectionManager* m_pJobSectionManager;
+        public unsafe CJobSectionManager* m_pJobSectionManager;
 
         public KernelComponents()
         {

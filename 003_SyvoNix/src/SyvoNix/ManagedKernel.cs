@@ -34,6 +34,7 @@ namespace SyvoNix
         private ITabIconStatesProvider tabIconStatesProvider;
 
         private TormeraActionsMaster audialsActionsMaster;
+        private JobLimitBussinessLogic jobLimitBussinessLogic;
 
         // Unmanaged Part Objects
         private unsafe CAudialsActionsWrapper* m_pAudialsActionsWrapper;
@@ -111,6 +112,8 @@ namespace SyvoNix
             audialsInterfacesImpl.m_pZenraZo = new ZenraZo.ZenraZo(new IntPtr(m_pRSConfig));
 
             allActionsActivityStatesHandler = new AllActionsActivityStatesHandler();
+            m_pPowerManager = CPowerManagement.Create();
+            allActionsActivityStatesHandler.setPowerManager((IPowerManager*)m_pPowerManager);
             tabIconStatesProvider = new TabIconStatesProvider(allActionsActivityStatesHandler);
             audialsActionsMaster = new TormeraActionsMaster(tabIconStatesProvider);
             audialsInterfacesImpl.setTormeraActionsMaster(audialsActionsMaster);
@@ -129,6 +132,7 @@ namespace SyvoNix
             audialsComponentsList.AddComponent(AutoRip.AutoRipAudialsComponent.Instance());
             kernel.StartComponents(audialsComponentsList, audialsInterfacesImpl);
             AutoRip.AutoRipAudialsComponent.Instance().InitComponent(audialsInterfacesImpl);
+            jobLimitBussinessLogic = new JobLimitBussinessLogic(kernel.m_pJobSectionManager, audialsInterfacesImpl);
             audialsIsOperational = true;
             allStartUpTasksCompleted.Set();
         }
@@ -136,12 +140,37 @@ namespace SyvoNix
         // shows the main window and runs the program until it is closed
         public int Run()
         {
-            audialsWpfWindow = new MainWnd();
-            audialsWpfWindow.Closing += (sender, e) => e.Cancel = !CanExitApp();
+            audialsWpfWindow = new MainWnd(GetGuiEventsHandler(), GetTabIconStatesProvider(), allActionsActivityStatesHandler,
+                () => StopAllComponents(false), jobLimitBussinessLogic, audialsInterfacesImpl.getTormeraLogin());
+            // closing the window ends the program as ExitAudials does
+            audialsWpfWindow.Closing += (sender, e) =>
+            {
+                e.Cancel = !CanExitApp();
+                if (!e.Cancel)
+                    StopAllComponents(false);
+            };
             audialsWpfWindow.ContentRendered += (sender, e) => m_profilingHelper.FinishProfiling();
+            audialsWpfWindow.SourceInitialized += (sender, e) =>
+                System.Windows.Interop.HwndSource.FromHwnd(new System.Windows.Interop.WindowInteropHelper(audialsWpfWindow).Handle).AddHook(OnMainWndMessage);
             StartShowDialogInitProfiling();
             CopyHelpFiles(currentAudialsView.getViewType());
-            return new Application().Run(audialsWpfWindow);
+            int exitCode = new Application().Run(audialsWpfWindow);
+            // at exit: the job-limit choice is kept for the next start, the store plug-in's browser thread ends
+            ((IDisposable)jobLimitBussinessLogic.getJobLimitDataModel()).Dispose();
+            audialsInterfacesImpl.getAmazonPurchase().ShutDown();
+            return exitCode;
+        }
+
+        private const int WM_POWERBROADCAST = 0x0218;
+
+        // the main window's power events go to the GUI events handler
+        private IntPtr OnMainWndMessage(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            if (msg == WM_POWERBROADCAST)
+            {
+                guiEventsHandler.ProcessPowerBroadcast(wParam.ToInt32());
+            }
+            return IntPtr.Zero;
         }
 
         public void ReportMainEnteredTimeStamp(DateTime mainEnteredTimeStamp)

@@ -100,7 +100,7 @@ namespace SyvoNix
 
         #endregion
 
-        private void ProcessPowerBroadcast(int wParam)
+        internal void ProcessPowerBroadcast(int wParam)
         {
 
             int eEvent = (int)wParam;
