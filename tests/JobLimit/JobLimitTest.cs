@@ -78,12 +78,13 @@ namespace Tormera.Tests.JobLimit
         public void ChoiceIsKeptInTheSettings()
         {
             JobLimitBussinessLogic logic = Create();
-            Choose(logic, eJobType.eDataAmount, 300);
+            Choose(logic, eJobType.eAtClock, 5, 30);
             ((IDisposable)logic.getJobLimitDataModel()).Dispose();
 
             IJobLimitDataModel model = Create().getJobLimitDataModel();
-            Assert.Equal(eJobType.eDataAmount, model.CurrentJobTypeItem.JobType);
-            Assert.Equal(300, model.CurrentJobDataItem.ItemValue);
+            Assert.Equal(eJobType.eAtClock, model.CurrentJobTypeItem.JobType);
+            Assert.Equal(5, model.CurrentJobDataItem.ItemValue);
+            Assert.Equal(30, model.CurrentJobDataMinuteItem.ItemValue);
         }
 
         [Fact]
