@@ -285,9 +285,13 @@ internal unsafe partial class Module1
     }
     internal static uint MakeRipMode(int a0, ushort a1) { return default; }
     // the text conversions: a length of -1 takes the terminator too; no room for the output gives 0
+    static Encoding CodePage(uint codePage)
+    {
+        return codePage == 0 ? Encoding.Default : Encoding.GetEncoding((int)codePage);
+    }
     internal static int MultiByteToWideChar(uint a0, uint a1, sbyte* a2, int a3, char* a4, int a5)
     {
-        Encoding encoding = a0 == 0 ? Encoding.Default : Encoding.GetEncoding((int)a0);
+        Encoding encoding = CodePage(a0);
         int bytes = a3 < 0 ? lstrlenA(a2) + 1 : a3;
         int needed = encoding.GetCharCount((byte*)a2, bytes);
         if (a5 == 0)
@@ -338,7 +342,7 @@ internal unsafe partial class Module1
     internal static void UpdateWindow(int a0) { }
     internal static uint WideCharToMultiByte(uint a0, uint a1, char* a2, int a3, sbyte* a4, int a5, void* a6, void* a7)
     {
-        Encoding encoding = a0 == 0 ? Encoding.Default : Encoding.GetEncoding((int)a0);
+        Encoding encoding = CodePage(a0);
         int chars = a3 < 0 ? new string(a2).Length + 1 : a3;
         int needed = encoding.GetByteCount(a2, chars);
         if (a5 == 0)

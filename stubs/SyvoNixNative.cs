@@ -176,9 +176,7 @@ public unsafe struct IGlobalPlayer
 
     public static IGlobalPlayer* Create(TormeraManagerImpl* manager)
     {
-        IGlobalPlayer* p = (IGlobalPlayer*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(IGlobalPlayer));
-        p->manager = manager;
-        return p;
+        return NativeHeap.New(new IGlobalPlayer { manager = manager });
     }
 }
 
@@ -192,7 +190,7 @@ public unsafe struct IRSLicenseManager
     public static IRSLicenseManager* Instance()
     {
         if (theManager == null)
-            theManager = (IRSLicenseManager*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(IRSLicenseManager));
+            theManager = NativeHeap.New(new IRSLicenseManager());
         return theManager;
     }
 }

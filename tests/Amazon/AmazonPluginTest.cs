@@ -113,12 +113,19 @@ namespace Tormera.Tests.Amazon
             }
         }
 
-        [Fact]
-        public void BuyTrackFollowsTheDownloadHelper()
+        // a new music folder, with the download helper registered for it
+        static string RegisterDownloadHelper()
         {
             string music = Path.Combine(TestSettings.Folder, "music-" + Guid.NewGuid());
             Directory.CreateDirectory(music);
             AmazonDownloader.Register(Path.Combine(TestSettings.Folder, "amd", "AmazonMP3Downloader.exe"), music);
+            return music;
+        }
+
+        [Fact]
+        public void BuyTrackFollowsTheDownloadHelper()
+        {
+            string music = RegisterDownloadHelper();
             var progress = new List<BuyProgressEventArgs>();
             var ended = new ManualResetEvent(false);
             plugin.buyProgressEvent += (sender, e) =>
@@ -156,10 +163,8 @@ namespace Tormera.Tests.Amazon
         [Fact]
         public void CancelledDownloadEndsNothing()
         {
-            string music = Path.Combine(TestSettings.Folder, "music-" + Guid.NewGuid());
-            Directory.CreateDirectory(music);
+            string music = RegisterDownloadHelper();
             File.WriteAllText(Path.Combine(music, "Earlier purchase.mp3"), "");
-            AmazonDownloader.Register(Path.Combine(TestSettings.Folder, "amd", "AmazonMP3Downloader.exe"), music);
             var progress = new List<BuyProgressEventArgs>();
             var downloading = new ManualResetEvent(false);
             plugin.buyProgressEvent += (sender, e) =>

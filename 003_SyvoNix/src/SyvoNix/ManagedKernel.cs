@@ -142,11 +142,11 @@ namespace SyvoNix
         {
             audialsWpfWindow = new MainWnd(GetGuiEventsHandler(), GetTabIconStatesProvider(), allActionsActivityStatesHandler,
                 () => StopAllComponents(false), jobLimitBussinessLogic, audialsInterfacesImpl.getTormeraLogin());
-            // closing the window ends the program as ExitAudials does
+            // closing the window ends the program as ExitAudials does (which has stopped the components already)
             audialsWpfWindow.Closing += (sender, e) =>
             {
                 e.Cancel = !CanExitApp();
-                if (!e.Cancel)
+                if (!e.Cancel && !bInsideOnMainWnd_Closing)
                     StopAllComponents(false);
             };
             audialsWpfWindow.ContentRendered += (sender, e) => m_profilingHelper.FinishProfiling();
