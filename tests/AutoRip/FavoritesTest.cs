@@ -134,7 +134,7 @@ namespace Tormera.Tests.AutoRip
         }
 
         [Fact]
-        public void StoredAccountSyncsAtStartAndLogOutUploadsNothing()
+        public void StoredAccountSyncsAtStartAndLogOutReplacesTheLoggedOutCollection()
         {
             using (var cloud = new CloudServer())
             {
@@ -149,9 +149,13 @@ namespace Tormera.Tests.AutoRip
                 var interfaces = TestComponent.Restart();
                 Assert.Equal(new List<int> { 701, 702 }, Stations((RadioBussinessLogic)AutoRipAudialsComponent.Instance().GetBussinessLogic()));
 
-                ((TormeraLogin)interfaces.getTormeraLogin()).LogOut();
                 var loggedOut = new AudialsCloudComunicator(new TormeraLoginAccount(), AudialsCloudComunicator.eCollection.COLLECTION_FAVORITES);
-                Assert.Empty(loggedOut.GetWBOs());
+                var earlier = new FavoriteStation(703, "Blues FM", "Road", 0);
+                loggedOut.UpdateWBO(new FavoriteToWBOConverter().Convert(new List<FavoriteStationInterface> { earlier }));
+                ((TormeraLogin)interfaces.getTormeraLogin()).LogOut();
+                var records = new FavoriteToWBOConverter().ConvertBack(loggedOut.GetWBOs());
+                Assert.Equal(-1, records.Single(f => f.Id == earlier.Id).StationId);
+                Assert.Equal(new[] { 701, 702 }, records.Where(f => f.Id != earlier.Id).Select(f => f.StationId).OrderBy(id => id));
             }
         }
     }

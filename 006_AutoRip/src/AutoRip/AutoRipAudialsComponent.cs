@@ -57,17 +57,15 @@ namespace AutoRip
             {
                 interfaces.getTormeraLogin().RegisterAccountChangesListener(this);
                 // the account of the last run was logged in before the component registered
-                OnAccountChanged(interfaces.getTormeraLogin().getCurrentAccount());
+                if (interfaces.getTormeraLogin().getDataModel().LoginState != ManagedInterfaces.EnumLoginState.LOGIN_OFFLINE)
+                {
+                    OnAccountChanged(interfaces.getTormeraLogin().getCurrentAccount());
+                }
             }
         }
 
-        // favourites are kept in the cloud per account: a logged-out user has none there
         public virtual void OnAccountChanged(ManagedInterfaces.ITormeraLoginAccount account)
         {
-            if (this.audialsInterfacesProvider.getTormeraLogin().getDataModel().LoginState == ManagedInterfaces.EnumLoginState.LOGIN_OFFLINE)
-            {
-                return;
-            }
             try
             {
                 this.bussinessLogic.SynchronizeFavorites();
