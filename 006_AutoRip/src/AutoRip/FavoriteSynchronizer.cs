@@ -33,7 +33,11 @@ namespace AutoRip
 		{
 			if (favorites.Count > 0)
 			{
-				this.cloud.UpdateWBO(new FavoriteToWBOConverter().Convert(favorites));
+				AudialsCloudResponse response = this.cloud.UpdateWBO(new FavoriteToWBOConverter().Convert(favorites));
+				if (!response.Succeeded)
+				{
+					throw new System.Net.WebException(response.Message);
+				}
 			}
 		}
 
@@ -95,6 +99,10 @@ namespace AutoRip
 				}
 				List<WeaveBasicObject> wboList = new FavoriteToWBOConverter().Convert(list);
 				AudialsCloudResponse audialsCloudResponse = this.cloud.UpdateWBO(wboList);
+				if (!audialsCloudResponse.Succeeded)
+				{
+					throw new System.Net.WebException(audialsCloudResponse.Message);
+				}
 				remoteFavorites.Clear();
 			}
 			localFavorites = this.localRepository.GetFavoritesModifiedSince(this.lastSyncTimeStamp);

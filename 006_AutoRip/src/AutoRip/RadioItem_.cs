@@ -329,18 +329,18 @@ namespace AutoRip
 			{
 				return null;
 			}
-			// The whole file is copied into memory and the file stream is closed before decoding,
-			// so the image does not hold the file open.
-			fs = File.Open(albumCoverFile, FileMode.Open, FileAccess.Read, FileShare.Read);
-			// Convert.ToInt32 throws OverflowException for a file longer than int.MaxValue bytes.
-			int recvLen = Convert.ToInt32(fs.Length);
-			recvBuff = new byte[recvLen];
-			fs.Read(recvBuff, 0, recvLen);
-			fs.Close();
-			// Any decoding failure, such as data that is not a supported image, is swallowed and
-			// yields null, so the item simply shows no cover.
+			// Any failure to read or decode the file, such as a missing or locked file or data that
+			// is not a supported image, is swallowed and yields null, so the item simply shows no cover.
 			try
 			{
+				// The whole file is copied into memory and the file stream is closed before decoding,
+				// so the image does not hold the file open.
+				fs = File.Open(albumCoverFile, FileMode.Open, FileAccess.Read, FileShare.Read);
+				// Convert.ToInt32 throws OverflowException for a file longer than int.MaxValue bytes.
+				int recvLen = Convert.ToInt32(fs.Length);
+				recvBuff = new byte[recvLen];
+				fs.Read(recvBuff, 0, recvLen);
+				fs.Close();
 				img = new BitmapImage();
 				img.BeginInit();
 				img.StreamSource = new MemoryStream(recvBuff);

@@ -19,13 +19,17 @@ namespace AutoRip
         {
             IEnumerator<IRecordingTimer> enumerator = null;
             IRecordingTimer job = null;
+            bool result = true;
             try
             {
                 enumerator = delList.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     job = enumerator.Current;
-                    this.DeleteJob(job);
+                    if (!this.DeleteJob(job))
+                    {
+                        result = false;
+                    }
                 }
             }
             finally
@@ -37,7 +41,7 @@ namespace AutoRip
                 }
             }
 
-            return true;
+            return result;
         }
 
         public virtual unsafe void SaveRecordingList() {
