@@ -142,6 +142,10 @@ namespace BelsaTra.SkinParser
                         m_cmpHeader.Add(left, fi);
                     }
                 }
+                else
+                {
+                    throw new Exception("cmp file doesn't start with 'FilesNumber'");
+                }
 
                 return true;
 

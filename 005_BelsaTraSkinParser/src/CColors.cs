@@ -31,7 +31,10 @@ namespace BelsaTra.SkinParser
             {
                 string strIn = strRd.ReadLine();
                 if(strIn == null)
+                {
+                    strRd.Close();
                     return;
+                }
 
                 if(strIn.Length == 0)
                     continue;
@@ -68,7 +71,7 @@ namespace BelsaTra.SkinParser
                 }
 
                 System.Collections.Generic.List<int> colorComponents = BelsaTra.Utils.ParsingUtils.GetNumbers(strColorComponents, ',');
-                if(colorComponents == null || colorComponents.Count != 3)
+                if(colorComponents == null || colorComponents.Count != 3 || colorComponents.Exists(c => c < 0 || c > 255))
                 {
                     BelsaTra.Utils.Logger.Instance().WriteLog(BelsaTra.Utils.LogLevels.WARNING, "The color components for " + strColorName + " are not correct");
                     continue;

@@ -51,7 +51,7 @@ namespace BelsaTra.SkinParser
                 BelsaTra.SkinParser.GenControlSkinHelper.SetSize(m_control, m_mb.GetXY("size"));
 
                 System.Nullable<bool> bNullableMaximizeToParent = m_mb.GetBoolean("maximize_to_parent");
-				if (bNullableMaximizeToParent.HasValue && !bNullableMaximizeToParent.Value) {	// don't skin if size is maximized to parent
+				if (!bNullableMaximizeToParent.HasValue || !bNullableMaximizeToParent.Value) {	// don't skin if size is maximized to parent
                 	BelsaTra.Types.XYType xyPos = m_mb.GetXY("position");
                 	if (xyPos != null)
                 	{

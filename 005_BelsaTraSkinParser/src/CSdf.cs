@@ -18,9 +18,10 @@ namespace BelsaTra.SkinParser
 			using(new StopWatchNET("CSdf.ParseSdfTdf")) {
 			using(new StopWatchNET("CSdf.ParseSdfTdf " + strPath)) {
 
+            System.IO.TextReader strRd = null;
             try
             {
-                System.IO.TextReader strRd = BelsaTra.Utils.GenUtils.GetSharedStreamReader(strPath);
+                strRd = BelsaTra.Utils.GenUtils.GetSharedStreamReader(strPath);
                 System.Collections.Generic.List<string> listCurrentSectionLines = new System.Collections.Generic.List<string>();
                 string strIn;
                 string strCurrentSectionName = null;
@@ -38,7 +39,7 @@ namespace BelsaTra.SkinParser
                         continue;
                     if(strIn[0] == ';')
                         continue;
-                    if(strIn[0] == '/' && strIn[1] == '/')
+                    if(strIn.StartsWith("//"))
                         continue;
 
                     if(strIn[0] == '[')
@@ -68,6 +69,11 @@ namespace BelsaTra.SkinParser
             {
                 BelsaTra.Utils.Logger.Instance().WriteLog(BelsaTra.Utils.LogLevels.ERROR, exc.Message);
                 return false;
+            }
+            finally
+            {
+                if (strRd != null)
+                    strRd.Close();
             }
             return true;
 

@@ -62,7 +62,8 @@ namespace BelsaTra.SkinParser
 				    int i = strCMPBaseDir.LastIndexOf('\\');
 				    if (i == -1)
 				        m_strSkinName = "-";
-				    m_strSkinName = strCMPBaseDir.Substring(i + 1);
+				    else
+				        m_strSkinName = strCMPBaseDir.Substring(i + 1);
 				}
 				catch (Exception)
 				{
@@ -217,6 +218,8 @@ namespace BelsaTra.SkinParser
 			using (new StopWatchNET("CSkin.ImageListFromKey"))
 			{
 				CMeaningBuilder mb = GetSkinParser().GetMeaningfulSection(sdf, section);
+				if (mb == null)
+					return null;
 				List<String> strs = mb.Get3Strings(key);
 				if (strs == null)
 					return null;

@@ -154,7 +154,7 @@ namespace BelsaTra.SkinParser
                 }
             }
 
-            if (temp == null)
+            if (temp == null && locator != null)
             {
                 // Fallback
                 Logger.Instance().WriteLog(LogLevels.DEBUG, "\"" + locator.m_cmpName + ": " + locator.m_relativePath
@@ -221,7 +221,7 @@ namespace BelsaTra.SkinParser
             }
 
             // Fallback
-            if (locator.m_relativePath.ToLower().EndsWith(".bmp"))
+            if (locator != null && locator.m_relativePath.ToLower().EndsWith(".bmp"))
             {
                 string strTry = Path.Combine(m_strCMPDir, "fallback.bmp");
 
