@@ -22,7 +22,7 @@ using BelsaTra.Utils;
 
         public virtual EGroupTabMoDeviceIcon DeviceIcon
         {
-            set { if (deviceIcon != value) deviceIcon=value; }
+            set { if (deviceIcon != value) { deviceIcon=value; gui.UpdateMOGroupInfo(deviceIcon, deviceName, bExistDeviceSelOrCofigured); } }
         }
 
         public virtual string DeviceName

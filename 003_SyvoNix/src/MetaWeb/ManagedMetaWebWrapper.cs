@@ -370,12 +370,14 @@ namespace MetaWeb
             IMetaWebListener l = null;
 
             // Propagate to interface
+            System.Threading.Monitor.Enter(listeners);
             List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
             while (ls.MoveNext())
             {
                 l = ls.Current;
                 l.AskUserToOpenBrowser(url);
             }
+            System.Threading.Monitor.Exit(listeners);
         }
     }
 }

@@ -287,7 +287,7 @@ namespace MetaWeb
                 {
                     ForwardMapping(recordableItem, downloadableItem, dropItems);
                     mappedItems.Add(recordableItem);
-                    m_downloadableItemList.Remove(downloadableItem);
+                    lock (m_downloadableItemList) m_downloadableItemList.Remove(downloadableItem);
                 }
             }
             CList<MetaWebMapperItem>.RemoveItemList(m_recordableItemList, mappedItems);

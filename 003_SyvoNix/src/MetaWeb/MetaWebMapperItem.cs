@@ -143,7 +143,7 @@ namespace MetaWeb
         {
             if (IsRecordable())
             {
-                mappingWindow.revive(300, 20000);
+                mappingWindow.revive(300, 3000);
             }
             else if (IsEncrypted())
             {

@@ -97,7 +97,8 @@ namespace f
             allFields = new Dictionary<string, string>();
             string adjustedString = removeCurlyBrackets(source);
 
-            string[] fieldsArray = adjustedString.Split(",".ToCharArray());
+            // a comma starts a new field only where a quoted name and its colon follow, so values may hold commas
+            string[] fieldsArray = System.Text.RegularExpressions.Regex.Split(adjustedString, ",(?=\\s*\"[^\"]*\"\\s*:)");
             foreach (string onePair in fieldsArray)
             {
                 addNewField(onePair);
