@@ -32,6 +32,40 @@ namespace AmazonPurchase
         [DllImport("wininet.dll", EntryPoint = "DeleteUrlCacheEntry", SetLastError = true)]
         private static extern long DeleteUrlCacheEntry(string lpszUrlName);
 
+        // Authenticode check of a downloaded file (WINTRUST_FILE_INFO and WINTRUST_DATA of wintrust.h)
+        [StructLayout(LayoutKind.Sequential)]
+        private struct WinTrustFileInfo { public int cbStruct; public IntPtr pcwszFilePath; public IntPtr hFile; public IntPtr pgKnownSubject; }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct WinTrustData
+        {
+            public int cbStruct; public IntPtr pPolicyCallbackData; public IntPtr pSIPClientData; public int dwUIChoice; public int fdwRevocationChecks;
+            public int dwUnionChoice; public IntPtr pFile; public int dwStateAction; public IntPtr hWVTStateData; public IntPtr pwszURLReference; public int dwProvFlags; public int dwUIContext;
+        }
+
+        [DllImport("wintrust.dll")]
+        private static extern int WinVerifyTrust(IntPtr hwnd, ref Guid pgActionID, ref WinTrustData pWVTData);
+
+        // true only when the file carries a valid signature of a trusted publisher
+        private static unsafe bool IsSignatureTrusted(string path)
+        {
+            Guid genericVerifyV2 = new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE");
+            try
+            {
+                fixed (char* filePath = path)
+                {
+                    WinTrustFileInfo file = new WinTrustFileInfo { cbStruct = sizeof(WinTrustFileInfo), pcwszFilePath = (IntPtr)filePath };
+                    // no user interface (2), a file (1)
+                    WinTrustData data = new WinTrustData { cbStruct = sizeof(WinTrustData), dwUIChoice = 2, dwUnionChoice = 1, pFile = (IntPtr)(&file) };
+                    return WinVerifyTrust(IntPtr.Zero, ref genericVerifyV2, ref data) == 0;
+                }
+            }
+            catch (DllNotFoundException)
+            {
+                return false;
+            }
+        }
+
         public enum AmazonOperation
         {
             login,
@@ -464,7 +498,7 @@ namespace AmazonPurchase
                     {
                         Regex reg = new Regex("href\\s*=\\s*\"(http://www.amazon.de/gp/dmusic/media.+?)\"");
                         Match m = reg.Match(amazonBrowser.DocumentText);
-                        if (m.Success)
+                        if (m.Success && (m.Groups[1].Value.Contains("full_amd") || m.Groups[1].Value.Contains("full_no_amd")))
                         {
                             Group g = m.Groups[1];
                             CaptureCollection cc = g.Captures;
@@ -548,6 +582,17 @@ namespace AmazonPurchase
                                 evtE.Description = ex.Message;
                                 RaiseInstall(evtE);
                                 Trace.TraceError("Error downloading installer {0}", ex.Message);
+                                break;
+                            }
+
+                            if (!IsSignatureTrusted(tmpPath))
+                            {
+                                InstallEventArgs evtS = new InstallEventArgs();
+                                evtS.Type = InstallEventArgs.installOperation.installAMD;
+                                evtS.Status = InstallEventArgs.installStatus.failed;
+                                evtS.Description = "The installer carries no trusted signature";
+                                RaiseInstall(evtS);
+                                Trace.TraceError("Installer {0} carries no trusted signature", tmpPath);
                                 break;
                             }
 
@@ -726,7 +771,8 @@ namespace AmazonPurchase
 
                         Regex reg = new Regex("src\\s*=\\s*\"(/gp/.+?)\"");
                         Match m = reg.Match(htmlContent);
-                        if (m.Success)
+                        // a link that names neither kind of download counts as no link
+                        if (m.Success && (m.Groups[1].Value.Contains("full_amd") || m.Groups[1].Value.Contains("full_no_amd")))
                         {
                             string link;
 

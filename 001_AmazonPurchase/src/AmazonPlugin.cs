@@ -365,7 +365,8 @@ namespace AmazonPurchase
 
 		public void SearchStart( string  strKeyword)
 		{
-			// Any search still paging keeps using the shared counters, which are reset here.
+			// A search still paging is left behind: the answers to its requests are ignored once
+			// this search's request exists.
 			Trace.TraceInformation("Seach on amazon.de for : {0}",strKeyword);
 
 			// Resets paging and counters for a new search. totalResults is replaced only when the
@@ -392,7 +393,7 @@ namespace AmazonPurchase
 
             // Returns at once. Results and state changes arrive later in OnItemSearchCompleted on
             // the client's callback thread.
-            clientAmazon.ItemSearchAsync(itemSearch);
+            clientAmazon.ItemSearchAsync(itemSearch, itemSearch);
             totalCalls++;
  		}
 
@@ -425,7 +426,7 @@ namespace AmazonPurchase
 
 			// Only the first item of the first item set is used, because a lookup by one ASIN is
 			// expected to match one item.
-			if (response !=null && response.Items!=null && response.Items[0].Item!=null) {
+			if (response !=null && response.Items!=null && response.Items.Length > 0 && response.Items[0].Item!=null && response.Items[0].Item.Length > 0) {
 
                 ECommerce.Item item = response.Items[0].Item[0];
                 // Any product type other than album or track leaves IsAlbum at its default.
@@ -440,7 +441,7 @@ namespace AmazonPurchase
                 er.ASIN = item.ASIN;
                 er.Artist = item.ItemAttributes.Creator[0].Value;
                 er.Name = item.ItemAttributes.Title;
-                er.Price = item.OfferSummary.LowestNewPrice.FormattedPrice;
+                er.Price = item.OfferSummary?.LowestNewPrice?.FormattedPrice;
 
                 er.DetailPageURL = item.DetailPageURL;
 
@@ -471,6 +472,9 @@ namespace AmazonPurchase
 		/// </summary>
 		void OnItemSearchCompleted(object sender, AmazonPurchase.ECommerce.ItemSearchCompletedEventArgs e)
 		{
+            // The answer to a request of an earlier search is ignored.
+            if (e != null && e.UserState != itemSearch)
+                return;
             // A failed call, a missing result or an empty item list is reported as an error, with the counters as
             // they stand, and paging stops.
             if (e == null || e.Error != null || e.Result == null || e.Result.Items ==null || e.Result.Items.Length <= 0 || e.Result.Items[0].Item == null) {
@@ -640,7 +644,7 @@ namespace AmazonPurchase
                     // Changes the stored request in place, so keyword and options stay the same
                     // from page to page.
                     this.itemSearch.Request[0].ItemPage = itemPage.ToString();
-                    clientAmazon.ItemSearchAsync(itemSearch);
+                    clientAmazon.ItemSearchAsync(itemSearch, itemSearch);
                     totalCalls++;
 
                 } else {
@@ -775,9 +779,9 @@ namespace AmazonPurchase
 
 			SearchResultEventArgs item = ItemLookup(strASIN);
 
-			// A failed lookup is reported as a failed purchase with exceptionItemLookup, and
+			// A failed or empty lookup is reported as a failed purchase with exceptionItemLookup, and
 			// nothing is handed to the form.
-			if (item==null)
+			if (item==null || item.ASIN==null)
 			{
 				BuyProgressEventArgs fail = new BuyProgressEventArgs();
 				fail.Type			= BuyProgressEventArgs.progressType.failed;

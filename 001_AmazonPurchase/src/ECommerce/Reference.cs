@@ -266,7 +266,7 @@ namespace AmazonPurchase.ECommerce
             }
         }
 
-        public void ItemSearchAsync(ItemSearch ItemSearch)
+        public void ItemSearchAsync(ItemSearch ItemSearch, object userState = null)
         {
             if (onBeginItemSearchDelegate == null)
             {
@@ -274,7 +274,7 @@ namespace AmazonPurchase.ECommerce
                 onEndItemSearchDelegate = new EndOperationDelegate(OnEndItemSearch);
                 onItemSearchCompletedDelegate = new System.Threading.SendOrPostCallback(OnItemSearchCompleted);
             }
-            InvokeAsync(onBeginItemSearchDelegate, new object[] { ItemSearch }, onEndItemSearchDelegate, onItemSearchCompletedDelegate, null);
+            InvokeAsync(onBeginItemSearchDelegate, new object[] { ItemSearch }, onEndItemSearchDelegate, onItemSearchCompletedDelegate, userState);
         }
 
         ItemLookupResponse1 AWSECommerceServicePortType.ItemLookup(ItemLookupRequest1 request)
