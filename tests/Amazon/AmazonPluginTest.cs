@@ -34,8 +34,17 @@ namespace Tormera.Tests.Amazon
 
         public void Dispose()
         {
-            plugin.ShutDown();
+            ShutDown(plugin);
             catalogue.Dispose();
+        }
+
+        // Mono's stand-in browser engine is switched off for every browser when any one of them is
+        // disposed, so a plug-in's browser thread must have ended before the next plug-in starts.
+        static void ShutDown(AmazonPlugin plugin)
+        {
+            plugin.ShutDown();
+            var thread = (Thread)typeof(AmazonPlugin).GetField("amazonThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(plugin);
+            Assert.True(thread.Join(10000));
         }
 
         [Fact]
@@ -109,7 +118,7 @@ namespace Tormera.Tests.Amazon
                 search.SearchStart(keyword);
                 Assert.True(over.WaitOne(60000));
                 Assert.Equal(SearchStatusEventArgs.searchState.error, Assert.Single(reported));
-                search.ShutDown();
+                ShutDown(search);
             }
         }
 
