@@ -72,8 +72,7 @@ namespace BelsaTra.ArtistBrowser
 
         private string ExtractIfQuoted(string title)
         {
-            Match match = null;
-            match = regexDoubleQuoted.Match(title);
+            Match match = regexDoubleQuoted.Match(title);
             string result;
             if (match.Success)
                 result = match.Groups[1].ToString();
@@ -84,8 +83,7 @@ namespace BelsaTra.ArtistBrowser
 
         private string RemoveParenthesesAndFollowingDetails(string title)
         {
-            Match match = null;
-            match = regexParentheses.Match(title);
+            Match match = regexParentheses.Match(title);
             string result;
             if (match.Success)
                 result = match.Groups[1].ToString();
@@ -112,7 +110,6 @@ namespace BelsaTra.ArtistBrowser
         {
             Dispose(true);
             GC.SuppressFinalize(this);
-            return;
         }
 
         #endregion
