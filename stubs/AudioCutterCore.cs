@@ -1,5 +1,5 @@
 // Stand-in for the native AudioCutterCore engine (IAudioCutterCore, IACStreamAccessor,
-// IACTrackAccessor) and its factory Module1.aqc(). The real engine cuts recorded audio; this one
+// IACTrackAccessor) and its factory Module1.GetAudioCutterCore(). The real engine cuts recorded audio; this one
 // only keeps the recorded streams and their tracks. Each stream is a text file "<stream id>.acs"
 // in the working folder given to Init, one line a track: "<track id> begin end fadeBegin fadeEnd".
 using System;
@@ -99,7 +99,7 @@ internal partial class Module1
 {
     private static unsafe AudioCutterCore.IAudioCutterCore* audioCutterCore;
 
-    internal static unsafe AudioCutterCore.IAudioCutterCore* aqc()
+    internal static unsafe AudioCutterCore.IAudioCutterCore* GetAudioCutterCore()
     {
         if (audioCutterCore == null)
             audioCutterCore = NativeHeap.New(new AudioCutterCore.IAudioCutterCore());

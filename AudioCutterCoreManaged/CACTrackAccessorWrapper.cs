@@ -1,7 +1,5 @@
 using System;
-using System.Runtime.InteropServices;
 using AudioCutterCore;
-using AudioCutterCoreManaged;
 
 namespace AudioCutterCoreManaged
 {
@@ -38,7 +36,7 @@ namespace AudioCutterCoreManaged
             }
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {

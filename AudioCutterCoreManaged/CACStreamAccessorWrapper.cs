@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AudioCutterCore;
-using System.Runtime.InteropServices;
 
 namespace AudioCutterCoreManaged
 {
@@ -44,7 +43,7 @@ namespace AudioCutterCoreManaged
             }
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{

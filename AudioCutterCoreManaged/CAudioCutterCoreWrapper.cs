@@ -1,6 +1,5 @@
 using System;
 using AudioCutterCore;
-using AudioCutterCoreManaged;
 
 namespace AudioCutterCoreManaged
 {
@@ -10,7 +9,7 @@ namespace AudioCutterCoreManaged
 
         public unsafe CAudioCutterCoreWrapper()
         {
-            this.m_pAudioCutterCore = Module1.aqc();
+            this.m_pAudioCutterCore = Module1.GetAudioCutterCore();
         }
 
         public unsafe bool Init(string workingDir, string tempDir, string appNameForGui)
