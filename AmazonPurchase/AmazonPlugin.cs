@@ -381,7 +381,7 @@ namespace AmazonPurchase
             // results carry a track count.
             itemRequest.SearchIndex							= "MP3Downloads";
             itemRequest.Keywords							= strKeyword;
-            itemRequest.ResponseGroup						= new string[] { "Large", "RelatedItems" }; ;
+            itemRequest.ResponseGroup						= new string[] { "Large", "RelatedItems" };
             itemRequest.RelationshipType					= new string[] { "Tracks" };
             itemRequest.ItemPage							= itemPage.ToString();
             itemRequest.MerchantId							= "All";
@@ -484,7 +484,7 @@ namespace AmazonPurchase
                     searchStatusEvent.State = SearchStatusEventArgs.searchState.error;
                     searchStatusEvent.CurrentResult = currentResult;
                     searchStatusEvent.TotalResults = totalResults;
-                    searchStateEvent((object)new object(), searchStatusEvent);
+                    searchStateEvent(new object(), searchStatusEvent);
 
                 }
                 return;
@@ -505,7 +505,7 @@ namespace AmazonPurchase
                     searchStatus.State = SearchStatusEventArgs.searchState.starting;
                     searchStatus.TotalResults = totalResults;
                     searchStatus.CurrentResult = currentResult;
-                    searchStateEvent((object)new object(), searchStatus);
+                    searchStateEvent(new object(), searchStatus);
                 }
                 // With zero hits a starting event and then an ended event are raised, and no
                 // further page is requested.
@@ -515,7 +515,7 @@ namespace AmazonPurchase
                     searchStatus.State = SearchStatusEventArgs.searchState.ended;
                     searchStatus.TotalResults = totalResults;
                     searchStatus.CurrentResult = currentResult;
-                    searchStateEvent((object)new object(), searchStatus);
+                    searchStateEvent(new object(), searchStatus);
                     return;
 
                 }
@@ -568,7 +568,7 @@ namespace AmazonPurchase
                             currentResult++;
 
                             if (newResultEvent != null)
-                                newResultEvent((object)new object(), er);
+                                newResultEvent(new object(), er);
 
                             // Copies of the counters are compared so the state reported and the
                             // return decision use the same values.
@@ -585,7 +585,7 @@ namespace AmazonPurchase
                                                         : SearchStatusEventArgs.searchState.progress;
                                 searchStatusEvent.CurrentResult = br;
                                 searchStatusEvent.TotalResults = tr;
-                                searchStateEvent((object)new object(), searchStatusEvent);
+                                searchStateEvent(new object(), searchStatusEvent);
 
                                 if (searchStatusEvent.State == SearchStatusEventArgs.searchState.ended)
                                     return;
@@ -605,7 +605,7 @@ namespace AmazonPurchase
                                     searchStatusEvent.State = SearchStatusEventArgs.searchState.stoped;
                                     searchStatusEvent.CurrentResult = currentResult;
                                     searchStatusEvent.TotalResults = totalResults;
-                                    searchStateEvent((object)new object(), searchStatusEvent);
+                                    searchStateEvent(new object(), searchStatusEvent);
                                 }
                                 return;
                             }
@@ -631,7 +631,7 @@ namespace AmazonPurchase
                         searchStatusEvent.State = SearchStatusEventArgs.searchState.stoped;
                         searchStatusEvent.CurrentResult = currentResult;
                         searchStatusEvent.TotalResults = totalResults;
-                        searchStateEvent((object)new object(), searchStatusEvent);
+                        searchStateEvent(new object(), searchStatusEvent);
                     }
                     return;
                 }
@@ -655,7 +655,7 @@ namespace AmazonPurchase
                         searchStatusEvent.State = SearchStatusEventArgs.searchState.ended;
                         searchStatusEvent.CurrentResult = currentResult;
                         searchStatusEvent.TotalResults = totalResults;
-                        searchStateEvent((object)new object(), searchStatusEvent);
+                        searchStateEvent(new object(), searchStatusEvent);
                     }
                 }
             } catch (Exception er1) {
@@ -667,7 +667,7 @@ namespace AmazonPurchase
                     searchStatusEvent.State = SearchStatusEventArgs.searchState.error;
                     searchStatusEvent.CurrentResult = currentResult;
                     searchStatusEvent.TotalResults = totalResults;
-                    searchStateEvent((object)new object(), searchStatusEvent);
+                    searchStateEvent(new object(), searchStatusEvent);
                 }
             }
 		}
@@ -789,7 +789,7 @@ namespace AmazonPurchase
 				fail.ASIN			= currentDownloadASIN;
 
 				if (buyProgressEvent!=null)
-					buyProgressEvent((object)new object(),fail);
+					buyProgressEvent(new object(),fail);
 
 				return;
 			}
@@ -931,7 +931,7 @@ namespace AmazonPurchase
 					agrs.Description	 = strAmzUninstallPath;
 								
 					if (this.installProgressEvent!=null)
-						installProgressEvent((object)new object(),agrs);
+						installProgressEvent(new object(),agrs);
 										
 					// The "/S" argument is passed to the uninstaller. Process.Start does not wait
 					// for it to finish.
@@ -965,7 +965,7 @@ namespace AmazonPurchase
 					fail.Description	  = errmsg;
 								
 					if (this.installProgressEvent!=null)
-						installProgressEvent((object)new object(),fail);
+						installProgressEvent(new object(),fail);
 				}
 
 			} else {
@@ -977,7 +977,7 @@ namespace AmazonPurchase
 				fail.Status = InstallEventArgs.installStatus.failed;
 				fail.Description = "AmazonDownloader unistall file not found";
 				if (this.installProgressEvent != null)
-					installProgressEvent((object)new object(),fail);
+					installProgressEvent(new object(),fail);
 			}
 			// Reached whether the uninstaller started, failed or was missing. Only the early
 			// return for "not installed" skips it.
@@ -1343,7 +1343,7 @@ namespace AmazonPurchase
                         bpEvent.ASIN                    = currentDownloadASIN;
 
 						if (buyProgressEvent!=null)
-							buyProgressEvent((object)new Object(),bpEvent);
+							buyProgressEvent(new object(),bpEvent);
 
 						// Clearing the path lets the next track's temp file be adopted by
 						// OnFileChanged.
@@ -1459,7 +1459,7 @@ namespace AmazonPurchase
 					bpEvent.ASIN					= currentDownloadASIN;
 		
 					if (buyProgressEvent!=null)
-						buyProgressEvent((object)new Object(),bpEvent);
+						buyProgressEvent(new object(),bpEvent);
 				}
 			}
 			catch ( System.ArgumentNullException er1 )
