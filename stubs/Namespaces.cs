@@ -1,5 +1,6 @@
 // Namespaces of parts of the program that are not in this repository (options pages, convert
-// profiles, search, licence activation). The kernel's files name them in using directives only.
+// profiles, search, licence activation, the extended skinned controls). The files name them in
+// using directives only.
 namespace AudialsComponents { }
 namespace BelsaTra.Options { }
 namespace BelsaTra.fastJSON { }
@@ -15,3 +16,4 @@ namespace AudialsComponents.Registration { }
 namespace AudialsComponents.RestoreList { }
 namespace AutoRip.properties { }
 namespace boost { }
+namespace BelsaTra.RSControls.ExtendedControls { }
