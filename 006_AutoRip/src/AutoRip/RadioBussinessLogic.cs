@@ -11,7 +11,7 @@ using AutoRip.properties;
 using AudialsComponents.RestoreList;
 using AudialsComponents;
 using System.Collections.Concurrent;
-using g;
+using SyvoNix;
 
 namespace AutoRip
 {

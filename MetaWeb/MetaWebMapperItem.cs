@@ -107,36 +107,28 @@ namespace MetaWeb
 
         public uint GetId()
         {
-            uint id = (uint)metaWebItem.info.MetaWebId;
-            return id;
+            return (uint)metaWebItem.info.MetaWebId;
         }
 
         public MetaWebTormeraItem GetMetaWebItem()
         {
-            MetaWebTormeraItem item = metaWebItem;
-            return item;
+            return metaWebItem;
         }
 
         public MappedItemState GetMappedItemState()
         {
-            MappedItemState s = state;
-            return s;
+            return state;
         }
 
         public string GetDesc()
         {
-            string s = String.Format("{0} id={1}", GetTypeAsString(), metaWebItem.info.MetaWebId);
-            return s;
+            return String.Format("{0} id={1}", GetTypeAsString(), metaWebItem.info.MetaWebId);
         }
 
         public bool IsMapped
         {
-            get
-            {
-                bool b = isMapped;
-                return b;
-            }
-            set { isMapped = (bool)value; }
+            get { return isMapped; }
+            set { isMapped = value; }
         }
 
         public void ReviveMappingWindow()
@@ -157,20 +149,17 @@ namespace MetaWeb
 
         public bool IsEncrypted()
         {
-            bool b = metaWebItem.info.IsEncrypted;
-            return b;
+            return metaWebItem.info.IsEncrypted;
         }
 
         public bool IsRecordable()
         {
-            bool b = (bool)(MetaWebCategory.RECORDABLE_AUDIO == this.metaWebItem.Category);
-            return b;
+            return MetaWebCategory.RECORDABLE_AUDIO == this.metaWebItem.Category;
         }
 
         public bool IsDownloadable()
         {
-            bool b = (bool)(IsRecordable() == false);
-            return b;
+            return IsRecordable() == false;
         }
         public bool IsNonMappable()
         {
@@ -196,42 +185,32 @@ namespace MetaWeb
 
         public bool IsTooOldToMap(double currTime)
         {
-            bool b = (bool)(mappingWindow.checkReadiness(currTime) == MappingWindow.Readiness.TooOld);
-            return b;
+            return mappingWindow.checkReadiness(currTime) == MappingWindow.Readiness.TooOld;
         }
 
         public bool IsReadyToMap(double currTime)
         {
-            bool b = (bool)(mappingWindow.checkReadiness(currTime) == MappingWindow.Readiness.Ready);
-            return b;
+            return mappingWindow.checkReadiness(currTime) == MappingWindow.Readiness.Ready;
         }
         
         public bool IsCompatibleWith(MetaWebMapperItem anotherItem)
         {
-            bool b = (bool)(metaWebItem.ProcessId == anotherItem.metaWebItem.ProcessId);
-            return b;
+            return metaWebItem.ProcessId == anotherItem.metaWebItem.ProcessId;
         }
 
         public double GetAgeDifference(MetaWebMapperItem anotherItem)
         {
-            double d;
-
-            double dd = metaWebItem.CreationTime - anotherItem.metaWebItem.CreationTime;
-            d = Math.Abs(dd);
-            
-            return d;
+            return Math.Abs(metaWebItem.CreationTime - anotherItem.metaWebItem.CreationTime);
         }
 
         public bool ComesFromUnprotectedDomain()
         {
-            bool b = (bool)(DomainRecognizer.IsUnprotected(urlDomain) || DomainRecognizer.IsUnprotected(titleDomain));
-            return b;
+            return DomainRecognizer.IsUnprotected(urlDomain) || DomainRecognizer.IsUnprotected(titleDomain);
         }
 
         public bool ComesFromProtectedDomain()
         {
-            bool b = (bool)(DomainRecognizer.IsProtected(urlDomain) || DomainRecognizer.IsProtected(titleDomain));
-            return b;
+            return DomainRecognizer.IsProtected(urlDomain) || DomainRecognizer.IsProtected(titleDomain);
         }
 
         public unsafe void UpdateVideoWindowFrom(MetaWebMapperItem anotherItem)

@@ -1,6 +1,6 @@
 using Utils;
 
-namespace g
+namespace SyvoNix
 {
     internal class RadioRipInitializationTask : Task
     {

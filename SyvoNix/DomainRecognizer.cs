@@ -26,7 +26,7 @@ class DomainRecognizer
 
 	static DomainRecognizer()
 	{
-		DomainRecognizer.entryList = new List<DomainRecognizer.Entry>(new List<DomainRecognizer.Entry>());
+		DomainRecognizer.entryList = new List<DomainRecognizer.Entry>();
 		DomainRecognizer.entryList.Add(new DomainRecognizer.Entry(Domain.YouTube_com, "youtube.com", "YouTube", false));
 		DomainRecognizer.entryList.Add(new DomainRecognizer.Entry(Domain.Maxdome_de, "maxdome.de", "maxdome", true));
 		DomainRecognizer.entryList.Add(new DomainRecognizer.Entry(Domain.Netflix_com, "netflix.com", "Netflix", true));
@@ -42,111 +42,67 @@ class DomainRecognizer
 
 	public static Domain RecognizeUrl(string url)
 	{
-		string source = null;
-		DomainRecognizer.Entry current = null;
-		Domain result;
 		if (string.IsNullOrEmpty(url))
 		{
-			result = Domain.NotRecognized;
-			return result;
+			return Domain.NotRecognized;
 		}
-		source = url.ToLower();
-		List<DomainRecognizer.Entry>.Enumerator enumerator = DomainRecognizer.entryList.GetEnumerator();
-		while (enumerator.MoveNext())
+		string source = url.ToLower();
+		foreach (DomainRecognizer.Entry current in DomainRecognizer.entryList)
 		{
-			current = enumerator.Current;
-			string source2 = current.url;
-			if (!string.IsNullOrEmpty(source2))
+			if (!string.IsNullOrEmpty(current.url) && source.Contains(current.url.ToLower()))
 			{
-				string text = source2.ToLower();
-				if (source.Contains(text))
-				{
-					result = current.domain;
-					return result;
-				}
+				return current.domain;
 			}
 		}
-		result = Domain.NotRecognized;
-		return result;
+		return Domain.NotRecognized;
 	}
 
 	public static Domain RecognizeTitle(string title)
 	{
-		string source = null;
-		DomainRecognizer.Entry current = null;
-		Domain result;
 		if (string.IsNullOrEmpty(title))
 		{
-			result = Domain.NotRecognized;
-			return result;
+			return Domain.NotRecognized;
 		}
-		source = title.ToLower();
-		List<DomainRecognizer.Entry>.Enumerator enumerator = DomainRecognizer.entryList.GetEnumerator();
-		while (enumerator.MoveNext())
+		string source = title.ToLower();
+		foreach (DomainRecognizer.Entry current in DomainRecognizer.entryList)
 		{
-			current = enumerator.Current;
-			string source2 = current.title;
-			if (!string.IsNullOrEmpty(source2))
+			if (!string.IsNullOrEmpty(current.title) && source.Contains(current.title.ToLower()))
 			{
-				string text = source2.ToLower();
-				if (source.Contains(text))
-				{
-					result = current.domain;
-					return result;
-				}
+				return current.domain;
 			}
 		}
-		result = Domain.NotRecognized;
-		return result;
+		return Domain.NotRecognized;
 	}
 
 	public static bool IsProtected(Domain domain)
 	{
-		DomainRecognizer.Entry entry = null;
-		entry = DomainRecognizer.FindEntryByDomain(domain);
-		bool result;
+		DomainRecognizer.Entry entry = DomainRecognizer.FindEntryByDomain(domain);
 		if (entry == null)
 		{
-			result = false;
+			return false;
 		}
-		else
-		{
-			result = entry.isProtected;
-		}
-		return result;
+		return entry.isProtected;
 	}
 
 	public static bool IsUnprotected(Domain domain)
 	{
-		DomainRecognizer.Entry entry = null;
-		entry = DomainRecognizer.FindEntryByDomain(domain);
-		bool result;
+		DomainRecognizer.Entry entry = DomainRecognizer.FindEntryByDomain(domain);
 		if (entry == null)
 		{
-			result = false;
+			return false;
 		}
-		else
-		{
-			result = !entry.isProtected;
-		}
-		return result;
+		return !entry.isProtected;
 	}
 
 	protected static DomainRecognizer.Entry FindEntryByDomain(Domain domain)
 	{
-		DomainRecognizer.Entry current = null;
-		DomainRecognizer.Entry result;
-		List<DomainRecognizer.Entry>.Enumerator enumerator = DomainRecognizer.entryList.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (DomainRecognizer.Entry current in DomainRecognizer.entryList)
 		{
-			current = enumerator.Current;
 			if (domain == current.domain)
 			{
-				result = current;
-				return result;
+				return current;
 			}
 		}
-		result = null;
-		return result;
+		return null;
 	}
 }

@@ -171,7 +171,7 @@ namespace MetaWeb
             {
                 if (line.Trim().Length == 0)
                     continue;
-                f.JSONMapping_FromString fields = new f.JSONMapping_FromString(line);
+                SyvoNix.JSONMapping_FromString fields = new SyvoNix.JSONMapping_FromString(line);
                 int id = int.Parse(fields.getFieldValue("id"));
                 if (GetMetaWebItem(id) != null)
                     continue;
@@ -194,8 +194,7 @@ namespace MetaWeb
 
         public virtual unsafe bool GetHideVideoLinks()
         {
-            bool b = Opt_GetHideVideoLinks();
-            return b;
+            return Opt_GetHideVideoLinks();
         }
 
         ////////////////////////////////////////////////////////////////////////////////////

@@ -46,8 +46,7 @@ class SynchronisedActionsList
 
     public TormeraAction addNewAction(bool activeOrPassive)
     {
-        TormeraAction newAction = null;
-        newAction = new TormeraAction(this);
+        TormeraAction newAction = new TormeraAction(this);
 
         Monitor.Enter(this);
         if (activeOrPassive)
@@ -135,7 +134,6 @@ class TormeraActionsMaster : ManagedInterfaces.ITormeraActionsMaster
     SynchronisedActionsList getActionsList(ETabButtonsSelection type)
     {
         SynchronisedActionsList result = null;
-        result = null;
 
         Monitor.Enter(allActions);
         if (allActions.ContainsKey(type))

@@ -1,7 +1,7 @@
 using System;
 using PostProcessing;
 
-namespace g
+namespace SyvoNix
 {
     internal class CapturedDownloadJob : IPPQJob
     {
@@ -16,10 +16,7 @@ namespace g
 
         public virtual unsafe IntPtr GetUnmanagedJob()
         {
-            IntPtr result;
-            IntPtr Native_return = new IntPtr((void*)this.m_pJob);
-            result = Native_return;
-            return result;
+            return new IntPtr(m_pJob);
         }
 
         #endregion

@@ -116,60 +116,44 @@ namespace MetaWeb
 
         public void Start()
         {
-            unchecked { CMetaWebMapperThread.Start(m_pMetaWebMapperThread); }
+            CMetaWebMapperThread.Start(m_pMetaWebMapperThread);
         }
 
         public void Stop()
         {
-            unchecked { CMetaWebMapperThread.Stop(m_pMetaWebMapperThread); }
+            CMetaWebMapperThread.Stop(m_pMetaWebMapperThread);
         }
 
         public void AddDownloadableItem(MetaWebTormeraItem metaWebItem)
         {
-            MetaWebMapperItem item = null;
-
-            item = new MetaWebMapperItem(metaWebItem, false);
-            unchecked { CList<MetaWebMapperItem>.PushBack(m_downloadableItemList, item); }
+            MetaWebMapperItem item = new MetaWebMapperItem(metaWebItem, false);
+            CList<MetaWebMapperItem>.PushBack(m_downloadableItemList, item);
         }
 
         public void AddRecordableItem(MetaWebTormeraItem metaWebItem, bool isFollowUp)
         {
-            MetaWebMapperItem item = null;
-
-            item = new MetaWebMapperItem(metaWebItem, isFollowUp);
-            unchecked { CList<MetaWebMapperItem>.PushBack(m_recordableItemList, item); }
+            MetaWebMapperItem item = new MetaWebMapperItem(metaWebItem, isFollowUp);
+            CList<MetaWebMapperItem>.PushBack(m_recordableItemList, item);
         }
 
         public bool RemoveDownloadableItem(uint id, bool isAborted, bool manualDownloadRequired, InvalidFolderInfo* rrpartsFilePath)
         {
-            bool retVal;
-
-            retVal = unchecked(CList<MetaWebMapperItem>.RemoveItem(m_downloadableItemList, id, isAborted, manualDownloadRequired, rrpartsFilePath));
-            return retVal;
+            return CList<MetaWebMapperItem>.RemoveItem(m_downloadableItemList, id, isAborted, manualDownloadRequired, rrpartsFilePath);
         }
 
         public bool RemoveRecordableItem(uint id)
         {
-            bool retVal;
-
-            retVal = unchecked(CList<MetaWebMapperItem>.RemoveItem(m_recordableItemList, id));
-            return retVal;
+            return CList<MetaWebMapperItem>.RemoveItem(m_recordableItemList, id);
         }
 
         public bool UpdateDownloadableItemProgress(uint id, uint bytesDownloaded)
         {
-            bool retVal;
-
-            retVal = unchecked(CList<MetaWebMapperItem>.UpdateDownloadProgress(m_downloadableItemList, id, bytesDownloaded));
-            return retVal;
+            return CList<MetaWebMapperItem>.UpdateDownloadProgress(m_downloadableItemList, id, bytesDownloaded);
         }
 
         public bool UpdateRecordableItemStreamActivity(uint id, bool isActive)
         {
-            bool retVal;
-
-            retVal = unchecked(CList<MetaWebMapperItem>.UpdateStreamActivity(m_recordableItemList, id, isActive));
-            return retVal;
+            return CList<MetaWebMapperItem>.UpdateStreamActivity(m_recordableItemList, id, isActive);
         }
 
         private void ForwardAllItems(List<MetaWebMapperItem> itemList)

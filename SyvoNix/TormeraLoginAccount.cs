@@ -34,15 +34,9 @@ class TormeraLoginAccount : ManagedInterfaces.ITormeraLoginAccount
 
     private string createAuthHeader(string username, string password)
     {
-        byte[] plainTextBytes = null;
-        byte[] plainTextBytes2 = null;
+        byte[] unicodeBytes = System.Text.Encoding.Unicode.GetBytes(username + ":" + password);
+        byte[] plainTextBytes = System.Text.Encoding.Convert(System.Text.Encoding.Unicode, System.Text.Encoding.UTF8, unicodeBytes);
 
-        plainTextBytes2 = System.Text.Encoding.Unicode.GetBytes(username + ":" + password);
-
-        plainTextBytes = System.Text.Encoding.Convert(System.Text.Encoding.Unicode, System.Text.Encoding.UTF8, plainTextBytes2);           
-
-        string result = "Authorization: Basic " + System.Convert.ToBase64String(plainTextBytes);
-
-        return result;
+        return "Authorization: Basic " + System.Convert.ToBase64String(plainTextBytes);
     }
 }

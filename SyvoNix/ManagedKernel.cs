@@ -220,11 +220,7 @@ namespace SyvoNix
 
         public IPPQCountersStatus GetPPQCountersDataModel()
         {
-            IPPQCountersStatus countersDataModel = null;
-
-            countersDataModel = kernel.ppqComponent.getCountersDataModel();
-
-            return countersDataModel;
+            return kernel.ppqComponent.getCountersDataModel();
         }
 
 

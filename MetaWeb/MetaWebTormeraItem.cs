@@ -58,13 +58,12 @@ namespace MetaWeb
             metaWebCategory = MetaWebCategory.UNDEFINED;
             mw_FileInfo = new MWFileInfo();
             totalCompleted = 0;
-            DateTime dummy = DateTime.Now;
-            lastUpdateTime = dummy;
+            lastUpdateTime = DateTime.Now;
             isProtectedFile = false;
             finalizeIt = false;
             descriptionIndex = -1;
             processId = 0;
-            creationTime = (double)0;
+            creationTime = 0;
             videoWindowHandle = (HWND__*)0;
             applicationWindowHandle = (HWND__*)0;
             videoHookingStreamActive = false;
@@ -137,14 +136,14 @@ namespace MetaWeb
 
         public bool IsProtectedFile
         {
-            get { return (bool)isProtectedFile; }
-            set { isProtectedFile = (bool)value; }
+            get { return isProtectedFile; }
+            set { isProtectedFile = value; }
         }
 
         public bool FinalizeIt
         {
-            get { return (bool)finalizeIt; }
-            set { finalizeIt = (bool)value; }
+            get { return finalizeIt; }
+            set { finalizeIt = value; }
         }
 
         //////////////////////////////////////////////////
@@ -183,26 +182,26 @@ namespace MetaWeb
 
         public bool VideoHookingStreamActive
         {
-            get { return (bool)videoHookingStreamActive; }
+            get { return videoHookingStreamActive; }
             set
             {
-                videoHookingStreamActive = (bool)value;
+                videoHookingStreamActive = value;
                 UpdateVideoStreamActivity();
             }
         }
 
         public bool VideoHookingStreamRecorded
         {
-            get { return (bool)videoHookingStreamRecorded; }
-            set { videoHookingStreamRecorded = (bool)value; }
+            get { return videoHookingStreamRecorded; }
+            set { videoHookingStreamRecorded = value; }
         }
 
         public bool VideoHookingStreamDestroyed
         {
-            get { return (bool)videoHookingStreamDestroyed; }
+            get { return videoHookingStreamDestroyed; }
             set
             {
-                videoHookingStreamDestroyed = (bool)value;
+                videoHookingStreamDestroyed = value;
                 UpdateVideoStreamActivity();
             }
         }
@@ -211,8 +210,8 @@ namespace MetaWeb
         {
             mw_FileInfo.fileName = new String(fileInfo->aFileName);
             info.DownloadTotalSize = (uint)fileInfo->fileSize;
-            info.IsVideo = (bool)(fileInfo->aIsVideo != 0);
-            mw_FileInfo.isTagged = (bool)(fileInfo->aHasTag != 0);
+            info.IsVideo = fileInfo->aIsVideo != 0;
+            mw_FileInfo.isTagged = fileInfo->aHasTag != 0;
             mw_FileInfo.tag_artist = new string(fileInfo->aTag_Artist);
             mw_FileInfo.tag_title = new string(fileInfo->aTag_Title);
             mw_FileInfo.tag_album = new string(fileInfo->aTag_Album);

@@ -131,9 +131,7 @@ class JobLimitDataModel : BindableObject, IJobLimitDataModel, IDisposable
         get
         {
             IJobItemData item = null;
-            List<IJobItemData> list = null;
-
-            list = JobDataDisplayList;
+            List<IJobItemData> list = JobDataDisplayList;
             if (null != list)
             {
                 foreach (IJobItemData i in list)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using f;
+using SyvoNix;
 using System.Security.Cryptography;
 using ManagedInterfaces;
 

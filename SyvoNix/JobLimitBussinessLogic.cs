@@ -27,9 +27,7 @@ public partial class JobLimitBussinessLogic : IJobLimitBussinessLogic
     // This needs to be public because of interface matching
     public void OpenJobDialog()
     {
-        TormeraGUI.JobDialog w = null;
-
-        w = new TormeraGUI.JobDialog(this);
+        TormeraGUI.JobDialog w = new TormeraGUI.JobDialog(this);
         w.ShowDialog();
     }
 

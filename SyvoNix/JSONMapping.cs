@@ -5,7 +5,7 @@ using System.Text;
 using ExecutionCallback;
 using BelsaTra.fastJSON;
 
-namespace f
+namespace SyvoNix
 {
     class JSONMapping_ToString
     {

@@ -1,5 +1,5 @@
 using ManagedInterfaces;
-using f;
+using SyvoNix;
 
 class TormeraLoginDataModel : ManagedInterfaces.BindableObject, ITormeraLoginDataModel
 {

@@ -103,9 +103,7 @@ partial class ProfilingHelper : IDisposable
 
     private DateTime GetRealStartTime()
     {
-        string realStartTimeString = null;
-
-        realStartTimeString = (string)Microsoft.Win32.Registry.GetValue(LAST_START_KEY_NAME, LAST_START_VALUE_NAME, null);
+        string realStartTimeString = (string)Microsoft.Win32.Registry.GetValue(LAST_START_KEY_NAME, LAST_START_VALUE_NAME, null);
         return DateTime.Parse(realStartTimeString);
     }
 
