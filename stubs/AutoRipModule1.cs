@@ -9,36 +9,36 @@ using Mono.Data.Sqlite;
 internal unsafe partial class Module1
 {
     // ATL's OLE_DATETIME_HALFSECOND
-    internal static double alx = 1.0 / 172800.0;
+    internal static double OleDateTimeHalfSecond = 1.0 / 172800.0;
 
     public static readonly List<uint> ShownMessages = new List<uint>();
 
-    internal static CAutoRipConfig* fci()
+    internal static CAutoRipConfig* GetAutoRipConfig()
     {
         return CAutoRipConfig.GetInstance();
     }
 
-    internal static void fgw(CAutoRipConfig* config, int limitType)
+    internal static void SetLimitType(CAutoRipConfig* config, int limitType)
     {
         config->SetInt("LimitType", limitType);
     }
 
-    internal static void fgy(CAutoRipConfig* config, int stationsLimit)
+    internal static void SetStationsLimit(CAutoRipConfig* config, int stationsLimit)
     {
         config->SetInt("StationsLimit", stationsLimit);
     }
 
-    internal static void fgx(CAutoRipConfig* config, int bandwidthLimit)
+    internal static void SetBandwidthLimit(CAutoRipConfig* config, int bandwidthLimit)
     {
         config->SetInt("BandwidthLimit", bandwidthLimit);
     }
 
-    internal static void fgu(CAutoRipConfig* config, bool stationsLimited)
+    internal static void SetStationsLimited(CAutoRipConfig* config, bool stationsLimited)
     {
         config->SetInt("StationsLimited", stationsLimited ? 1 : 0);
     }
 
-    internal static void fgt(CAutoRipConfig* config, int bandwidthLimited)
+    internal static void SetBandwidthLimited(CAutoRipConfig* config, int bandwidthLimited)
     {
         config->SetInt("BandwidthLimited", bandwidthLimited);
     }
@@ -50,29 +50,29 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    internal static int fgm(CRipperThreadManager* manager)
+    internal static int GetAacEnabled(CRipperThreadManager* manager)
     {
         return manager->aacEnabled;
     }
 
-    internal static CSHServerInfo.StreamType eyr(CSHServerInfo* server)
+    internal static CSHServerInfo.StreamType GetStreamType(CSHServerInfo* server)
     {
         return ((CServerInfo*)server)->streamType;
     }
 
-    internal static int dfh(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Year; }
-    internal static int dfi(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Month; }
-    internal static int dfj(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Day; }
-    internal static int dfk(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Hour; }
-    internal static int dfl(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Minute; }
-    internal static int dfm(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Second; }
+    internal static int GetOleYear(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Year; }
+    internal static int GetOleMonth(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Month; }
+    internal static int GetOleDay(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Day; }
+    internal static int GetOleHour(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Hour; }
+    internal static int GetOleMinute(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Minute; }
+    internal static int GetOleSecond(COleDateTime* date) { return DateTime.FromOADate(date->m_dt).Second; }
 
-    internal static void ffm(CRecordingTimerManager* manager)
+    internal static void SaveRecordingTimers(CRecordingTimerManager* manager)
     {
         manager->Save();
     }
 
-    internal static IRecTimerNotifier.eNotifyCode fgn(CRecordingTimerManager* manager, CRecordingTimer* timer)
+    internal static IRecTimerNotifier.eNotifyCode DeleteRecordingTimer(CRecordingTimerManager* manager, CRecordingTimer* timer)
     {
         return manager->DeleteTimer(timer);
     }

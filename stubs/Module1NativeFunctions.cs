@@ -242,7 +242,6 @@ internal unsafe partial class Module1
     internal static int frf(void* a0) { return default; }
     internal static int frg(CSkinPopupMenu* a0) { return default; }
     internal static IManagedRadioItemWrapper* frh(CRippingListItem* a0) { return default; }
-    internal static CAutoRipConfig* GetConfig() { return fci(); }
     internal static int GetFirstDynamicGenreId() { return default; }
     internal static int GetGenreColumns(CRTListCtrlAllStations* a0) { return default; }
     internal static uint GetHiRipMode(uint a0) { return default; }

@@ -8,7 +8,7 @@ namespace Tormera.Tests.AutoRip
     {
         static int Config(string key)
         {
-            return Module1.fci()->GetInt(key, -1);
+            return Module1.GetAutoRipConfig()->GetInt(key, -1);
         }
 
         [Fact]

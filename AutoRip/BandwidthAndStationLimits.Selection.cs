@@ -4,7 +4,7 @@
  * A change of type or value is first checked against the licence and then passed to
  * applyNewLimitsToRipperThreadManager. Only if both succeed is the new index stored, written
  * through Module1 and the config limitation flags rewritten. The lists start empty and both
- * indexes start at -1, so until they are filled every limit reads as 134217727, which the code
+ * indexes start at -1, so until they are filled every limit reads as NoLimit (134217727), which the code
  * treats as no limit.
  */
 using System;
@@ -63,7 +63,7 @@ namespace AutoRip
 			else
 			{
 				// Both current values go to the ripper manager under the new type. For example,
-				// switching to Bandwidth with indexes -1 and 2 passes 134217727 for stations and
+				// switching to Bandwidth with indexes -1 and 2 passes NoLimit for stations and
 				// bandwidthLimitValuesList[2] for bandwidth.
 				int cur_stations_limit = this.getCurrentLimitValue(LimitTypesEnum.Stations);
 				int cur_bandwidth_limit = this.getCurrentLimitValue(LimitTypesEnum.Bandwidth);
@@ -76,7 +76,7 @@ namespace AutoRip
 					// State and config change only after the manager has accepted the change, so a
 					// failure leaves both as they were.
 					currentLimitType = typeToSet;
-					global::Module1.fgw(global::Module1.fci(), (int)typeToSet);
+					global::Module1.SetLimitType(global::Module1.GetAutoRipConfig(), (int)typeToSet);
 					this.setNewLimitationFlagsInConfig();
 				}
 			}
@@ -117,7 +117,7 @@ namespace AutoRip
 					return false;
 				}
 				stationsLimitIndex = newIndex;
-				global::Module1.fgy(global::Module1.fci(), value);
+				global::Module1.SetStationsLimit(global::Module1.GetAutoRipConfig(), value);
 			}
 			else
 			{
@@ -131,10 +131,10 @@ namespace AutoRip
 					return false;
 				}
 				bandwidthLimitIndex = newIndex;
-				global::Module1.fgx(global::Module1.fci(), value);
+				global::Module1.SetBandwidthLimit(global::Module1.GetAutoRipConfig(), value);
 			}
 			// Runs in both branches so the config flags follow the new value. For example,
-			// choosing an entry that holds 134217727 clears the active type's flag.
+			// choosing an entry that holds NoLimit clears the active type's flag.
 			this.setNewLimitationFlagsInConfig();
 			return true;
 		}
@@ -161,7 +161,7 @@ namespace AutoRip
 			stationsLimitDisplayList = new List<string>();
 			bandwidthLimitValuesList = new List<int>();
 			bandwidthLimitDisplayList = new List<string>();
-			// -1 means nothing is selected, and getCurrentLimitValue then returns 134217727.
+			// -1 means nothing is selected, and getCurrentLimitValue then returns NoLimit.
 			bandwidthLimitIndex = -1;
 			stationsLimitIndex = -1;
 		}
@@ -171,22 +171,22 @@ namespace AutoRip
 			int limitValue;
 			// Only the bandwidth type can reject a bitrate. With a limit of 128, a bitrate of 192
 			// fails and 128 passes; with no valid selection, every bitrate passes.
-			return currentLimitType != LimitTypesEnum.Bandwidth || ((limitValue = this.getCurrentLimitValue(LimitTypesEnum.Bandwidth)) == 134217727 || bitrate <= limitValue);
+			return currentLimitType != LimitTypesEnum.Bandwidth || ((limitValue = this.getCurrentLimitValue(LimitTypesEnum.Bandwidth)) == NoLimit || bitrate <= limitValue);
 		}
 
 		protected unsafe void setNewLimitationFlagsInConfig()
 		{
-			global::CAutoRipConfig* c = global::Module1.fci();
+			global::CAutoRipConfig* c = global::Module1.GetAutoRipConfig();
 			// Each flag is set only for the active type, and only when its value is a real limit;
-			// the other type's flag is cleared. fgu takes a bool, while fgt takes 1 or 0.
-			global::Module1.fgu(c, currentLimitType == LimitTypesEnum.Stations && this.isLimitTypeSettingLimited(LimitTypesEnum.Stations));
-			global::Module1.fgt(c, (currentLimitType == LimitTypesEnum.Bandwidth && this.isLimitTypeSettingLimited(LimitTypesEnum.Bandwidth)) ? 1 : 0);
+			// the other type's flag is cleared. SetStationsLimited takes a bool, while SetBandwidthLimited takes 1 or 0.
+			global::Module1.SetStationsLimited(c, currentLimitType == LimitTypesEnum.Stations && this.isLimitTypeSettingLimited(LimitTypesEnum.Stations));
+			global::Module1.SetBandwidthLimited(c, (currentLimitType == LimitTypesEnum.Bandwidth && this.isLimitTypeSettingLimited(LimitTypesEnum.Bandwidth)) ? 1 : 0);
 		}
 
 		protected bool isLimitTypeSettingLimited(LimitTypesEnum limitType)
 		{
 			int limitValue = this.getCurrentLimitValue(limitType);
-			return 134217727 != limitValue;
+			return NoLimit != limitValue;
 		}
 
 		protected int getCurrentLimitValue(LimitTypesEnum limitType)
@@ -198,7 +198,7 @@ namespace AutoRip
 				return list[index];
 			}
 			// Returned for a -1 or out-of-range index; callers treat this exact value as no limit.
-			return 134217727;
+			return NoLimit;
 		}
 
 		protected enum LimitTypesEnum

@@ -159,7 +159,7 @@ partial class Module1
 
         ResizableOnDestroy((CResizableDialog*)dialog);
 
-        CAutoRipConfig* config = GetConfig();
+        CAutoRipConfig* config = GetAutoRipConfig();
         selectedItem = (_TREEITEM*)SendMessageW((HWND__*)(*(int*)((nint)dialog + 3636 + 32)), 4362u, 9u, 0);
 
         if (!(0 == (nint)selectedItem))
@@ -378,7 +378,7 @@ partial class Module1
         FillGenreTree(dialog);
 
         int genreId;
-        CAutoRipConfig* config = GetConfig();
+        CAutoRipConfig* config = GetAutoRipConfig();
         genreId = GetLastGenre(config);
 
         if (genreId == -1)
@@ -428,7 +428,7 @@ partial class Module1
         HWND__* sourceCombo;
         int selection = SendMessageW((HWND__*)(*(int*)((nint)dialog + 528 + 32)), 327u, 0u, 0);
 
-        SetSourceIndex(GetConfig(), selection);
+        SetSourceIndex(GetAutoRipConfig(), selection);
         sourceCombo = (HWND__*)(*(int*)((nint)dialog + 528 + 32));
         *(int*)((nint)dialog + 696) = SendMessageW(sourceCombo, 327u, 0u, 0);
         StartRefreshTimer(dialog, 1u);
@@ -445,7 +445,7 @@ partial class Module1
     internal unsafe static void OnQualityChanged(CAllStationsDlg* dialog)
     {
         int selection = SendMessageW((HWND__*)(*(int*)((nint)dialog + 612 + 32)), 327u, 0u, 0);
-        SetQualityIndex(GetConfig(), selection);
+        SetQualityIndex(GetAutoRipConfig(), selection);
 
         switch (SendMessageW((HWND__*)(*(int*)((nint)dialog + 612 + 32)), 327u, 0u, 0))
         {

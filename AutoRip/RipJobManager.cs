@@ -46,7 +46,7 @@ namespace AutoRip
 
         public virtual unsafe void SaveRecordingList() {
             if (m_pUnmanagedManager != null) {
-                Module1.ffm(m_pUnmanagedManager);
+                Module1.SaveRecordingTimers(m_pUnmanagedManager);
             }
         }
 
@@ -55,7 +55,7 @@ namespace AutoRip
         {
             bool flag = true;
             RipJobData ripJob = (RipJobData)job;
-            if (IRecTimerNotifier.eNotifyCode.NTF_OK != Module1.fgn(this.m_pUnmanagedManager, ripJob.m_pUnmanagedOwner))
+            if (IRecTimerNotifier.eNotifyCode.NTF_OK != Module1.DeleteRecordingTimer(this.m_pUnmanagedManager, ripJob.m_pUnmanagedOwner))
             {
                 flag = false;
             }

@@ -160,7 +160,7 @@ namespace AutoRip
             bool flag = false;
             if (m_pRipperManager != null)
             {
-                if (Module1.fgm(m_pRipperManager) == 1)
+                if (Module1.GetAacEnabled(m_pRipperManager) == 1)
                 {
                     return true;
                 }
@@ -177,7 +177,7 @@ namespace AutoRip
         {
             bool flag = false;
             CServerInfo* pInfo = CServerMap.GetInstance()->GetServerInfoById(iServerID, true);
-            if (((IntPtr)pInfo != IntPtr.Zero) && (CSHServerInfo.StreamType.eTypeAAC == Module1.eyr((CSHServerInfo*)pInfo)))
+            if (((IntPtr)pInfo != IntPtr.Zero) && (CSHServerInfo.StreamType.eTypeAAC == Module1.GetStreamType((CSHServerInfo*)pInfo)))
             {
                 flag = true;
             }

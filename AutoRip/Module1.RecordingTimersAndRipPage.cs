@@ -711,7 +711,7 @@ internal unsafe partial class Module1
         int nSelected=fnw(ffw());
         if(nSelected>0)
         {
-            fnv(fci(),nSelected);
+            fnv(GetAutoRipConfig(),nSelected);
         }
     }
     
@@ -983,11 +983,11 @@ internal unsafe partial class Module1
     
     internal static unsafe int ApplyStreamTypes(CRipPage* c,uint wParam,int lParam)
     {
-        fmp(ffw(),fhb(fci()),fpg(fci()),fpe(fci()),fpf(fci()));
-        fph((CSHServerInfo.StreamType)0,fhb(fci()),fpg(fci()));
-        fph((CSHServerInfo.StreamType)3,fhb(fci()),fpg(fci()));
-        fph((CSHServerInfo.StreamType)5,fhb(fci()),fpg(fci()));
-        fph((CSHServerInfo.StreamType)4,fhb(fci()),fpg(fci()));
+        fmp(ffw(),fhb(GetAutoRipConfig()),fpg(GetAutoRipConfig()),fpe(GetAutoRipConfig()),fpf(GetAutoRipConfig()));
+        fph((CSHServerInfo.StreamType)0,fhb(GetAutoRipConfig()),fpg(GetAutoRipConfig()));
+        fph((CSHServerInfo.StreamType)3,fhb(GetAutoRipConfig()),fpg(GetAutoRipConfig()));
+        fph((CSHServerInfo.StreamType)5,fhb(GetAutoRipConfig()),fpg(GetAutoRipConfig()));
+        fph((CSHServerInfo.StreamType)4,fhb(GetAutoRipConfig()),fpg(GetAutoRipConfig()));
         int r=0;
         return r;
     }

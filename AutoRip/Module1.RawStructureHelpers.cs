@@ -75,9 +75,9 @@ internal partial class Module1 {
             // whenever each byte yields at most one wide character.
             cyv((char**)buffer, length, (char*)((nint)buffer + 4), 128);
             bool failed = MultiByteToWideChar(nCodePage, 0U, psz, sourceLength, *(char**)buffer, length) == 0;
-            // Only error 122 triggers a retry: the call is repeated with a null output to get the
+            // Only ERROR_INSUFFICIENT_BUFFER (122) triggers a retry: the call is repeated with a null output to get the
             // exact length, and the buffer is resized to it.
-            if (failed && GetLastError() == 122U) {
+            if (failed && GetLastError() == ErrorInsufficientBuffer) {
                 length = MultiByteToWideChar(nCodePage, 0U, psz, sourceLength, null, 0);
                 cyv((char**)buffer, length, (char*)((nint)buffer + 4), 128);
                 failed = MultiByteToWideChar(nCodePage, 0U, psz, sourceLength, *(char**)buffer, length) == 0;

@@ -99,7 +99,7 @@ namespace AutoRip
 
         public static unsafe DateTime OleDateTimeToDateTime(COleDateTime* oleDate)
         {
-                DateTime time = new DateTime(Module1.dfh(oleDate), Module1.dfi(oleDate), Module1.dfj(oleDate), Module1.dfk(oleDate), Module1.dfl(oleDate), Module1.dfm(oleDate), 0);
+                DateTime time = new DateTime(Module1.GetOleYear(oleDate), Module1.GetOleMonth(oleDate), Module1.GetOleDay(oleDate), Module1.GetOleHour(oleDate), Module1.GetOleMinute(oleDate), Module1.GetOleSecond(oleDate), 0);
             return time;
         }
 
@@ -109,9 +109,9 @@ namespace AutoRip
             int retval = 0;
             double fp;
             if (*((double*)dt) < 0)
-                fp = -Module1.alx;
+                fp = -Module1.OleDateTimeHalfSecond;
             else
-                fp = (Module1.alx);
+                fp = (Module1.OleDateTimeHalfSecond);
             fp = (Int64)((*((double*)(dt)) + fp) * 86400.0);
 
             Int64 remainder = (Int64)fp % 60;

@@ -1,5 +1,5 @@
 /*
- * The first half of BandwidthAndStationLimits: building the limit lists from the licence, and the
+ * BandwidthAndStationLimits, its licence side: building the limit lists from the licence, and the
  * checks that ask the licence. Without a licence for unlimited stations only up to two stations
  * may record at once, and the bandwidth type, which lifts the stations limit, is refused.
  */
@@ -47,7 +47,7 @@ namespace AutoRip
 				limits.bandwidthLimitDisplayList.Add(value == NoLimit ? "Unlimited" : value + " kbit/s");
 			}
 
-			global::CAutoRipConfig* config = global::Module1.fci();
+			global::CAutoRipConfig* config = global::Module1.GetAutoRipConfig();
 			LimitTypesEnum configuredType = (LimitTypesEnum)config->GetInt("LimitType", (int)LimitTypesEnum.Stations);
 			limits.currentLimitType = configuredType == LimitTypesEnum.Bandwidth && limits.isLimitTypeAllowedByLicense(LimitTypesEnum.Bandwidth, false) ? LimitTypesEnum.Bandwidth : LimitTypesEnum.Stations;
 			limits.stationsLimitIndex = IndexOrLast(limits.stationsLimitValuesList, config->GetInt("StationsLimit", NoLimit));

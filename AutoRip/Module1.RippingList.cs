@@ -9,41 +9,41 @@ internal unsafe partial class Module1
 {
 	internal static int HandleStreamOneMessage(CRipPage* c, uint wParam, int lParam)
 	{
-		fmp(ffw(), fhb(fci()), fpg(fci()), fpe(fci()), fpf(fci()));
-		fph(CSHServerInfo.StreamType.FMPSFileServer, fpe(fci()), fpf(fci()));
+		fmp(ffw(), fhb(GetAutoRipConfig()), fpg(GetAutoRipConfig()), fpe(GetAutoRipConfig()), fpf(GetAutoRipConfig()));
+		fph(CSHServerInfo.StreamType.FMPSFileServer, fpe(GetAutoRipConfig()), fpf(GetAutoRipConfig()));
 		int result_ = 0;
 		return result_;
 	}
 	internal static int HandleStreamTwoMessage(CRipPage* c, uint wParam, int lParam)
 	{
-		fph(CSHServerInfo.StreamType.FMPSMMSServer, fpc(fci()), fpd(fci()));
+		fph(CSHServerInfo.StreamType.FMPSMMSServer, fpc(GetAutoRipConfig()), fpd(GetAutoRipConfig()));
 		int result_ = 0;
 		return result_;
 	}
 	internal static int NotifyTrackInfo(CRipPage* c, uint wParam, int lParam)
 	{
-		fmo(ffw(), fpb(fci()));
+		fmo(ffw(), fpb(GetAutoRipConfig()));
 		int result_ = 0;
 		return result_;
 	}
 	internal static int CaptureFlagFromQuery(CRipPage* c, uint wParam, int lParam)
 	{
 		int result_;
-		bool usePlayingServerDisplayAndCommands = fmn(fci());
+		bool usePlayingServerDisplayAndCommands = fmn(GetAutoRipConfig());
 		cmm = usePlayingServerDisplayAndCommands;
 		result_ = 0;
 		return result_;
 	}
 	internal static int CaptureIntFromQuery(CRipPage* c, uint wParam, int lParam)
 	{
-		cml = (int)fmm(fci());
+		cml = (int)fmm(GetAutoRipConfig());
 		int result_ = 0;
 		return result_;
 	}
 	internal static int CaptureFlagFromQueryAlt(CRipPage* c, uint wParam, int lParam)
 	{
 		int result_;
-		bool isPlaying = fmn(fci());
+		bool isPlaying = fmn(GetAutoRipConfig());
 		cmm = isPlaying;
 		result_ = 0;
 		return result_;

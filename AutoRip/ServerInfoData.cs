@@ -18,7 +18,7 @@ namespace AutoRip
             {
                 if (((IntPtr) m_pUnmanagedServerInfo != IntPtr.Zero))
                 {
-                    switch (Module1.eyr((CSHServerInfo*) m_pUnmanagedServerInfo))
+                    switch (Module1.GetStreamType((CSHServerInfo*) m_pUnmanagedServerInfo))
                     {
                         case CSHServerInfo.StreamType.eTypeMPEG3:
                         case CSHServerInfo.StreamType.eTypeEncodedAAC:
