@@ -5,7 +5,7 @@
  * chunks, and ordering 12-byte station likelihood records by their leading int. They also cover
  * Win32 messages to list, toolbar and menu controls, releasing GCHandles and shared counts,
  * reserving vector storage, and the station dialog's data exchange and OK-button state. Failures
- * go to _invalid_parameter_noinfo, an MFC Afx exception, or dcy, which turns an HRESULT into a
+ * go to _invalid_parameter_noinfo, an MFC Afx exception, or AtlThrow, which turns an HRESULT into a
  * memory or OLE exception.
  */
 using System;
@@ -20,7 +20,7 @@ internal partial class Module1 {
     /// Builds a checked iterator over 4-byte elements: the first word is cleared, then set to the
     /// container's first word, and the second word holds the raw element pointer.
     /// </summary>
-    internal static unsafe ContainerIterator* cxd(ContainerIterator* iterator, int* _Ptr, std._Container_base_aux* _Pvector) {
+    internal static unsafe ContainerIterator* InitContainerIterator(ContainerIterator* iterator, int* _Ptr, std._Container_base_aux* _Pvector) {
         *(int*)iterator = 0;
         // The pointer must lie within the inclusive range bounded by the ints at offsets 12 and 16
         // of the container; a null container or an out-of-range pointer reports an invalid
@@ -33,7 +33,7 @@ internal partial class Module1 {
         return iterator;
     }
 
-    internal static unsafe int cxe(ContainerIterator* iterator, ContainerIterator* _Right) {
+    internal static unsafe int ContainerIteratorDistance(ContainerIterator* iterator, ContainerIterator* _Right) {
         // Both iterators must be bound, with a non-zero first word, and share the same first word;
         // otherwise the distance would mix unrelated containers.
         if (*(int*)iterator == 0 || *(int*)iterator != *(int*)_Right) {
@@ -45,9 +45,9 @@ internal partial class Module1 {
     }
 
     /// <summary>
-    /// Same construction and range check as cxd, for an IntIterator.
+    /// Same construction and range check as InitContainerIterator, for an IntIterator.
     /// </summary>
-    internal static unsafe IntIterator* cxf(IntIterator* iterator, int* _Ptr, std._Container_base_aux* _Pvector) {
+    internal static unsafe IntIterator* InitIntIterator(IntIterator* iterator, int* _Ptr, std._Container_base_aux* _Pvector) {
         *(int*)iterator = 0;
         if (_Pvector == null || (uint)(*(int*)((nint)_Pvector + 12)) > (nuint)(nint)_Ptr || (nuint)(nint)_Ptr > (uint)(*(int*)((nint)_Pvector + 16))) {
             _invalid_parameter_noinfo();
@@ -63,7 +63,7 @@ internal partial class Module1 {
     /// buffer whose heap pointer is its first word and whose 128-character fixed area starts at
     /// offset 4; a null source leaves the pointer as 0.
     /// </summary>
-    internal static unsafe void cxg(StringBuffer* buffer, sbyte* psz, uint nCodePage) {
+    internal static unsafe void ConvertMultiByteToWide(StringBuffer* buffer, sbyte* psz, uint nCodePage) {
         if (psz == null) {
             *(int*)buffer = 0;
         } else {
@@ -73,24 +73,24 @@ internal partial class Module1 {
             int length = sourceLength;
             // The first attempt sizes the buffer to the source byte count, which is large enough
             // whenever each byte yields at most one wide character.
-            cyv((char**)buffer, length, (char*)((nint)buffer + 4), 128);
+            AllocateWideBuffer((char**)buffer, length, (char*)((nint)buffer + 4), 128);
             bool failed = MultiByteToWideChar(nCodePage, 0U, psz, sourceLength, *(char**)buffer, length) == 0;
             // Only ERROR_INSUFFICIENT_BUFFER (122) triggers a retry: the call is repeated with a null output to get the
             // exact length, and the buffer is resized to it.
             if (failed && GetLastError() == ErrorInsufficientBuffer) {
                 length = MultiByteToWideChar(nCodePage, 0U, psz, sourceLength, null, 0);
-                cyv((char**)buffer, length, (char*)((nint)buffer + 4), 128);
+                AllocateWideBuffer((char**)buffer, length, (char*)((nint)buffer + 4), 128);
                 failed = MultiByteToWideChar(nCodePage, 0U, psz, sourceLength, *(char**)buffer, length) == 0;
             }
-            // Any remaining failure goes through daz, which raises an exception from GetLastError.
+            // Any remaining failure goes through AtlThrowLastWin32, which raises an exception from GetLastError.
             if (failed) {
-                daz();
+                AtlThrowLastWin32();
             }
         }
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool cxh(ElementIterator* iterator, ElementIterator* _Right) {
+    internal static unsafe bool ElementIteratorsEqual(ElementIterator* iterator, ElementIterator* _Right) {
         if (*(int*)iterator == 0 || *(int*)iterator != *(int*)_Right) {
             _invalid_parameter_noinfo();
         }
@@ -98,11 +98,11 @@ internal partial class Module1 {
     }
 
     /// <summary>
-    /// Serializes a server list: bit 1 of the archive mode word, which the reading branch of czp
+    /// Serializes a server list: bit 1 of the archive mode word, which the reading branch of SerializeServerListElements
     /// treats as loading, chooses between writing the count at offset 8 and reading a count and
     /// resizing the list to it through czv before the elements move.
     /// </summary>
-    internal static unsafe void cym(ServerList* list, CArchive* archive) {
+    internal static unsafe void SerializeServerList(ServerList* list, CArchive* archive) {
         if ((*(int*)((nint)archive + 24) & 1) == 0) {
             ewz(archive, (uint)(*(int*)((nint)list + 8)));
         } else {
@@ -111,7 +111,7 @@ internal partial class Module1 {
         }
         // Runs after the count step in both directions, so on load the element array at offset 4
         // already has room for the count read.
-        czp(archive, *(int**)((nint)list + 4), *(int*)((nint)list + 8));
+        SerializeServerListElements(archive, *(int**)((nint)list + 4), *(int*)((nint)list + 8));
     }
 
 
@@ -119,27 +119,27 @@ internal partial class Module1 {
     /// Points *ppBuff at a buffer of nLength wide characters, preferring the caller's fixed buffer
     /// when it is large enough and using the heap otherwise.
     /// </summary>
-    internal static unsafe void cyv(char** ppBuff, int nLength, char* pszFixedBuffer, int nFixedBufferLength) {
-        // Null pointers and negative lengths are passed to dcy, which does not treat this value as
+    internal static unsafe void AllocateWideBuffer(char** ppBuff, int nLength, char* pszFixedBuffer, int nFixedBufferLength) {
+        // Null pointers and negative lengths are passed to AtlThrow, which does not treat this value as
         // out-of-memory and so raises an OLE exception.
         if (ppBuff == null) {
-            dcy(-2147024809);
+            AtlThrow(-2147024809);
         }
         if (nLength < 0) {
-            dcy(-2147024809);
+            AtlThrow(-2147024809);
         }
         if (pszFixedBuffer == null) {
-            dcy(-2147024809);
+            AtlThrow(-2147024809);
         }
         // When a heap block is already in use it is grown with _recalloc, or freed once the fixed
         // buffer suffices again, so switching back never leaks the old block.
         if (*ppBuff != pszFixedBuffer) {
             if (nLength > nFixedBufferLength) {
-                // A failed _recalloc leaves the old block in place and goes to dcy with the value
+                // A failed _recalloc leaves the old block in place and goes to AtlThrow with the value
                 // it maps to a memory exception.
                 char* newBuffer = (char*)_recalloc(*ppBuff, (uint)nLength, 2U);
                 if (newBuffer == null) {
-                    dcy(-2147024882);
+                    AtlThrow(-2147024882);
                 }
                 *ppBuff = newBuffer;
             } else {
@@ -153,7 +153,7 @@ internal partial class Module1 {
         }
         // Catches a failed calloc in the branch that starts from the fixed buffer.
         if (*ppBuff == null) {
-            dcy(-2147024882);
+            AtlThrow(-2147024882);
         }
     }
 
@@ -161,7 +161,7 @@ internal partial class Module1 {
     /// <summary>
     /// Distance in 12-byte elements; two records 36 bytes apart give 3.
     /// </summary>
-    internal static unsafe int cze(ElementIterator* iterator, ElementIterator* _Right) {
+    internal static unsafe int ElementIteratorDistance(ElementIterator* iterator, ElementIterator* _Right) {
         if (*(int*)iterator == 0 || *(int*)iterator != *(int*)_Right) {
             _invalid_parameter_noinfo();
         }
@@ -172,7 +172,7 @@ internal partial class Module1 {
     /// Writes or reads nCount ints through the archive; a null array is allowed only when the count
     /// is 0.
     /// </summary>
-    internal static unsafe void czf(CArchive* ar, int* pElements, int nCount) {
+    internal static unsafe void SerializeInts(CArchive* ar, int* pElements, int nCount) {
         if (nCount != 0 && pElements == null) {
             AfxThrowInvalidArgException();
         }
@@ -208,7 +208,7 @@ internal partial class Module1 {
     /// Returns 1 when two uints are equal and 0 otherwise; null arguments raise an invalid-argument
     /// exception.
     /// </summary>
-    internal static unsafe int czj(uint* pElement1, uint* pElement2) {
+    internal static unsafe int UIntsEqual(uint* pElement1, uint* pElement2) {
         if (pElement1 == null || pElement2 == null) {
             AfxThrowInvalidArgException();
         }
@@ -216,9 +216,9 @@ internal partial class Module1 {
     }
 
     /// <summary>
-    /// Same chunked transfer as czf for uint arrays.
+    /// Same chunked transfer as SerializeInts for uint arrays.
     /// </summary>
-    internal static unsafe void czk(CArchive* ar, uint* pElements, int nCount) {
+    internal static unsafe void SerializeUInts(CArchive* ar, uint* pElements, int nCount) {
         if (nCount != 0 && pElements == null) {
             AfxThrowInvalidArgException();
         }
@@ -250,7 +250,7 @@ internal partial class Module1 {
     /// Empties the list by zeroing its count and link fields, then passes the block chain at offset
     /// 20 to ewx and clears it so it cannot be released twice.
     /// </summary>
-    internal static unsafe void czl(NodeList* list) {
+    internal static unsafe void RemoveAllNodes(NodeList* list) {
         *(int*)((nint)list + 12) = 0;
         *(int*)((nint)list + 16) = 0;
         *(int*)((nint)list + 8) = 0;
@@ -260,9 +260,9 @@ internal partial class Module1 {
     }
 
     /// <summary>
-    /// Same chunked transfer as czf; cym uses it for the server list's element array.
+    /// Same chunked transfer as SerializeInts; SerializeServerList uses it for the server list's element array.
     /// </summary>
-    internal static unsafe void czp(CArchive* ar, int* pElements, int nCount) {
+    internal static unsafe void SerializeServerListElements(CArchive* ar, int* pElements, int nCount) {
         if (nCount != 0 && pElements == null) {
             AfxThrowInvalidArgException();
         }
@@ -294,7 +294,7 @@ internal partial class Module1 {
     /// Same chunked transfer for an array of CServerInfo pointers; only the 4-byte pointer values
     /// move, not the objects they point to.
     /// </summary>
-    internal static unsafe void czq(CArchive* ar, CServerInfo** pElements, int nCount) {
+    internal static unsafe void SerializeServerInfoPointers(CArchive* ar, CServerInfo** pElements, int nCount) {
         if (nCount != 0 && pElements == null) {
             AfxThrowInvalidArgException();
         }
@@ -326,7 +326,7 @@ internal partial class Module1 {
     /// Pushes the association onto the free chain headed at offset 16, linking it through its
     /// offset 8, and decrements the count at offset 12.
     /// </summary>
-    internal static unsafe void czs(RefCountedAssocList* list, RefCountedAssocList.CAssoc* assoc) {
+    internal static unsafe void FreeAssoc(RefCountedAssocList* list, RefCountedAssocList.CAssoc* assoc) {
         *(int*)((nint)assoc + 8) = *(int*)((nint)list + 16);
         *(int*)((nint)list + 16) = (int)assoc;
         *(int*)((nint)list + 12) = *(int*)((nint)list + 12) - 1;
@@ -339,7 +339,7 @@ internal partial class Module1 {
     /// <summary>
     /// Returns 1 when two ints are equal and 0 otherwise, raising on null arguments.
     /// </summary>
-    internal static unsafe int czu(int* pElement1, int* pElement2) {
+    internal static unsafe int IntsEqual(int* pElement1, int* pElement2) {
         if (pElement1 == null || pElement2 == null) {
             AfxThrowInvalidArgException();
         }
@@ -347,9 +347,9 @@ internal partial class Module1 {
     }
 
     /// <summary>
-    /// Identical to czu.
+    /// Identical to IntsEqual.
     /// </summary>
-    internal static unsafe int daa(int* pElement1, int* pElement2) {
+    internal static unsafe int IntsEqualAlt(int* pElement1, int* pElement2) {
         if (pElement1 == null || pElement2 == null) {
             AfxThrowInvalidArgException();
         }
@@ -360,7 +360,7 @@ internal partial class Module1 {
     /// Binary search over a range of 12-byte records sorted by their leading int, returning the
     /// first record whose key is not less than the value's key, or _Last when none is.
     /// </summary>
-    internal static unsafe StationLikelihood* dac(StationLikelihood* _First, StationLikelihood* _Last, StationLikelihood* _Val, int* unusedTag) {
+    internal static unsafe StationLikelihood* LowerBoundLikelihood(StationLikelihood* _First, StationLikelihood* _Last, StationLikelihood* _Val, int* unusedTag) {
         int count = (int)(((nint)_Last - (nint)_First) / 12);
         // With keys 1, 3, 3, 7 and value 3, the search narrows to the first 3 at index 1; a value
         // of 9 returns _Last.
@@ -381,19 +381,19 @@ internal partial class Module1 {
     /// Puts a median element at _Mid before partitioning; _Last is inclusive here, as the offsets
     /// from it show.
     /// </summary>
-    internal static unsafe void dag(StationLikelihood* _First, StationLikelihood* _Mid, StationLikelihood* _Last, compareStationLikelihoodsById _Pred) {
+    internal static unsafe void MedianLikelihood(StationLikelihood* _First, StationLikelihood* _Mid, StationLikelihood* _Last, compareStationLikelihoodsById _Pred) {
         // Beyond 40 gaps it takes the median of three medians; with 81 records, (80 + 1) / 8 = 10,
         // so samples lie 10 and 20 records apart.
         if (40 < ((nint)_Last - (nint)_First) / 12) {
             uint step = (uint)(int)((((nint)_Last - (nint)_First) / 12 + 1) / 8);
             int offset = (int)(step * 12U);
             int doubleOffset = (int)(step * 2U * 12U);
-            dak(_First, (StationLikelihood*)((nint)_First + offset), (StationLikelihood*)((nint)_First + doubleOffset), _Pred);
-            dak((StationLikelihood*)((nint)_Mid - offset), _Mid, (StationLikelihood*)((nint)_Mid + offset), _Pred);
-            dak((StationLikelihood*)((nint)_Last - doubleOffset), (StationLikelihood*)((nint)_Last - offset), _Last, _Pred);
-            dak((StationLikelihood*)((nint)_First + offset), _Mid, (StationLikelihood*)((nint)_Last - offset), _Pred);
+            OrderThreeLikelihoods(_First, (StationLikelihood*)((nint)_First + offset), (StationLikelihood*)((nint)_First + doubleOffset), _Pred);
+            OrderThreeLikelihoods((StationLikelihood*)((nint)_Mid - offset), _Mid, (StationLikelihood*)((nint)_Mid + offset), _Pred);
+            OrderThreeLikelihoods((StationLikelihood*)((nint)_Last - doubleOffset), (StationLikelihood*)((nint)_Last - offset), _Last, _Pred);
+            OrderThreeLikelihoods((StationLikelihood*)((nint)_First + offset), _Mid, (StationLikelihood*)((nint)_Last - offset), _Pred);
         } else {
-            dak(_First, _Mid, _Last, _Pred);
+            OrderThreeLikelihoods(_First, _Mid, _Last, _Pred);
         }
     }
 
@@ -401,7 +401,7 @@ internal partial class Module1 {
     /// Orders three records by leading int, passing each out-of-order pair to dal; _Pred is not
     /// consulted, only the ints are compared.
     /// </summary>
-    internal static unsafe void dak(StationLikelihood* _First, StationLikelihood* _Mid, StationLikelihood* _Last, compareStationLikelihoodsById _Pred) {
+    internal static unsafe void OrderThreeLikelihoods(StationLikelihood* _First, StationLikelihood* _Mid, StationLikelihood* _Last, compareStationLikelihoodsById _Pred) {
         if (*(int*)_Mid < *(int*)_First) {
             dal(_Mid, _First);
         }
@@ -429,7 +429,7 @@ internal partial class Module1 {
     /// Moves the hole upward while the parent's key is smaller than the value's key, giving a
     /// max-heap on the leading int, and then stores the value in the final hole.
     /// </summary>
-    internal static unsafe void dap(StationLikelihood* _First, int _Hole, int _Top, StationLikelihood* _Val, compareStationLikelihoodsById _Pred) {
+    internal static unsafe void PushLikelihoodHeap(StationLikelihood* _First, int _Hole, int _Top, StationLikelihood* _Val, compareStationLikelihoodsById _Pred) {
         // Parent of index h is (h - 1) / 2, so from hole 6 the parents checked are 2 and then 0;
         // the climb never goes above _Top.
         for (int parent = (_Hole - 1) / 2; _Top < _Hole && *(int*)((nint)_First + parent * 12) < *(int*)_Val; parent = (_Hole - 1) / 2) {
@@ -456,49 +456,49 @@ internal partial class Module1 {
     /// facility and the failure bit; error 5 becomes -2147024891, while zero or values already
     /// negative as an int pass through unchanged.
     /// </summary>
-    internal static void daz() {
+    internal static void AtlThrowLastWin32() {
         uint lastError = GetLastError();
-        dcy((int)((int)lastError <= 0 ? lastError : (lastError & 65535U) | 458752U | 2147483648U));
+        AtlThrow((int)((int)lastError <= 0 ? lastError : (lastError & 65535U) | 458752U | 2147483648U));
     }
 
     internal static unsafe void delete(void* c, void* d) {
     }
 
-    internal static unsafe void dbf(std._Container_base_aux* c) {
+    internal static unsafe void DestroyContainerBase(std._Container_base_aux* c) {
     }
 
     /// <summary>
     /// Loads the menu resource from the module that holds it and attaches the handle to the CMenu
     /// through eyx.
     /// </summary>
-    internal static unsafe int dbk(CMenu* menu, uint nIDResource) => eyx(menu, LoadMenuW(AfxFindResourceHandle((ushort)nIDResource, 4), (ushort)nIDResource));
+    internal static unsafe int LoadMenuResource(CMenu* menu, uint nIDResource) => eyx(menu, LoadMenuW(AfxFindResourceHandle((ushort)nIDResource, 4), (ushort)nIDResource));
 
     /// <summary>
     /// pos holds index + 1, so 0 starts the search at -1, meaning from the first item; a result of
     /// -1 becomes 0, which ends the iteration.
     /// </summary>
-    internal static unsafe int dbx(CListCtrl* listCtrl, __POSITION** pos) {
+    internal static unsafe int GetNextSelectedItem(CListCtrl* listCtrl, __POSITION** pos) {
         uint index = (uint)(*(int*)pos - 1);
         *(int*)pos = SendMessageW(*(int*)((nint)listCtrl + 32), 4108U /* LVM_GETNEXTITEM */, index, unchecked((ushort)(2 & 65535))) + 1;
         return (int)index;
     }
 
     /// <summary>
-    /// Sends the same list-view message as dbx with the caller's start item and flags, with the
+    /// Sends the same list-view message as GetNextSelectedItem with the caller's start item and flags, with the
     /// flags cut to 16 bits.
     /// </summary>
-    internal static unsafe int dby(CListCtrl* listCtrl, int nItem, int nFlags) => SendMessageW(*(int*)((nint)listCtrl + 32), 4108U, (uint)nItem, (ushort)(nFlags & 65535));
+    internal static unsafe int GetNextItem(CListCtrl* listCtrl, int nItem, int nFlags) => SendMessageW(*(int*)((nint)listCtrl + 32), 4108U, (uint)nItem, (ushort)(nFlags & 65535));
 
     /// <summary>
     /// Loads the bitmap from the module holding the resource and attaches the handle through fej.
     /// </summary>
-    internal static unsafe int dcc(CBitmap* bitmap, uint nIDResource) => fej((CGdiObject*)bitmap, (void*)LoadBitmapW(AfxFindResourceHandle((ushort)nIDResource, 2), (ushort)nIDResource));
+    internal static unsafe int LoadBitmapResource(CBitmap* bitmap, uint nIDResource) => fej((CGdiObject*)bitmap, (void*)LoadBitmapW(AfxFindResourceHandle((ushort)nIDResource, 2), (ushort)nIDResource));
 
     /// <summary>
     /// Sends message 1078 with the image list handle, taken from offset 4 or null when no list is
     /// given, and wraps the returned handle through fcr.
     /// </summary>
-    internal static unsafe CImageList* dcd(CToolBarCtrl* toolBar, CImageList* pImageList) {
+    internal static unsafe CImageList* SetDisabledImageList(CToolBarCtrl* toolBar, CImageList* pImageList) {
         _IMAGELIST* imageListHandle;
         if (pImageList == null) {
             imageListHandle = null;
@@ -509,9 +509,9 @@ internal partial class Module1 {
     }
 
     /// <summary>
-    /// Same as dcd with message 1072.
+    /// Same as SetDisabledImageList with message 1072.
     /// </summary>
-    internal static unsafe CImageList* dce(CToolBarCtrl* toolBar, CImageList* pImageList) {
+    internal static unsafe CImageList* SetImageList(CToolBarCtrl* toolBar, CImageList* pImageList) {
         _IMAGELIST* imageListHandle;
         if (pImageList == null) {
             imageListHandle = null;
@@ -525,7 +525,7 @@ internal partial class Module1 {
     /// Resolves the module handle once and caches it at offset 4; later calls return the cache
     /// without touching the loader.
     /// </summary>
-    internal static unsafe HINSTANCE__* dcf(CDllIsolationWrapperBase* wrapper) {
+    internal static unsafe HINSTANCE__* GetIsolationModuleHandle(CDllIsolationWrapperBase* wrapper) {
         int loaded;
         if (*(int*)((nint)wrapper + 4) == 0) {
             *(int*)((nint)wrapper + 4) = (int)GetModuleHandleW(ffd((ModuleNameBuffer*)((nint)wrapper + 12)));
@@ -550,7 +550,7 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe CWinApp* AfxGetApp() => *(CWinApp**)((nint)AfxGetModuleState() + 4);
 
-    internal static unsafe void dct(CObject* c) {
+    internal static unsafe void DestroyCObject(CObject* c) {
     }
 
     internal static unsafe void dcx(void* p) {
@@ -559,9 +559,9 @@ internal partial class Module1 {
 
     /// <summary>
     /// Only -2147024882 becomes a memory exception; every other value, including the argument
-    /// errors from cyv, is raised as an OLE exception with that code.
+    /// errors from AllocateWideBuffer, is raised as an OLE exception with that code.
     /// </summary>
-    internal static void dcy(int hr) {
+    internal static void AtlThrow(int hr) {
         if (hr == -2147024882) {
             AfxThrowMemoryException();
         } else {
@@ -573,7 +573,7 @@ internal partial class Module1 {
     /// Frees the GCHandle stored at offset 4 and zeroes the slot so a later free cannot hit a stale
     /// handle.
     /// </summary>
-    internal static unsafe void ddq(CRadioTab* tab) {
+    internal static unsafe void FreeRadioTabHandle(CRadioTab* tab) {
         GcHandleRef* handle = (GcHandleRef*)((nint)tab + 4);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)((IntPtr)(*(int*)handle));
         gCHandle.Free();
@@ -583,7 +583,7 @@ internal partial class Module1 {
     /// <summary>
     /// Releases the shared count at offset 4 through cmr only when one is held.
     /// </summary>
-    internal static unsafe void ddr(SharedCountHolder* holder) {
+    internal static unsafe void ReleaseHolderSharedCount(SharedCountHolder* holder) {
         boost.detail.shared_count* pn = (boost.detail.shared_count*)((nint)holder + 4);
         if (*(int*)pn != 0) {
             cmr(*(int*)pn);
@@ -594,7 +594,7 @@ internal partial class Module1 {
     /// Frees the listener's GCHandle, then releases the listener's own memory only when bit 1 of
     /// flags is set; the pointer is returned either way.
     /// </summary>
-    internal static unsafe void* dds(CRecTimerListener* listener, uint flags) {
+    internal static unsafe void* DeleteRecTimerListener(CRecTimerListener* listener, uint flags) {
         GcHandleOwner* handle = (GcHandleOwner*)((nint)listener + 4);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)((IntPtr)(*(int*)handle));
         gCHandle.Free();
@@ -606,21 +606,21 @@ internal partial class Module1 {
     }
 
     [DebuggerStepThrough]
-    internal static unsafe void ddv(GcHandleRef* handle) {
+    internal static unsafe void FreeGcHandleRef(GcHandleRef* handle) {
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)((IntPtr)(*(int*)handle));
         gCHandle.Free();
         *(int*)handle = 0;
     }
 
     [DebuggerStepThrough]
-    internal static unsafe void ddw(GcHandleOwner* handle) {
+    internal static unsafe void FreeGcHandleOwner(GcHandleOwner* handle) {
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)((IntPtr)(*(int*)handle));
         gCHandle.Free();
         *(int*)handle = 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool dec(IntStorage* storage, uint _Capacity) {
+    internal static unsafe bool ReserveIntStorage(IntStorage* storage, uint _Capacity) {
         *(int*)((nint)storage + 12) = 0;
         *(int*)((nint)storage + 16) = 0;
         *(int*)((nint)storage + 20) = 0;
@@ -645,7 +645,7 @@ internal partial class Module1 {
     /// Passes each 4-byte element from first to last to fez, deletes the block and clears all three
     /// pointers, so calling it on empty storage only clears them.
     /// </summary>
-    internal static unsafe void ded(IntStorage* storage) {
+    internal static unsafe void DestroyIntStorage(IntStorage* storage) {
         if (*(int*)((nint)storage + 12) != 0) {
             CopyDestroyHelper* end = *(CopyDestroyHelper**)((nint)storage + 16);
             for (CopyDestroyHelper* element = *(CopyDestroyHelper**)((nint)storage + 12); element != end; element = (CopyDestroyHelper*)((nint)element + 4)) {
@@ -658,20 +658,20 @@ internal partial class Module1 {
         *(int*)((nint)storage + 20) = 0;
     }
 
-    internal static unsafe int deg(PointerIterator* iterator, PointerIterator* _Right) {
+    internal static unsafe int PointerIteratorDistance(PointerIterator* iterator, PointerIterator* _Right) {
         if (*(int*)iterator == 0 || *(int*)iterator != *(int*)_Right) {
             _invalid_parameter_noinfo();
         }
         return *(int*)((nint)iterator + 4) - *(int*)((nint)_Right + 4) >> 2;
     }
 
-    internal static unsafe void dei(ListenerStorage* storage, CRipperListener** _Ptr, uint unusedCount) {
+    internal static unsafe void DeallocateListeners(ListenerStorage* storage, CRipperListener** _Ptr, uint unusedCount) {
         delete((void*)_Ptr);
     }
 
     internal static int _AfxInitManaged() => 0;
 
-    internal static unsafe int dew(IntIterator* iterator, IntIterator* _Right) {
+    internal static unsafe int IntIteratorDistance(IntIterator* iterator, IntIterator* _Right) {
         if (*(int*)iterator == 0 || *(int*)iterator != *(int*)_Right) {
             _invalid_parameter_noinfo();
         }
@@ -682,7 +682,7 @@ internal partial class Module1 {
     /// Subtracts two date values into a span; negative values are first turned into a linear scale,
     /// so -1.25 becomes -1 - (-0.25) = -0.75.
     /// </summary>
-    internal static unsafe ATL.COleDateTimeSpan* dff(ATL.COleDateTime* dateTime, ATL.COleDateTimeSpan* span, ATL.COleDateTime* date) {
+    internal static unsafe ATL.COleDateTimeSpan* SubtractDates(ATL.COleDateTime* dateTime, ATL.COleDateTimeSpan* span, ATL.COleDateTime* date) {
         double value = *(double*)dateTime;
         double left;
         if (value >= 0d) {
@@ -711,9 +711,9 @@ internal partial class Module1 {
     internal static unsafe CRuntimeClass* dfr() => fhn();
 
     /// <summary>
-    /// Same release as ddr.
+    /// Same release as ReleaseHolderSharedCount.
     /// </summary>
-    internal static unsafe void dfu(SharedCountReleaser* releaser) {
+    internal static unsafe void ReleaseReleaserSharedCount(SharedCountReleaser* releaser) {
         boost.detail.shared_count* pn = (boost.detail.shared_count*)((nint)releaser + 4);
         if (*(int*)pn != 0) {
             cmr(*(int*)pn);
@@ -724,7 +724,7 @@ internal partial class Module1 {
     /// Binds the two controls with ids 2094 and 5050 to the members at offsets 116 and 248, and
     /// exchanges four text values with the fields at 332, 340, 344 and 336.
     /// </summary>
-    internal static unsafe void dfx(CDlgStation* dialog, CDataExchange* pDX) {
+    internal static unsafe void StationDoDataExchange(CDlgStation* dialog, CDataExchange* pDX) {
         DDX_Control(pDX, 2094, (CWnd*)((nint)dialog + 116));
         DDX_Control(pDX, 5050, (CWnd*)((nint)dialog + 248));
         DDX_Text(pDX, 5053, (CopyDestroyHelper*)((nint)dialog + 332));
@@ -733,13 +733,13 @@ internal partial class Module1 {
         DDX_Text(pDX, 5051, (CopyDestroyHelper*)((nint)dialog + 336));
     }
 
-    internal static unsafe AFX_MSGMAP* dfy(CDlgStation* dialog) => dfz();
+    internal static unsafe AFX_MSGMAP* GetStationDialogMessageMap(CDlgStation* dialog) => dfz();
 
     /// <summary>
     /// Recomputes the dialog's hint text and the enabled state of the control with id 1; dgi and
     /// dgj both lead here.
     /// </summary>
-    internal static unsafe void dgh(CDlgStation* dialog) {
+    internal static unsafe void UpdateStationHintAndOkButton(CDlgStation* dialog) {
         // The text at offset 336 is passed to ffb before any string is loaded, so no earlier hint
         // remains when both controls have a selection.
         ffb((ModuleNameBuffer*)((nint)dialog + 336));
@@ -761,15 +761,15 @@ internal partial class Module1 {
     }
 
     internal static unsafe void dgi(CDlgStation* dialog) {
-        dgh(dialog);
+        UpdateStationHintAndOkButton(dialog);
     }
 
     internal static unsafe void dgj(CDlgStation* dialog) {
-        dgh(dialog);
+        UpdateStationHintAndOkButton(dialog);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool dgp(MirrorDbStorage* storage, uint _Capacity) {
+    internal static unsafe bool ReserveMirrorDbStorage(MirrorDbStorage* storage, uint _Capacity) {
         *(int*)((nint)storage + 12) = 0;
         *(int*)((nint)storage + 16) = 0;
         *(int*)((nint)storage + 20) = 0;
@@ -790,7 +790,7 @@ internal partial class Module1 {
     /// <summary>
     /// Passes the field at offset 8 of each 24-byte item to fez before deleting the block.
     /// </summary>
-    internal static unsafe void dgq(MirrorDbStorage* storage) {
+    internal static unsafe void DestroyMirrorDbStorage(MirrorDbStorage* storage) {
         if (*(int*)((nint)storage + 12) != 0) {
             MirrorDbItem* end = *(MirrorDbItem**)((nint)storage + 16);
             for (MirrorDbItem* item = *(MirrorDbItem**)((nint)storage + 12); item != end; item = (MirrorDbItem*)((nint)item + 24)) {
@@ -804,7 +804,7 @@ internal partial class Module1 {
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool dgr(StationStorage* storage, uint _Capacity) {
+    internal static unsafe bool ReserveStationStorage(StationStorage* storage, uint _Capacity) {
         *(int*)((nint)storage + 12) = 0;
         *(int*)((nint)storage + 16) = 0;
         *(int*)((nint)storage + 20) = 0;

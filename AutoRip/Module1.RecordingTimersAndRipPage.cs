@@ -280,7 +280,7 @@ internal unsafe partial class Module1
     
     internal static unsafe COleDateTime* ComputeDateOffset(COleDateTime* c,COleDateTime* dtStart)
     {
-        dff(dtStart,c,bhj);
+        SubtractDates(dtStart,c,bhj);
         return c;
     }
     

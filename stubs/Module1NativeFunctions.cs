@@ -353,5 +353,5 @@ internal unsafe partial class Module1
     internal static CRippingListItem* GetSelectedRippingItem(CAllStationsDlg* a0) { return default; }
     internal static std.NodeList._Node* AllocateNodes(uint a0, int a1) { return default; }
     internal static void delete(void* a0) { }
-    internal static ATL.COleDateTimeSpan* dff(ATL.COleDateTime* a0, ATL.COleDateTime* a1, ATL.COleDateTime* a2) { return dff(a0, (ATL.COleDateTimeSpan*)a1, a2); }
+    internal static ATL.COleDateTimeSpan* SubtractDates(ATL.COleDateTime* a0, ATL.COleDateTime* a1, ATL.COleDateTime* a2) { return SubtractDates(a0, (ATL.COleDateTimeSpan*)a1, a2); }
 }
