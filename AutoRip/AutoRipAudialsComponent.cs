@@ -31,9 +31,7 @@ namespace AutoRip
 
         public virtual ManagedInterfaces.IComponentThreadSafeOperations getComponentThreadSafeOperations()
         {
-            ManagedInterfaces.IComponentThreadSafeOperations ret = null;
-
-            return ret;
+            return null;
         }
 
         public virtual void Notify(ManagedInterfaces.EAudialsNotifications notification)

@@ -12,8 +12,7 @@ namespace AutoRip {
         }
 
         public WeaveBasicObject Convert(FavoriteStationInterface favorite) {
-            WeaveBasicObject wbo = null;
-            wbo = new WeaveBasicObject();
+            WeaveBasicObject wbo = new WeaveBasicObject();
             wbo.id = favorite.Id;
             wbo.modified = favorite.Modified;
             wbo.sortindex = favorite.sortIndex;

@@ -185,8 +185,7 @@ namespace AutoRip
         }
 
         public virtual void AddFavoriteList(string name) {
-            FavoriteList favlist = null;
-            favlist = new FavoriteList(name);
+            FavoriteList favlist = new FavoriteList(name);
             if (DataModel.Favorites.Contains(favlist)) {
                 return;
             }

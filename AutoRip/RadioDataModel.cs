@@ -55,16 +55,14 @@ namespace AutoRip
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool IsMinBandwidthOKForStartRipping()
 		{
-			bool result = this.bsLimits.CheckIfMinBitrateIsOkAndDisplayWarning();
-			return result;
+			return this.bsLimits.CheckIfMinBitrateIsOkAndDisplayWarning();
 		}
 
 		public List<IRadioItem> SelectedServersIDs
 		{
 			get
 			{
-				List<IRadioItem> result = this.selectedServersIDs;
-				return result;
+				return this.selectedServersIDs;
 			}
 			set
 			{
@@ -77,8 +75,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.searchRadioRipInSearchStations;
-				return result;
+				return this.searchRadioRipInSearchStations;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -92,8 +89,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isNormalView;
-				return result;
+				return this.isNormalView;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -110,8 +106,7 @@ namespace AutoRip
 		{
 			get
 			{
-				ObservableCollection<IRadioItem> result = this.radioItems;
-				return result;
+				return this.radioItems;
 			}
 		}
 
@@ -119,8 +114,7 @@ namespace AutoRip
 		{
 			get
 			{
-				List<string> result = this.bsLimits.getLimitTypesDisplayList();
-				return result;
+				return this.bsLimits.getLimitTypesDisplayList();
 			}
 		}
 
@@ -128,8 +122,7 @@ namespace AutoRip
 		{
 			get
 			{
-				int result = this.bsLimits.getCurrentLimitTypeIndex();
-				return result;
+				return this.bsLimits.getCurrentLimitTypeIndex();
 			}
 			set
 			{
@@ -146,8 +139,7 @@ namespace AutoRip
 		{
 			get
 			{
-				List<string> result = this.bsLimits.getValuesDisplayList();
-				return result;
+				return this.bsLimits.getValuesDisplayList();
 			}
 		}
 
@@ -155,8 +147,7 @@ namespace AutoRip
 		{
 			get
 			{
-				int result = this.bsLimits.getCurrentLimitValueIndex();
-				return result;
+				return this.bsLimits.getCurrentLimitValueIndex();
 			}
 			set
 			{
@@ -169,8 +160,7 @@ namespace AutoRip
 		{
 			get
 			{
-				EnumRippingButtonState result = this.rippingButtonState;
-				return result;
+				return this.rippingButtonState;
 			}
 			set
 			{
@@ -187,8 +177,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isRippingButtonEnabled;
-				return result;
+				return this.isRippingButtonEnabled;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -217,8 +206,7 @@ namespace AutoRip
 		{
 			get
 			{
-				string result = this.genreMenuButtonCaption;
-				return result;
+				return this.genreMenuButtonCaption;
 			}
 			set
 			{
@@ -235,8 +223,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isGenreMenuButtonEnabled;
-				return result;
+				return this.isGenreMenuButtonEnabled;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -254,8 +241,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isAddFavoritesButtonEnabled;
-				return result;
+				return this.isAddFavoritesButtonEnabled;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -273,8 +259,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isDeleteFavoritesButtonEnabled;
-				return result;
+				return this.isDeleteFavoritesButtonEnabled;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -292,8 +277,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isSocialRadiosVisible;
-				return result;
+				return this.isSocialRadiosVisible;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -311,8 +295,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isSocialRadiosEnabled;
-				return result;
+				return this.isSocialRadiosEnabled;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -330,8 +313,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isSocialRadiosChecked;
-				return result;
+				return this.isSocialRadiosChecked;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -348,8 +330,7 @@ namespace AutoRip
 		{
 			get
 			{
-				List<ISocialRadioLink> result = this.socialRadioLinks;
-				return result;
+				return this.socialRadioLinks;
 			}
 			set
 			{
@@ -471,8 +452,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isManualRipButtonEnabled;
-				return result;
+				return this.isManualRipButtonEnabled;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -502,8 +482,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isManualRipMenuEnabled;
-				return result;
+				return this.isManualRipMenuEnabled;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -520,8 +499,7 @@ namespace AutoRip
 		{
 			get
 			{
-				IRadioCountersDataModel result = this.statusCounters;
-				return result;
+				return this.statusCounters;
 			}
 		}
 
@@ -530,8 +508,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isFavoriteButtonVisible;
-				return result;
+				return this.isFavoriteButtonVisible;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -548,8 +525,7 @@ namespace AutoRip
 		{
 			get
 			{
-				ObservableCollection<FavoriteListInterface> result = this.favorites;
-				return result;
+				return this.favorites;
 			}
 		}
 
@@ -557,8 +533,7 @@ namespace AutoRip
 		{
 			get
 			{
-				FavoriteListInterface result = this.currentFavoriteList;
-				return result;
+				return this.currentFavoriteList;
 			}
 			set
 			{
@@ -586,8 +561,7 @@ namespace AutoRip
 		{
 			IEnumerator<FavoriteListInterface> enumerator = null;
 			FavoriteListInterface favoriteListInterface = null;
-			List<FavoriteListInterface> list = null;
-			list = new List<FavoriteListInterface>();
+			List<FavoriteListInterface> list = new List<FavoriteListInterface>();
 			enumerator = this.Favorites.GetEnumerator();
 			List<FavoriteListInterface> result;
 			try

@@ -17,8 +17,7 @@ namespace AutoRip
 		{
 			get
 			{
-				ObservableCollection<StationProposal> result = this.stations;
-				return result;
+				return this.stations;
 			}
 			set
 			{
@@ -31,8 +30,7 @@ namespace AutoRip
 		{
 			get
 			{
-				ObservableCollection<string> result = this.artists;
-				return result;
+				return this.artists;
 			}
 			set
 			{
@@ -46,8 +44,7 @@ namespace AutoRip
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = this.isArtistSectionVisible;
-				return result;
+				return this.isArtistSectionVisible;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set

@@ -50,8 +50,7 @@ namespace BelsaTra.DataBase
 		{
 			get
 			{
-				string result = FavoriteStationsDb.filePath;
-				return result;
+				return FavoriteStationsDb.filePath;
 			}
 			set
 			{
@@ -108,8 +107,7 @@ namespace BelsaTra.DataBase
 			{
 				b = 0;
 			}
-			bool result = b != 0;
-			return result;
+			return b != 0;
 		}
 
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
