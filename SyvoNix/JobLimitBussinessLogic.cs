@@ -141,7 +141,6 @@ public partial class JobLimitBussinessLogic : IJobLimitBussinessLogic
     private int CalculateTimer(int hours, int minutes)
     {
         DateTime timeFrame = DateTime.Now;
-        int iRet;
         int iHours = 0, iMinutes = 0;
 
         if (timeFrame.Hour > hours)
@@ -170,8 +169,7 @@ public partial class JobLimitBussinessLogic : IJobLimitBussinessLogic
         TimeSpan t = new TimeSpan(0, iHours, iMinutes, 0);
         DateTime start = timeFrame + t;
         TimeSpan diff = start - timeFrame;
-        iRet = (int)diff.TotalSeconds;
-        return iRet;
+        return (int)diff.TotalSeconds;
     }
 
     private void UpdateJobProgress(int lValue, eJobType jobType)

@@ -120,13 +120,11 @@ class TormeraActionsMaster : ManagedInterfaces.ITormeraActionsMaster
     public virtual ITormeraAction registerActiveAction(ETabButtonsSelection actionType, string loggableName)
     {
         
-        ITormeraAction resultAction = getActionsList(actionType).addNewAction(true);
-        return resultAction;
+        return getActionsList(actionType).addNewAction(true);
     }
     public virtual ITormeraAction registerPassiveAction(ETabButtonsSelection actionType, string loggableName)
     {
-        ITormeraAction resultAction = getActionsList(actionType).addNewAction(false);
-        return resultAction;
+        return getActionsList(actionType).addNewAction(false);
     }
 
   
