@@ -46,10 +46,7 @@ namespace MetaWeb
 
         public virtual System.Collections.Generic.List<IMetaWebTormeraItem> AddMetaWebListener(IMetaWebListener listener, bool retrieveItemsList)
         {
-            List<IMetaWebTormeraItem> res = null;
-            IMetaWebTormeraItem item = null;
-
-            res = new List<IMetaWebTormeraItem>();
+            List<IMetaWebTormeraItem> res = new List<IMetaWebTormeraItem>();
 
             System.Threading.Monitor.Enter(listeners);
             listeners.Add(listener);
@@ -64,10 +61,8 @@ namespace MetaWeb
                 }
                 
                 System.Threading.Monitor.Enter(tormeraItems);
-                List<MetaWebTormeraItem>.Enumerator items = allItemsOrderedByCreationTime.GetEnumerator();
-                while (items.MoveNext())
+                foreach (MetaWebTormeraItem item in allItemsOrderedByCreationTime)
                 {
-                    item = items.Current;
                     res.Add(item);
                 }
                 System.Threading.Monitor.Exit(tormeraItems);
@@ -85,16 +80,12 @@ namespace MetaWeb
         public virtual ItemsStatesInfo GetAudioItemsStatesInfo()
         {
             TormeraItems.ManagedTormeraItemState itemState = null;
-            MetaWebTormeraItem item = null;
             ItemsStatesInfo stateInfo = new ItemsStatesInfo();
 
             System.Threading.Monitor.Enter(tormeraItems);
             stateInfo.caughtItems = 0;
-            Dictionary<int, MetaWebTormeraItem>.ValueCollection.Enumerator items = tormeraItems.Values.GetEnumerator();
-            while (items.MoveNext())
+            foreach (MetaWebTormeraItem item in tormeraItems.Values)
             {
-                item = items.Current;
-
                 // Take in account only audio songs
                 if (item.MetaWebInfo.IsVideo == false)
                 {
@@ -125,16 +116,12 @@ namespace MetaWeb
         public virtual ItemsStatesInfo GetVideoItemsStatesInfo()
         {
             TormeraItems.ManagedTormeraItemState itemState = null;
-            MetaWebTormeraItem item = null;
             ItemsStatesInfo stateInfo = new ItemsStatesInfo();
 
             System.Threading.Monitor.Enter(tormeraItems);
             stateInfo.caughtItems = 0;
-            Dictionary<int, MetaWebTormeraItem>.ValueCollection.Enumerator items = tormeraItems.Values.GetEnumerator();
-            while (items.MoveNext())
+            foreach (MetaWebTormeraItem item in tormeraItems.Values)
             {
-                item = items.Current;
-
                 // Take in account only video songs
                 if (item.MetaWebInfo.IsVideo == true)
                 {
@@ -203,8 +190,6 @@ namespace MetaWeb
 
         public void OnNewMetaWebItem(MetaWebTormeraItem item)
         {
-            IMetaWebListener l = null;
-
             // Add item to list
             System.Threading.Monitor.Enter(tormeraItems);
             tormeraItems[item.info.MetaWebId] = item;
@@ -213,10 +198,8 @@ namespace MetaWeb
 
              // Propagate to interface
             System.Threading.Monitor.Enter(listeners);
-            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
-            while (ls.MoveNext())
+            foreach (IMetaWebListener l in listeners)
             {
-                l = ls.Current;
                 l.OnNewDownloadItem(item.info, item.tormeraItem);
             }
             System.Threading.Monitor.Exit(listeners);
@@ -224,14 +207,10 @@ namespace MetaWeb
 
         public void OnStreamCreated(int id, string desc, bool isRecordable, IntPtr videoHWnd, IntPtr appHWnd, ulong downloadTotalSize)
         {
-            IMetaWebListener l = null;
-
             // Propagate to interface
             System.Threading.Monitor.Enter(listeners);
-            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
-            while (ls.MoveNext())
+            foreach (IMetaWebListener l in listeners)
             {
-                l = ls.Current;
                 l.OnStreamCreated(id, desc, isRecordable, videoHWnd, appHWnd, downloadTotalSize);
             }
             System.Threading.Monitor.Exit(listeners);
@@ -239,14 +218,10 @@ namespace MetaWeb
 
         public void OnStreamDestroyed(int id)
         {
-            IMetaWebListener l = null;
-
             // Propagate to interface
             System.Threading.Monitor.Enter(listeners);
-            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
-            while (ls.MoveNext())
+            foreach (IMetaWebListener l in listeners)
             {
-                l = ls.Current;
                 l.OnStreamDestroyed(id);
             }
             System.Threading.Monitor.Exit(listeners);
@@ -255,14 +230,10 @@ namespace MetaWeb
 
         public void OnStreamStarted(int id)
         {
-            IMetaWebListener l = null;
-
             // Propagate to interface
             System.Threading.Monitor.Enter(listeners);
-            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
-            while (ls.MoveNext())
+            foreach (IMetaWebListener l in listeners)
             {
-                l = ls.Current;
                 l.OnStreamStarted(id);
             }
             System.Threading.Monitor.Exit(listeners);
@@ -270,14 +241,10 @@ namespace MetaWeb
 
         public  void OnStreamProgress(int id, ulong progress)
         {
-            IMetaWebListener l = null;
-
             // Propagate to interface
             System.Threading.Monitor.Enter(listeners);
-            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
-            while (ls.MoveNext())
+            foreach (IMetaWebListener l in listeners)
             {
-                l = ls.Current;
                 l.OnStreamProgress(id, progress);
             }
             System.Threading.Monitor.Exit(listeners);
@@ -285,14 +252,10 @@ namespace MetaWeb
 
         public void OnStreamFinished(int id, long duration, bool isCached)
         {
-            IMetaWebListener l = null;
-
             // Propagate to interface
             System.Threading.Monitor.Enter(listeners);
-            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
-            while (ls.MoveNext())
+            foreach (IMetaWebListener l in listeners)
             {
-                l = ls.Current;
                 l.OnStreamFinished(id, duration, isCached);
             }
             System.Threading.Monitor.Exit(listeners);
@@ -300,14 +263,10 @@ namespace MetaWeb
 
         public void OnStreamStopped(int id, bool failed)
         {
-            IMetaWebListener l = null;
-
             // Propagate to interface
             System.Threading.Monitor.Enter(listeners);
-            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
-            while (ls.MoveNext())
+            foreach (IMetaWebListener l in listeners)
             {
-                l = ls.Current;
                 l.OnStreamStopped(id, failed);
             }
             System.Threading.Monitor.Exit(listeners);
@@ -316,7 +275,6 @@ namespace MetaWeb
         public  List<MetaWebTormeraItem> RemoveAllItems()
         {
             List<MetaWebTormeraItem> res = null;
-            res = null;
             System.Threading.Monitor.Enter(tormeraItems);
             res = allItemsOrderedByCreationTime;
             allItemsOrderedByCreationTime = new List<MetaWebTormeraItem>();
@@ -328,7 +286,6 @@ namespace MetaWeb
         public MetaWebTormeraItem GetMetaWebItem(int id)
         {
             MetaWebTormeraItem mwItem = null;
-            mwItem = null;
             System.Threading.Monitor.Enter(tormeraItems);
             if (tormeraItems.ContainsKey(id))
             {
@@ -340,17 +297,12 @@ namespace MetaWeb
 
         public List<MetaWebTormeraItem> GetAllItems()
         {
-            List<MetaWebTormeraItem> res = null;
-            MetaWebTormeraItem item = null;
-
-            res = new List<MetaWebTormeraItem>();
+            List<MetaWebTormeraItem> res = new List<MetaWebTormeraItem>();
 
             System.Threading.Monitor.Enter(tormeraItems);
             
-            List<MetaWebTormeraItem>.Enumerator items = allItemsOrderedByCreationTime.GetEnumerator();
-            while (items.MoveNext())
+            foreach (MetaWebTormeraItem item in allItemsOrderedByCreationTime)
             {
-                item = items.Current;
                 res.Add(item);
             }
 
@@ -366,14 +318,10 @@ namespace MetaWeb
 
         public void AskUserToOpenBrowser(String url)
         {
-            IMetaWebListener l = null;
-
             // Propagate to interface
             System.Threading.Monitor.Enter(listeners);
-            List<IMetaWebListener>.Enumerator ls = listeners.GetEnumerator();
-            while (ls.MoveNext())
+            foreach (IMetaWebListener l in listeners)
             {
-                l = ls.Current;
                 l.AskUserToOpenBrowser(url);
             }
             System.Threading.Monitor.Exit(listeners);
