@@ -57,11 +57,8 @@ namespace AutoRip
 		private double FindLastSynchTimeStamp(List<FavoriteStationInterface> favorites)
 		{
 			double result = 0.0;
-			FavoriteStationInterface favoriteStationInterface = null;
-			List<FavoriteStationInterface>.Enumerator enumerator = favorites.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (FavoriteStationInterface favoriteStationInterface in favorites)
 			{
-				favoriteStationInterface = enumerator.Current;
 				if (favoriteStationInterface.Modified > result)
 				{
 					result = favoriteStationInterface.Modified;
@@ -81,16 +78,11 @@ namespace AutoRip
 
 		private void SynchronizeLocalAndRemoteFavorites(List<FavoriteStationInterface> remoteFavorites)
 		{
-			List<FavoriteStationInterface> list = null;
-			FavoriteStationInterface favoriteStationInterface = null;
-			List<FavoriteStationInterface> localFavorites = null;
 			if (this.justLoggedOut)
 			{
-				list = new List<FavoriteStationInterface>();
-				List<FavoriteStationInterface>.Enumerator enumerator = remoteFavorites.GetEnumerator();
-				while (enumerator.MoveNext())
+				List<FavoriteStationInterface> list = new List<FavoriteStationInterface>();
+				foreach (FavoriteStationInterface favoriteStationInterface in remoteFavorites)
 				{
-					favoriteStationInterface = enumerator.Current;
 					if (favoriteStationInterface.StationId != -1)
 					{
 						FavoriteStation item = new FavoriteStation(favoriteStationInterface.Id, -1, -1, favoriteStationInterface.ListName, favoriteStationInterface.sortIndex);
@@ -105,16 +97,16 @@ namespace AutoRip
 				}
 				remoteFavorites.Clear();
 			}
-			localFavorites = this.localRepository.GetFavoritesModifiedSince(this.lastSyncTimeStamp);
+			List<FavoriteStationInterface> localFavorites = this.localRepository.GetFavoritesModifiedSince(this.lastSyncTimeStamp);
 			int i = 0;
 			while (i < localFavorites.Count)
 			{
-				int num = remoteFavorites.IndexOf(localFavorites[i]);
-				if (-1 != num)
+				int remoteIndex = remoteFavorites.IndexOf(localFavorites[i]);
+				if (-1 != remoteIndex)
 				{
-					if (localFavorites[i].IsNew || localFavorites[i].Modified > remoteFavorites[num].Modified)
+					if (localFavorites[i].IsNew || localFavorites[i].Modified > remoteFavorites[remoteIndex].Modified)
 					{
-						remoteFavorites.RemoveAt(num);
+						remoteFavorites.RemoveAt(remoteIndex);
 					}
 					else
 					{
@@ -131,47 +123,37 @@ namespace AutoRip
 
 		private void UpdateLocalFavoriteLists(List<FavoriteStationInterface> remoteFavorites)
 		{
-			FavoriteStationInterface favoriteStationInterface = null;
-			FavoriteListInterface favoriteListInterface = null;
-			HashSet<string> hashSet = null;
-			HashSet<string> hashSet2 = null;
-			hashSet = new HashSet<string>();
-			hashSet2 = new HashSet<string>();
-			string text = null;
-			List<FavoriteListInterface> list = null;
-			foreach (FavoriteStationInterface item in remoteFavorites)
+			HashSet<string> listsWithStations = new HashSet<string>();
+			HashSet<string> listsEmptied = new HashSet<string>();
+			foreach (FavoriteStationInterface favoriteStationInterface in remoteFavorites)
 			{
-				favoriteStationInterface = item;
 				if (favoriteStationInterface.IsMarkedToDelete)
 				{
-					if (!hashSet.Contains(favoriteStationInterface.ListName))
+					if (!listsWithStations.Contains(favoriteStationInterface.ListName))
 					{
-						hashSet2.Add(favoriteStationInterface.ListName);
+						listsEmptied.Add(favoriteStationInterface.ListName);
 					}
 				}
 				else
 				{
-					hashSet.Add(favoriteStationInterface.ListName);
-					hashSet2.Remove(favoriteStationInterface.ListName);
+					listsWithStations.Add(favoriteStationInterface.ListName);
+					listsEmptied.Remove(favoriteStationInterface.ListName);
 				}
 			}
-			list = this.localRepository.GetFavoriteLists(false);
-			foreach (FavoriteListInterface item2 in list)
+			foreach (FavoriteListInterface favoriteListInterface in this.localRepository.GetFavoriteLists(false))
 			{
-				favoriteListInterface = item2;
-				if (favoriteListInterface.FavoritesCount == 0 && hashSet2.Contains(favoriteListInterface.Name))
+				if (favoriteListInterface.FavoritesCount == 0 && listsEmptied.Contains(favoriteListInterface.Name))
 				{
 					this.localRepository.RemoveFavoriteList(favoriteListInterface.Name);
 				}
 				else
 				{
-					hashSet.Remove(favoriteListInterface.Name);
+					listsWithStations.Remove(favoriteListInterface.Name);
 				}
 			}
-			foreach (string item3 in hashSet)
+			foreach (string listName in listsWithStations)
 			{
-				text = item3;
-				this.localRepository.AddFavoritesList(text);
+				this.localRepository.AddFavoritesList(listName);
 			}
 		}
 

@@ -125,7 +125,6 @@ namespace AutoRip
             return stationProposalsDataModel;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool PlayItem(IRadioItem item) {
             return playRadioItem(item.ServerID);
         }
@@ -197,27 +196,15 @@ namespace AutoRip
         }
 
         public virtual void DeleteFavoriteList(string listName) {
-            IEnumerator<FavoriteListInterface> it = null;
-            FavoriteListInterface newSelection = null;
-            FavoriteList favlistModel = null;
             favoritesRepository.RemoveFavoriteList(listName);
-            favlistModel = new FavoriteList(listName);
+            FavoriteList favlistModel = new FavoriteList(listName);
             if (null != radioDataModel.CurrentFavoriteList &&
                 DataModel.CurrentFavoriteList.Equals(favlistModel)) {
                 // AAO-418 - Deleting the current favorite selects a new favorite list to be selected.
-                it = this.DataModel.Favorites.GetEnumerator();
-                try {
-                    while (it.MoveNext()) {
-                        newSelection = it.Current;
-                        if (!favlistModel.Equals(newSelection)) {
-                            this.SelectFavoriteList(newSelection.Name);
-                            break;
-                        }
-                    }
-                }
-                finally {
-                    if (it != null) {
-                        it.Dispose();
+                foreach (FavoriteListInterface newSelection in this.DataModel.Favorites) {
+                    if (!favlistModel.Equals(newSelection)) {
+                        this.SelectFavoriteList(newSelection.Name);
+                        break;
                     }
                 }
             }

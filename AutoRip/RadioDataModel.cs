@@ -52,7 +52,6 @@ namespace AutoRip
 			}
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public bool IsMinBandwidthOKForStartRipping()
 		{
 			return this.bsLimits.CheckIfMinBitrateIsOkAndDisplayWarning();
@@ -72,12 +71,10 @@ namespace AutoRip
 
 		public bool SearchRadioRipInSearchStations
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.searchRadioRipInSearchStations;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				this.searchRadioRipInSearchStations = value;
@@ -86,12 +83,10 @@ namespace AutoRip
 
 		public virtual bool IsNormalView
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isNormalView;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isNormalView != value)
@@ -174,12 +169,10 @@ namespace AutoRip
 
 		public virtual bool IsRippingButtonEnabled
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isRippingButtonEnabled;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isRippingButtonEnabled != value)
@@ -220,12 +213,10 @@ namespace AutoRip
 
 		public virtual bool IsGenreMenuButtonEnabled
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isGenreMenuButtonEnabled;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isGenreMenuButtonEnabled != value)
@@ -238,12 +229,10 @@ namespace AutoRip
 
 		public virtual bool IsAddFavoritesButtonEnabled
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isAddFavoritesButtonEnabled;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isAddFavoritesButtonEnabled != value)
@@ -256,12 +245,10 @@ namespace AutoRip
 
 		public virtual bool IsDeleteFavoritesButtonEnabled
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isDeleteFavoritesButtonEnabled;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isDeleteFavoritesButtonEnabled != value)
@@ -274,12 +261,10 @@ namespace AutoRip
 
 		public virtual bool IsSocialRadiosVisible
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isSocialRadiosVisible;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isSocialRadiosVisible != value)
@@ -292,12 +277,10 @@ namespace AutoRip
 
 		public virtual bool IsSocialRadiosEnabled
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isSocialRadiosEnabled;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isSocialRadiosEnabled != value)
@@ -310,12 +293,10 @@ namespace AutoRip
 
 		public virtual bool IsSocialRadiosChecked
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isSocialRadiosChecked;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isSocialRadiosChecked != value)
@@ -449,12 +430,10 @@ namespace AutoRip
 
 		public virtual bool IsManualRipButtonEnabled
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isManualRipButtonEnabled;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isManualRipButtonEnabled != value)
@@ -479,12 +458,10 @@ namespace AutoRip
 
 		public virtual bool IsManualRipMenuEnabled
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isManualRipMenuEnabled;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isManualRipMenuEnabled != value)
@@ -505,12 +482,10 @@ namespace AutoRip
 
 		public virtual bool IsFavoriteButtonVisible
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isFavoriteButtonVisible;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isFavoriteButtonVisible != value)
@@ -559,73 +534,39 @@ namespace AutoRip
 
 		public virtual List<FavoriteListInterface> GetFavoriteLists(Predicate<FavoriteListInterface> filter)
 		{
-			IEnumerator<FavoriteListInterface> enumerator = null;
-			FavoriteListInterface favoriteListInterface = null;
 			List<FavoriteListInterface> list = new List<FavoriteListInterface>();
-			enumerator = this.Favorites.GetEnumerator();
-			List<FavoriteListInterface> result;
-			try
+			foreach (FavoriteListInterface favoriteListInterface in this.Favorites)
 			{
-				while (enumerator.MoveNext())
+				if (filter(favoriteListInterface))
 				{
-					favoriteListInterface = enumerator.Current;
-					if (filter(favoriteListInterface))
-					{
-						list.Add(favoriteListInterface);
-					}
+					list.Add(favoriteListInterface);
 				}
 			}
-			finally
-			{
-				IDisposable disposable = enumerator as IDisposable;
-				if (disposable != null)
-				{
-					disposable.Dispose();
-				}
-			}
-			result = list;
-			return result;
+			return list;
 		}
 
 		private void UpdateFavouriteButtonVisibility()
 		{
-			IEnumerator<FavoriteListInterface> enumerator = null;
-			bool flag = false;
-			int num = 0;
-			FavoriteListInterface favoriteListInterface = null;
-			num = 0;
-			flag = false;
-			enumerator = this.Favorites.GetEnumerator();
-			try
+			bool visible = false;
+			int selectableLists = 0;
+			foreach (FavoriteListInterface favoriteListInterface in this.Favorites)
 			{
-				while (enumerator.MoveNext())
+				if (favoriteListInterface.IsSelectable)
 				{
-					favoriteListInterface = enumerator.Current;
-					if (favoriteListInterface.IsSelectable)
+					selectableLists++;
+					if (favoriteListInterface.FavoritesCount > 3)
 					{
-						num++;
-						if (favoriteListInterface.FavoritesCount > 3)
-						{
-							flag = true;
-							break;
-						}
-					}
-					if (num > 1)
-					{
-						flag = true;
+						visible = true;
 						break;
 					}
 				}
-			}
-			finally
-			{
-				IDisposable disposable = enumerator as IDisposable;
-				if (disposable != null)
+				if (selectableLists > 1)
 				{
-					disposable.Dispose();
+					visible = true;
+					break;
 				}
 			}
-			this.IsFavoriteButtonVisible = flag;
+			this.IsFavoriteButtonVisible = visible;
 		}
 
 		private bool isNormalView;

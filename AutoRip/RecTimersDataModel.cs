@@ -86,19 +86,18 @@ namespace AutoRip
 
         public virtual bool IsJobNew
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool flag = false;
-                if (((IRecordingTimer)null) == this.CurrentSelectedJob)
+                bool isNew = false;
+                if (null == this.CurrentSelectedJob)
                 {
-                    flag = true;
+                    isNew = true;
                 }
-                else if ((((IRecordingTimer)null) != this.CurrentSelectedJob) && this.CurrentSelectedJob.IsScheduled)
+                else if ((null != this.CurrentSelectedJob) && this.CurrentSelectedJob.IsScheduled)
                 {
-                    flag = true;
+                    isNew = true;
                 }
-                return flag;
+                return isNew;
             }
         }
 
@@ -139,7 +138,6 @@ namespace AutoRip
             }
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool IsAACAvailable([MarshalAs(UnmanagedType.U1)] bool bShowLicenseDlg)
         {
             bool bAvailable;
@@ -154,10 +152,8 @@ namespace AutoRip
             return bAvailable;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool EnbaleAcc()
         {
-            bool flag = false;
             if (m_pRipperManager != null)
             {
                 if (Module1.GetAacEnabled(m_pRipperManager) == 1)
@@ -169,19 +165,18 @@ namespace AutoRip
                     return false;
                 }
             }
-            return flag;
+            return false;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public virtual unsafe bool IsAACServer(int iServerID)
         {
-            bool flag = false;
+            bool isAac = false;
             CServerInfo* pInfo = CServerMap.GetInstance()->GetServerInfoById(iServerID, true);
             if (((IntPtr)pInfo != IntPtr.Zero) && (CSHServerInfo.StreamType.eTypeAAC == Module1.GetStreamType((CSHServerInfo*)pInfo)))
             {
-                flag = true;
+                isAac = true;
             }
-            return flag;
+            return isAac;
         }
     }
 }

@@ -14,30 +14,14 @@ namespace AutoRip
             m_pUnmanagedManager = pManager;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool DeleteRecordingTimers(ObservableCollection<IRecordingTimer> delList)
         {
-            IEnumerator<IRecordingTimer> enumerator = null;
-            IRecordingTimer job = null;
             bool result = true;
-            try
+            foreach (IRecordingTimer job in delList)
             {
-                enumerator = delList.GetEnumerator();
-                while (enumerator.MoveNext())
+                if (!this.DeleteJob(job))
                 {
-                    job = enumerator.Current;
-                    if (!this.DeleteJob(job))
-                    {
-                        result = false;
-                    }
-                }
-            }
-            finally
-            {
-                IDisposable disposable = enumerator;
-                if (disposable != null)
-                {
-                    disposable.Dispose();
+                    result = false;
                 }
             }
 
@@ -50,16 +34,15 @@ namespace AutoRip
             }
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         private unsafe bool DeleteJob(IRecordingTimer job)
         {
-            bool flag = true;
+            bool deleted = true;
             RipJobData ripJob = (RipJobData)job;
             if (IRecTimerNotifier.eNotifyCode.NTF_OK != Module1.DeleteRecordingTimer(this.m_pUnmanagedManager, ripJob.m_pUnmanagedOwner))
             {
-                flag = false;
+                deleted = false;
             }
-            return flag;
+            return deleted;
         }
     }
 }

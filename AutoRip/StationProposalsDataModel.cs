@@ -41,12 +41,10 @@ namespace AutoRip
 
 		public virtual bool IsArtistSectionVisible
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this.isArtistSectionVisible;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this.isArtistSectionVisible != value)
@@ -59,7 +57,6 @@ namespace AutoRip
 
 		public virtual bool IsLicenseColumnVisible
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				bool result = this.isLicenseColumnVisible;

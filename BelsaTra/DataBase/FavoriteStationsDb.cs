@@ -58,7 +58,6 @@ namespace BelsaTra.DataBase
 			}
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsGood()
 		{
 			FileInfo fileInfo = null;
@@ -95,7 +94,6 @@ namespace BelsaTra.DataBase
 			Module1.Close_CSQLiteDB(this.dbSQLite);
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual unsafe bool IsOpen()
 		{
 			byte b;
@@ -110,7 +108,7 @@ namespace BelsaTra.DataBase
 			return b != 0;
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
