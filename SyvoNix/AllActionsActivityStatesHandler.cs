@@ -26,7 +26,6 @@ unsafe class AllActionsActivityStatesHandler : BindableObject, IAudialsActionsDa
 
     public virtual bool IsStopAllEnabled
     {
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         get { return isStopAllEnabled; }       
     }
 
@@ -36,7 +35,6 @@ unsafe class AllActionsActivityStatesHandler : BindableObject, IAudialsActionsDa
 
     #region IAudialsActionsDataModel Members
 
-    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     public bool IsAnyActionRunning()
     {
         return isAnyActionRunning;

@@ -41,10 +41,8 @@ using BelsaTra.Utils;
 
         public virtual bool ExistDeviceSelOrCofigured
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get { return bExistDeviceSelOrCofigured; }
           
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             set
             {
                 if (bExistDeviceSelOrCofigured != value)

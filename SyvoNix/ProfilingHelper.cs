@@ -112,7 +112,7 @@ partial class ProfilingHelper : IDisposable
         Microsoft.Win32.Registry.SetValue(LAST_START_KEY_NAME, LAST_START_VALUE_NAME, "");
     }
 
-    protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+    protected virtual void Dispose(bool disposing)
     {
 
         if (disposing)

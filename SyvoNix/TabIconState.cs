@@ -33,13 +33,11 @@ class TabIconState : BindableObject, ITabIconStates
 
     public virtual bool PlayingIconShouldBeVisible
     {
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         get
         {
             return playingIconShouldBeVisible;
         }
    
-        [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         set
         {
             if (playingIconShouldBeVisible != value)

@@ -30,7 +30,7 @@ namespace SyvoNix
 
         bool hideMassRippingFlag;        
 
-        public WpfGuiEventsHandler(IManagedSyvoNix kernel, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool hideMassRipping)
+        public WpfGuiEventsHandler(IManagedSyvoNix kernel, bool hideMassRipping)
         {
             shutDownInProgress = false;
             syvoNix = kernel;
@@ -46,7 +46,6 @@ namespace SyvoNix
 
         #region IWpfGuiEventsHandler Members
 
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         public virtual bool OnTabSelection(ETabButtonsSelection tabSelection)
         {
             bool changed = syvoNix.switchToTab(tabSelection);
@@ -92,7 +91,6 @@ namespace SyvoNix
             
         }
 
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         public virtual bool hideMassRipping()
         {
             return hideMassRippingFlag;
@@ -144,7 +142,7 @@ namespace SyvoNix
 
         #region IDisposable Members
 
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {
