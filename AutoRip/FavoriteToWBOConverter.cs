@@ -21,33 +21,24 @@ namespace AutoRip {
         }
 
         public List<WeaveBasicObject> Convert(List<FavoriteStationInterface> favorites) {
-            List<WeaveBasicObject> wbos = null;
-            FavoriteStationInterface favorite = null;
-            wbos = new List<WeaveBasicObject>();
-            foreach (FavoriteStationInterface i in favorites) {
-                favorite = i;
+            List<WeaveBasicObject> wbos = new List<WeaveBasicObject>();
+            foreach (FavoriteStationInterface favorite in favorites) {
                 wbos.Add(this.Convert(favorite));
             }
             return wbos;
         }
 
         public FavoriteStationInterface ConvertBack(WeaveBasicObject wbo) {
-            FavoriteStation fav = null;
-            PayloadFavorite payload = null;
-            fav = null;
-            payload = JSON.Instance.ToObject<PayloadFavorite>(wbo.payload);
-            fav = new FavoriteStation(wbo.id, payload.StationId, payload.UberId, payload.FavouriteList, wbo.sortindex);
+            PayloadFavorite payload = JSON.Instance.ToObject<PayloadFavorite>(wbo.payload);
+            FavoriteStation fav = new FavoriteStation(wbo.id, payload.StationId, payload.UberId, payload.FavouriteList, wbo.sortindex);
             fav.Modified = wbo.modified;
             fav.sortIndex = wbo.sortindex;
             return fav;
         }
 
         public List<FavoriteStationInterface> ConvertBack(List<WeaveBasicObject> wbos) {
-            List<FavoriteStationInterface> favorites = null;
-            WeaveBasicObject wbo = null;
-            favorites = new List<FavoriteStationInterface>();
-            foreach (WeaveBasicObject wbo_loopVariable in wbos) {
-                wbo = wbo_loopVariable;
+            List<FavoriteStationInterface> favorites = new List<FavoriteStationInterface>();
+            foreach (WeaveBasicObject wbo in wbos) {
                 favorites.Add(this.ConvertBack(wbo));
             }
             return favorites;

@@ -32,15 +32,12 @@ namespace AutoRip
         private IRadioItemsGUIListInterface radioItemsGUIListInterface;
 
         private unsafe List<FavoriteStationInterface> CreateFavoriteStationsFromId(List<int> stationIdList) {
-            List<FavoriteStationInterface> favorites = null; favorites = new List<FavoriteStationInterface>(stationIdList.Count); CServerMap* smap = null;
-            CServerInfo* server = null;
-            int stationId;
+            List<FavoriteStationInterface> favorites = new List<FavoriteStationInterface>(stationIdList.Count);
             if (null != DataModel.CurrentFavoriteList) {
-                smap = CServerMap.GetInstance();
+                CServerMap* smap = CServerMap.GetInstance();
                 smap->LockMap(false, 0);
-                foreach (int i in stationIdList) {
-                    stationId = i;
-                    server = smap->GetServerInfoById(stationId, false);
+                foreach (int stationId in stationIdList) {
+                    CServerInfo* server = smap->GetServerInfoById(stationId, false);
                     if (null != server) {
                         favorites.Add(new FavoriteStation(stationId,
                                                           CStringExtractor.extract_bstr(server->GetServerName()),
@@ -139,12 +136,9 @@ namespace AutoRip
         }
 
         public virtual void RemoveFavoriteStations(List<int> stationIdList) {
-            FavoriteStationInterface fav = null; List<string> removeIds = null;
-            removeIds = new List<string>();
-            foreach (int i in stationIdList) {
-                int stationId = i;
-                foreach (FavoriteStationInterface f in favoriteStations) {
-                    fav = f;
+            List<string> removeIds = new List<string>();
+            foreach (int stationId in stationIdList) {
+                foreach (FavoriteStationInterface fav in favoriteStations) {
                     if (fav.StationId == stationId) {
                         removeIds.Add(fav.Id);
                         break;
@@ -156,9 +150,8 @@ namespace AutoRip
         }
 
         public virtual void MoveFavoriteStation(int index, int newIndex) {
-            List<FavoriteStationInterface> modified = null;
+            List<FavoriteStationInterface> modified = new List<FavoriteStationInterface>();
             int i;
-            modified = new List<FavoriteStationInterface>();
 
             // Change index of dragged element
             favoriteStations[index].sortIndex = favoriteStations[newIndex].sortIndex;
@@ -214,17 +207,14 @@ namespace AutoRip
         }
 
         public virtual void RenameFavoriteList(string listName, string newName) {
-            FavoriteList newFavList = null;
-            FavoriteList oldFavList = null;
-
             favoritesRepository.RenameFavoriteList(listName, newName);
-            oldFavList = new FavoriteList(listName);
+            FavoriteList oldFavList = new FavoriteList(listName);
             if (null != radioDataModel.CurrentFavoriteList &&
                 oldFavList.Equals(radioDataModel.CurrentFavoriteList)) {
                 // Do not call RefreshFavorites because AAO-1319.
                 // Instead, add the new item to the list,
                 // because the renamed item must go to the end of list.
-                newFavList = new FavoriteList(newName);
+                FavoriteList newFavList = new FavoriteList(newName);
                 DataModel.Favorites.Add(newFavList);
                 this.SelectFavoriteList(newName);
             }

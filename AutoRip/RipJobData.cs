@@ -87,20 +87,15 @@ namespace AutoRip
         {
             get
             {
-                TimeSpan zero = TimeSpan.Zero;
-                TimeSpan span2;
-                DateTime dateTime2 = StartDate;
-                DateTime e = EndDate;
-                zero = e.Subtract(dateTime2);
-                span2 = zero;
-                return span2;
+                DateTime startDate = StartDate;
+                DateTime endDate = EndDate;
+                return endDate.Subtract(startDate);
             }
         }
 
         public static unsafe DateTime OleDateTimeToDateTime(COleDateTime* oleDate)
         {
-                DateTime time = new DateTime(Module1.GetOleYear(oleDate), Module1.GetOleMonth(oleDate), Module1.GetOleDay(oleDate), Module1.GetOleHour(oleDate), Module1.GetOleMinute(oleDate), Module1.GetOleSecond(oleDate), 0);
-            return time;
+            return new DateTime(Module1.GetOleYear(oleDate), Module1.GetOleMonth(oleDate), Module1.GetOleDay(oleDate), Module1.GetOleHour(oleDate), Module1.GetOleMinute(oleDate), Module1.GetOleSecond(oleDate), 0);
         }
 
         // Return wall clock inervals based on minutes by rounding up seconds to nearest next minute
