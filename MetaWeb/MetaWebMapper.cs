@@ -158,12 +158,9 @@ namespace MetaWeb
 
         private void ForwardAllItems(List<MetaWebMapperItem> itemList)
         {
-            MetaWebMapperItem item = null;
-
             Monitor.Enter(itemList);
-            foreach (MetaWebMapperItem i in itemList)
+            foreach (MetaWebMapperItem item in itemList)
             {
-                item = i;
                 ForwardItem(item, ForwardReason.All);
             }
             itemList.Clear();
@@ -178,15 +175,10 @@ namespace MetaWeb
 
         private void ForwardNonMappableItems(List<MetaWebMapperItem> itemList)
         {
-            MetaWebMapperItem item;
-            List<MetaWebMapperItem> removables = null; 
-
-            item = null;
             Monitor.Enter(itemList);
-            removables = new List<MetaWebMapperItem>();
-            foreach (MetaWebMapperItem i in itemList)
+            List<MetaWebMapperItem> removables = new List<MetaWebMapperItem>();
+            foreach (MetaWebMapperItem item in itemList)
             {
-                item = i;
                 if (item.IsNonMappable())
                 {
                     ForwardItem(item, ForwardReason.NonMappable);
@@ -205,19 +197,12 @@ namespace MetaWeb
 
         private void ForwardTooOldToMapItems(List<MetaWebMapperItem> itemList, double currTime)
         {
-            MetaWebMapperItem item;
-            List<MetaWebMapperItem> tooOldItems = null;
-            List<MetaWebMapperItem> dropItemsWithNoPrimaryMatchForDomain = null;
-            List<MetaWebMapperItem> dropItemsWithPrimaryMatchForDomain = null;
-
-            item = null;
             Monitor.Enter(itemList);
-            tooOldItems = new List<MetaWebMapperItem>();
-            dropItemsWithNoPrimaryMatchForDomain = new List<MetaWebMapperItem>();
-            dropItemsWithPrimaryMatchForDomain = new List<MetaWebMapperItem>();
-            foreach (MetaWebMapperItem i in itemList)
+            List<MetaWebMapperItem> tooOldItems = new List<MetaWebMapperItem>();
+            List<MetaWebMapperItem> dropItemsWithNoPrimaryMatchForDomain = new List<MetaWebMapperItem>();
+            List<MetaWebMapperItem> dropItemsWithPrimaryMatchForDomain = new List<MetaWebMapperItem>();
+            foreach (MetaWebMapperItem item in itemList)
             {
-                item = i;
                 if (item.IsTooOldToMap(currTime))
                 {
                     if (IsNoPrimaryMatchForDomain(item))
@@ -230,16 +215,14 @@ namespace MetaWeb
             CList<MetaWebMapperItem>.RemoveItemList(itemList, tooOldItems);
             Monitor.Exit(itemList);
 
-            foreach (MetaWebMapperItem i in dropItemsWithPrimaryMatchForDomain)
+            foreach (MetaWebMapperItem item in dropItemsWithPrimaryMatchForDomain)
             {
-                item = i;
                 // all file writing operations of a MPW-job must not be queued close in time
                 Thread.Sleep(1000);
                 ForwardItem(item, ForwardReason.TooOld);
             }
-            foreach (MetaWebMapperItem i in dropItemsWithNoPrimaryMatchForDomain)
+            foreach (MetaWebMapperItem item in dropItemsWithNoPrimaryMatchForDomain)
             {
-                item = i;
                 DropItem(item, DropReason.NotMatchingDomain);
             }
         }
@@ -252,21 +235,12 @@ namespace MetaWeb
 
         private void ForwardMappedItems(double currTime)
         {
-            MetaWebMapperItem recordableItem, downloadableItem;
-            List<MetaWebMapperItem> mappedItems;
-            List<MetaWebMapperItem> dropItems;
-
-            mappedItems = null;
-            dropItems = null;
-            recordableItem = null;
-            downloadableItem = null;
             Monitor.Enter(m_recordableItemList);
-            mappedItems = new List<MetaWebMapperItem>();
-            dropItems = new List<MetaWebMapperItem>();
-            foreach (MetaWebMapperItem i in m_recordableItemList)
+            List<MetaWebMapperItem> mappedItems = new List<MetaWebMapperItem>();
+            List<MetaWebMapperItem> dropItems = new List<MetaWebMapperItem>();
+            foreach (MetaWebMapperItem recordableItem in m_recordableItemList)
             {
-                recordableItem = i;
-                downloadableItem = null;
+                MetaWebMapperItem downloadableItem = null;
                 if (FindMapping(recordableItem, ref downloadableItem, currTime))
                 {
                     ForwardMapping(recordableItem, downloadableItem, dropItems);
@@ -277,10 +251,9 @@ namespace MetaWeb
             CList<MetaWebMapperItem>.RemoveItemList(m_recordableItemList, mappedItems);
             Monitor.Exit(m_recordableItemList);
 
-            foreach (MetaWebMapperItem i in dropItems)
+            foreach (MetaWebMapperItem droppedItem in dropItems)
             {
-                downloadableItem = i;
-                DropItem(downloadableItem, DropReason.MappingLoser);
+                DropItem(droppedItem, DropReason.MappingLoser);
             }
         }
 

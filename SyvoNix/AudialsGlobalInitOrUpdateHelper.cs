@@ -15,13 +15,9 @@ class AudialsGlobalInitOrUpdateHelper
 
     public void DoWorkOnThread(object sender, DoWorkEventArgs e)
     {
-        IComponentThreadSafeOperations tso = null;
-        foreach (IComponentThreadSafeOperations it in tsoList)
+        foreach (IComponentThreadSafeOperations tso in tsoList)
         {
-            tso = it;
             tso.InitOrUpdateComponentDataOnMyThread();
         }
-
-        return;
     }      
 }

@@ -130,13 +130,11 @@ class JobLimitDataModel : BindableObject, IJobLimitDataModel, IDisposable
     {
         get
         {
-            IJobItemData item = null;
             List<IJobItemData> list = JobDataDisplayList;
             if (null != list)
             {
-                foreach (IJobItemData i in list)
+                foreach (IJobItemData item in list)
                 {
-                    item = i;
                     if (item.IsCurrent)
                     {
                         return item;
@@ -147,15 +145,11 @@ class JobLimitDataModel : BindableObject, IJobLimitDataModel, IDisposable
         }
         set
         {
-            List<IJobItemData> list = null;
-            IJobItemData item = null;
-
-            list = JobDataDisplayList;
+            List<IJobItemData> list = JobDataDisplayList;
             if (null != list)
             {
-                foreach (IJobItemData i in list)
+                foreach (IJobItemData item in list)
                 {
-                    item = i;
                     item.IsCurrent = false;
                 }
                 if (null != value)
@@ -168,11 +162,8 @@ class JobLimitDataModel : BindableObject, IJobLimitDataModel, IDisposable
     {
         get
         {
-            IJobItemData item = null;
-
-            foreach (IJobItemData i in jobMinutestList)
+            foreach (IJobItemData item in jobMinutestList)
             {
-                item = i;
                 if (item.IsCurrent)
                 {
                     return item;
@@ -182,11 +173,8 @@ class JobLimitDataModel : BindableObject, IJobLimitDataModel, IDisposable
         }
         set
         {
-            IJobItemData item = null;
-
-            foreach (IJobItemData i in jobMinutestList)
+            foreach (IJobItemData item in jobMinutestList)
             {
-                item = i;
                 item.IsCurrent = false;
             }
             if (null != value)

@@ -73,14 +73,10 @@ class SynchronisedActionsList
     public void onActionStatusChanged()
     {
         ELedState newLedState = ELedState.LEDSTATE_OFF;
-        TormeraAction currentAction = null;
-        currentAction = null;
 
-        newLedState = ELedState.LEDSTATE_OFF;
         Monitor.Enter(this);
         foreach (TormeraAction a in activeActionsList)
         {
-            currentAction = a;
             if (a.isRunning()) // if an active action is running, always we have to show Active state!
             {
                 newLedState = ELedState.LEDSTATE_ON_ACTIVE;
@@ -91,7 +87,6 @@ class SynchronisedActionsList
         {
             foreach (TormeraAction a in passiveActionsList)
             {
-                currentAction = a;
                 if (a.isRunning()) // if a passive action is running, we show Passive state
                 {
                     newLedState = ELedState.LEDSTATE_ON_PASSIVE;

@@ -29,26 +29,18 @@ class TormeraComponentsList:IDisposable
 
     public void CollectInterfaces(InterfacesCollector collector)
     {
-        ITormeraComponent currentComponent = null;
         foreach(ITormeraComponent component in componentsList)
         {
-            currentComponent=component;
-            currentComponent.getInterfaces(collector);
+            component.getInterfaces(collector);
         }
     }
 
     public List<IComponentThreadSafeOperations> getComponentThreadSafeOperations()
     {
-        IComponentThreadSafeOperations componentThreadSafeOperations = null;
-        List<IComponentThreadSafeOperations> allComponentsThreadSafeOperations = null;
-        ITormeraComponent currentComponent = null;
-        componentThreadSafeOperations = null;
-
-        allComponentsThreadSafeOperations = new List<IComponentThreadSafeOperations>();
+        List<IComponentThreadSafeOperations> allComponentsThreadSafeOperations = new List<IComponentThreadSafeOperations>();
         foreach (ITormeraComponent component in componentsList)
         {
-            currentComponent = component;
-            componentThreadSafeOperations = currentComponent.getComponentThreadSafeOperations();
+            IComponentThreadSafeOperations componentThreadSafeOperations = component.getComponentThreadSafeOperations();
             if (null != componentThreadSafeOperations)
             {
                 allComponentsThreadSafeOperations.Add(componentThreadSafeOperations);
